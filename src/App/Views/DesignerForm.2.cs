@@ -1,0 +1,225 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using BtcJL.MarketEngines.Model;
+
+namespace App.Views {
+	internal partial class DesignerForm : global::System.Windows.Forms.Form {
+		// Writes a summary of the selected pair's ticker.
+		void ShowTickerSummary() {
+			TradePair pair = selectedTradePair;
+			if (marketAgent == null || pair == null || !marketAgent.MarketTickerDic.ContainsKey(pair)) {
+				return;
+			}
+			MarketTicker ticker = marketAgent.MarketTickerDic[pair];
+			vm(Localization.StringLookup.cpi(1060), new object[] { marketAgent.Market.MarketCode, ticker.Last, ticker.Low, ticker.High, ticker.Volume, pair.SecondCurrency, pair.FirstCurrency, pair.ToString() });
+		}
+
+		// Update balance and freeze labels.
+		void UpdateBalances() {
+			TradePair pair = selectedTradePair;
+			if (ri() && marketAgent.AccountInfo != null && pair != null) {
+				secondCurrencyLabel.Text = pair.SecondCurrency.ToString();
+				freeSecondAmountLabel.Text = marketAgent.GetCurrencyFreeAmount(pair.SecondCurrency).ToString();
+				frozenSecondAmountLabel.Text = marketAgent.GetCurrencyFrozenAmount(pair.SecondCurrency).ToString();
+				firstCurrencyLabel.Text = pair.FirstCurrency.ToString();
+				freeFirstAmountBox.Text = marketAgent.GetCurrencyFreeAmount(pair.FirstCurrency).ToString();
+				frozenFirstAmountLabel.Text = marketAgent.GetCurrencyFrozenAmount(pair.FirstCurrency).ToString();
+				freeFirstAmountLabel.Text = marketAgent.GetCurrencyFreeAmount(pair.FirstCurrency).ToString();
+			} else {
+				freeSecondAmountLabel.Text = Localization.StringLookup.cpi(480);
+				frozenSecondAmountLabel.Text = Localization.StringLookup.cpi(480);
+				freeFirstAmountBox.Text = Localization.StringLookup.cpi(480);
+				frozenFirstAmountLabel.Text = Localization.StringLookup.cpi(480);
+				freeFirstAmountLabel.Text = Localization.StringLookup.cpi(480);
+			}
+		}
+
+		// Shows how much can be bought with the free balance at the current price.
+		void UpdateDepthPrice() {
+			if (!ri() || marketAgent.AccountInfo == null || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair)) {
+				depthPriceLabel.Text = Localization.StringLookup.cpi(480);
+				return;
+			}
+			MarketDepth depth = marketAgent.MarketDepthDic[selectedTradePair];
+			double price = 0d;
+			if (autoTradeToggle.Checked) {
+				// The auto mode uses the best ask, so it assumes the ask list has at least one
+				// entry once depth exists for the pair.
+				price = depth.Asks[0].Price;
+			} else {
+				// When the text does not parse, the price stays 0 and the label is cleared instead
+				// of dividing by zero.
+				double.TryParse(buyAmountBox.Text.Trim(), out price);
+			}
+			if (price > 0d) {
+				// Free amount of the second currency divided by the price, rounded to six places;
+				// for example 100 free at a price of 3 shows 33.333333.
+				double amount = Math.Round(marketAgent.GetCurrencyFreeAmount(selectedTradePair.SecondCurrency) / price, 6);
+				depthPriceLabel.Text = amount.ToString();
+			} else {
+				depthPriceLabel.Text = "";
+			}
+		}
+
+		// Update recent trades grid.
+		void RefreshTrades() {
+			TradePair pair = selectedTradePair;
+			if (marketAgent == null || pair == null || !marketAgent.MarketTradeDic.ContainsKey(pair)) {
+				tradesGrid.DataSource = null;
+				return;
+			}
+			MarketTrade trades = marketAgent.MarketTradeDic[pair];
+			// The trade list is shown reversed, so its last entry comes first.
+			tradesGrid.DataSource = Enumerable.Reverse(trades.TradeList).ToList();
+			if (trades.TradeList == null || trades.TradeList.Count <= 0) {
+				return;
+			}
+			TrimGridRows(tradesGrid, scrollOffset);
+		}
+
+		/// <summary>
+		/// Grids with no more than n rows are left as they are.
+		/// </summary>
+		void TrimGridRows(global::System.Windows.Forms.DataGridView o, int n) {
+			if (o.Rows.Count <= n) {
+				return;
+			}
+			vt(o, n);
+		}
+
+		// Update depth grids and update labels.
+		void RefreshOrderBook() {
+			TradePair pair = selectedTradePair;
+			if (marketAgent != null && pair != null && marketAgent.MarketDepthDic.ContainsKey(pair)) {
+				MarketDepth depth = marketAgent.MarketDepthDic[pair];
+				// Shows the depth's age in whole seconds, rounded, between two localized strings.
+				string updated = string.Concat(Localization.StringLookup.cpi(1164), Math.Round((DateTime.Now - depth.LastUpdatedDate).TotalSeconds, 0).ToString(), Localization.StringLookup.cpi(1176));
+				lastUpdatedLabel.Text = updated;
+				statusLabel.Text = updated;
+				bidsGrid.DataSource = depth.Bids;
+				asksGrid.DataSource = depth.Asks;
+				if (depth.Bids != null && depth.Bids.Count > 0) {
+					TrimGridRows(bidsGrid, bidsMaxRows);
+				}
+				if (depth.Asks != null && depth.Asks.Count > 0) {
+					TrimGridRows(asksGrid, asksMaxRows);
+				}
+				// Both grids refresh on every call, but the ticker panel redraws at most once
+				// every two seconds.
+				if (lastRefreshTime.AddSeconds(2d) < DateTime.Now && tickerPanel != null) {
+					MarketTicker ticker = null;
+					if (marketAgent.MarketTickerDic.ContainsKey(pair)) {
+						ticker = marketAgent.MarketTickerDic[pair];
+					}
+					vz(tickerPanel, depth, ticker, marketAgent.Market.MarketCode, selectedTradePair);
+					lastRefreshTime = DateTime.Now;
+				}
+			} else {
+				bidsGrid.DataSource = null;
+				asksGrid.DataSource = null;
+				lastUpdatedLabel.Text = "";
+				statusLabel.Text = "";
+				if (tickerPanel != null) {
+					vz(tickerPanel, null, null, "", null);
+				}
+				lastRefreshTime = DateTime.MinValue;
+			}
+		}
+
+		// Update sell price and total fields.
+		void UpdateSellTotals() {
+			if (!ri() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
+				if (sellAutoToggle.Checked) {
+					sellPriceInput.Text = Localization.StringLookup.cpi(480);
+				}
+				return;
+			}
+			double amount = 0d;
+			double price = 0d;
+			// The auto mode fills the price from the safe sell price for the entered amount; if
+			// the amount does not parse, the price stays 0 and the total shows 0.
+			if (sellAutoToggle.Checked) {
+				if (double.TryParse(sellAmountBox.Text.Trim(), out amount)) {
+					double safeAmount = 0d;
+					int level = 0;
+					price = marketAgent.GetSafeSellPrice(selectedTradePair, amount, out safeAmount, out level);
+					sellPriceInput.Text = price.ToString();
+				}
+			} else {
+				// The manual mode reads both boxes, and any box that fails to parse counts as 0.
+				double.TryParse(sellAmountBox.Text, out amount);
+				double.TryParse(sellPriceInput.Text, out price);
+			}
+			// Total is the amount times the price, rounded to six places; for example 0.5 at 200
+			// gives 100.
+			sellTotalLabel.Text = Math.Round(amount * price, 6).ToString();
+		}
+
+		// Update buy price and total fields.
+		void UpdateBuyTotals() {
+			if (!ri() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
+				// Placeholders are only written in auto mode, so a price the user typed by hand is
+				// left alone.
+				if (autoTradeToggle.Checked) {
+					buyAmountBox.Text = Localization.StringLookup.cpi(480);
+					buyTotalLabel.Text = Localization.StringLookup.cpi(480);
+				}
+				return;
+			}
+			double amount = 0d;
+			double price = 0d;
+			// The buy side mirrors the sell side, but the auto price is written into buyAmountBox
+			// and the amount is read from buyAmountInput.
+			if (autoTradeToggle.Checked) {
+				if (double.TryParse(buyAmountInput.Text.Trim(), out amount)) {
+					double safeAmount = 0d;
+					int level = 0;
+					price = marketAgent.GetSafeBuyPrice(selectedTradePair, amount, out safeAmount, out level);
+					buyAmountBox.Text = price.ToString();
+				}
+			} else {
+				double.TryParse(buyAmountInput.Text, out amount);
+				double.TryParse(buyAmountBox.Text, out price);
+			}
+			buyTotalLabel.Text = Math.Round(amount * price, 6).ToString();
+		}
+
+		// Rebuild market selection buttons.
+		void RebuildMarketButtons() {
+			RadioButton firstButton = null;
+			foreach (var agent in marketArea.MarketAgentList) {
+				Market market = agent.Market;
+				RadioButton button = new RadioButton();
+				ur(button, new EventHandler(qp));
+				button.Text = market.MarketName;
+				button.Appearance = Appearance.Button;
+				uv(button.FlatAppearance, uu());
+				uw(button.FlatAppearance, uu());
+				uy(button, ux());
+				button.Width = 75;
+				va(button, qq(market.MarketCode));
+				button.FlatStyle = FlatStyle.Flat;
+				button.TextAlign = global::System.Drawing.ContentAlignment.MiddleCenter;
+				buttonPanel.Controls.Add(button);
+				if (firstButton == null) {
+					firstButton = button;
+				}
+			}
+			// Checking the first button fires its handler and picks the first market; with no
+			// agents firstButton stays null and this line throws.
+			firstButton.Checked = true;
+		}
+
+		// Passes a message to the message handler on the UI thread.
+		void ShowMessage(string msg) {
+			// Invoke blocks until the UI thread has run the handler, so it can be called from
+			// worker threads.
+			Invoke(messageDialog, new object[] { msg });
+		}
+
+		void ReportStatus(string o) {
+			wb(o);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace App.Views
+{
+	internal partial class DesignerForm : Form
+	{
+	}
+}

@@ -1,0 +1,483 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using App.Templates;
+using BalanceViews;
+using BtcJL.Common;
+using BtcJL.MarketEngines.MarketAgent;
+using BtcJL.MarketEngines.Model;
+using BtcJL.MarketEngines.TradeMgmt;
+using Localization;
+using MarketBrowser;
+using MarketViews;
+using MarketWebView;
+
+
+namespace App.Views
+{
+    internal partial class DesignerForm : Form
+    {
+        #region fields
+        private object marketArea;
+        private object marketAgent;
+        private object tickerPanel;
+        private object chartPanel;
+        private object agentListView;
+        private object depthFeed;
+        private int bidsMaxRows;
+        private int asksMaxRows;
+        private int scrollOffset;
+        private object pendingOrder;
+        private object statusBar;
+        private int depthScrollValue;
+        private IDictionary<TradePair, RadioButton> tradePairButtons;
+        private DateTime lastRefreshTime;
+        private object messageDialog;
+        private object refreshOrdersDelegate;
+        private object selectedTradePair;
+        private object marketAreaPresenter;
+        private object components;
+        private object defaultFocusControl;
+        private object control1;
+        private object frozenSecondAmountLabel;
+        private object freeSecondAmountLabel;
+        private object control2;
+        private object control3;
+        private object secondCurrencyLabel;
+        private object accountLabel;
+        private object control4;
+        private object control5;
+        private object depthPriceLabel;
+        private object control6;
+        private object buyFeeLabel;
+        private object control7;
+        private object buyTotalLabel;
+        private object control8;
+        private object buyButton;
+        private object orderGrid;
+        private object frozenFirstAmountLabel;
+        private object freeFirstAmountBox;
+        private object control9;
+        private object control10;
+        private object firstCurrencyLabel;
+        private object tradesGrid;
+        private object marketLabel;
+        private object sellButton;
+        private object sellTotalLabel;
+        private object control11;
+        private object sellFeeLabel;
+        private object control12;
+        private object freeFirstAmountLabel;
+        private object control13;
+        private object control14;
+        private object control15;
+        private object autoTradeToggle;
+        private object buyFormReady;
+        private object sellAutoToggle;
+        private object sellFormReady;
+        private object control16;
+        private object control17;
+        private object control18;
+        private object control19;
+        private object control20;
+        private object buyAmountInput;
+        private object buyAmountBox;
+        private object sellPriceInput;
+        private object sellAmountBox;
+        private object stateProvider;
+        private object control21;
+        private object failedState;
+        private object orderFilter;
+        private object closedState;
+        private object control22;
+        private object loadingState;
+        private object loadedState;
+        private object radBoxPanel;
+        private object refreshTimer;
+        private object control23;
+        private object bidsGrid;
+        private object asksGrid;
+        private object control24;
+        private object control25;
+        private object lastUpdatedLabel;
+        private object control26;
+        private object statusLabel;
+        private object control27;
+        private object submitButton;
+        private object buttonPanel;
+        private object infoPanel;
+        private object control28;
+        private object control29;
+        private object control30;
+        private object control31;
+        private object control32;
+        private object control33;
+        private object control34;
+        private object control35;
+        private object control36;
+        private object control37;
+        private object control38;
+        private object control39;
+        private object control40;
+        private object control41;
+        private object control42;
+        private object control43;
+        private object control44;
+        private object control45;
+        private object control46;
+        private object control47;
+        private object control48;
+        private object control49;
+        private object control50;
+        private object control51;
+        private object control52;
+        private object control53;
+        private object control54;
+        #endregion
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public DesignerForm(MarketArea area)
+        {
+            // Runs before any field is set, so it must not depend on this form's state.
+            TriggerEngineCycle();
+            // Buttons are cached per pair for the form's lifetime, so switching agents reuses the
+            // same RadioButton for a pair the agents share.
+            tradePairButtons = new Dictionary<TradePair, RadioButton>();
+            // Starts earlier than any real time, so the first comparison against it sees the form
+            // as never refreshed.
+            lastRefreshTime = DateTime.MinValue;
+            tg(this);
+            InitializeComponent();
+            marketArea = area;
+            refreshOrdersDelegate = new MarketOrdersHandler(SetOrderGridSource);
+            messageDialog = new StatusMessageHandler(ReportStatus);
+        }
+        #region event handler
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void OnTradePairClicked(object sender, EventArgs e)
+        {
+            IMarketAgent agent;
+            TradePair pair;
+            RadioButton radio = (RadioButton)sender;
+
+            // CheckedChanged fires for the button being unchecked as well, so only the newly
+            // checked one switches the market.
+            if (radio.Checked)
+            {
+                // Row limits and scroll offset start from zero for the new market.
+                bidsMaxRows = 0;
+                asksMaxRows = 0;
+                scrollOffset = 0;
+                // The key is the button name with its two-character prefix dropped.
+                agent = ((MarketArea)marketArea).GetMarketAgent( GetPairKey((RadioButton)sender) );
+                // No pair is passed, so SelectMarket gets only the agent.
+                pair = null;
+                SelectMarket(agent, pair);
+                PopulateTradePairButtons(agent);
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void InitializeComponents(object sender, EventArgs e)
+        {
+            StatusItem statusColumn;
+            string toolTipText;
+
+            ((Control)radBoxPanel).MouseEnter += new EventHandler(NoOpHandler);
+            ((Control)radBoxPanel).MouseLeave += new EventHandler(OnRefreshTick);
+            ((Control)refreshTimer).MouseWheel += new MouseEventHandler(OnMouseWheelScroll);
+            // Must run after the mouse handlers are attached.
+            RebuildMarketButtons();
+            ((DataGridView)bidsGrid).AutoGenerateColumns = false;
+            ((DataGridView)asksGrid).AutoGenerateColumns = false;
+            ((DataGridView)orderGrid).AutoGenerateColumns = false;
+            ((DataGridView)tradesGrid).AutoGenerateColumns = false;
+
+            statusColumn = new StatusItem();
+            statusColumn.Name = StringLookup.cpi(882);
+            statusColumn.HeaderText = StringLookup.cpi(920);
+            statusColumn.Text = StringLookup.cpi(928);
+            statusColumn.Width = 70;
+            ((DataGridView)orderGrid).Columns.Add(statusColumn);
+
+            // Both auto toggles share one tooltip text.
+            toolTipText = StringLookup.cpi(936);
+            ((ToolTip)infoPanel).SetToolTip((Control)autoTradeToggle, toolTipText);
+            ((ToolTip)infoPanel).SetToolTip((Control)sellAutoToggle, toolTipText);
+
+            // A Windows Forms timer ticks on the UI thread, so OnTimerTick can write to controls
+            // without Invoke.
+            pendingOrder = new Timer();
+            ((Timer)pendingOrder).Interval = 500;
+            ((Timer)pendingOrder).Tick += new EventHandler(OnTimerTick);
+            ((Timer)pendingOrder).Start();
+            // The handler is attached to a static event, so it keeps this form reachable until it
+            // is removed.
+            BtcJLContext.UserChanged += new EventHandler(OnUserChanged);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void OnUserChanged(object sender, EventArgs e)
+        {
+            RefreshControlStates();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void OnMouseWheelScroll(object sender, MouseEventArgs e)
+        {
+            ScrollProperties scroll = ((ScrollableControl)refreshTimer).VerticalScroll;
+            int value;
+            int direction;
+
+            // When the pair list fits without a scrollbar there is nothing to scroll.
+            if (!scroll.Visible) return;
+            // Wheel scrolling is handled only when the system wheel delta is above 90.
+            if (SystemInformation.MouseWheelScrollDelta <= 90) return;
+
+            // Wheel up (positive delta) moves toward Minimum, wheel down toward Maximum.
+            direction = e.Delta > 0 ? -1 : 1;
+            // Each notch moves 30 units from the stored position, e.g. 50 becomes 80 going down,
+            // and a Maximum of 70 clamps it to 70.
+            value = depthScrollValue + 30 * direction;
+            if (value <= scroll.Minimum)
+            {
+                value = scroll.Minimum;
+            }
+            else if (value >= scroll.Maximum)
+            {
+                value = scroll.Maximum;
+            }
+            scroll.Value = value;
+            // The position is kept here so the next notch steps from the clamped value rather than
+            // from the scrollbar.
+            depthScrollValue = value;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void OnRefreshTick(object sender, EventArgs e)
+        {
+            ((Control)defaultFocusControl).Focus();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void NoOpHandler(object sender, EventArgs e)
+        {
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void OnTimerTick(object sender, EventArgs e)
+        {
+            // Called every 500 ms, so each step redraws its area from whatever agent is current at
+            // that moment.
+            UpdateFeeLabels();
+            ShowTickerSummary();
+            RefreshOrderBook();
+            RefreshTrades();
+            UpdateBalances();
+            UpdateDepthPrice();
+            UpdateBuyTotals();
+            UpdateSellTotals();
+        }
+        #endregion
+        #region util methods
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private string LookupText(string key)
+        {
+            return (string)String.Concat(StringLookup.cpi(858), key);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private string GetPairKey(RadioButton radio)
+        {
+            // Relies on CreateTradePairButton prefixing Name with exactly two characters; a longer
+            // prefix would leave part of it in the key.
+            return (string)radio.Name.Substring(2);
+        }
+        #endregion
+        #region methods
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void UpdateAgentList()
+        {
+            // Does nothing before InitializeAgentGrid has created the control.
+            if (agentListView == null) return;
+
+            // The control receives either a one-element list or null, never an empty list.
+            if (marketAgent != null)
+            {
+                ((MarketBalanceControl)agentListView).SetMarketAgents(new List<IMarketAgent>() { (IMarketAgent)marketAgent });
+            }
+            else
+            {
+                ((MarketBalanceControl)agentListView).SetMarketAgents(null);
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void AddRefreshCounter(IMarketAgent agent, TradePair pair, int by)
+        {
+            // A missing agent or pair is a no-op.
+            if (agent == null || pair == null) return;
+
+            // Depth, trade and ticker counters for the pair all change by the same amount.
+            agent.DataRefreshFlagCounterDic.AddCounterValue(pair, DataRefreshFlagCounterDic.FlagCounterType.Depth, by);
+            agent.DataRefreshFlagCounterDic.AddCounterValue(pair, DataRefreshFlagCounterDic.FlagCounterType.Trade, by);
+            agent.DataRefreshFlagCounterDic.AddCounterValue(pair, DataRefreshFlagCounterDic.FlagCounterType.Ticker, by);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void UpdateFeeLabels()
+        {
+            // Both labels show the same placeholder until a logged-in agent with a market is
+            // selected.
+            if (!IsAgentAvailable() || ((IMarketAgent)marketAgent).Market == null)
+            {
+                ((Control)buyFeeLabel).Text = StringLookup.cpi(480);
+                ((Control)sellFeeLabel).Text = StringLookup.cpi(480);
+                return;
+            }
+
+            // The suffix depends on the fee type: one text for Percent, another for any other
+            // type.
+            if (((IMarketAgent)marketAgent).MarketSetting.BuyFeeRateType.Equals(MarketSetting.FeeRateType.Percent))
+            {
+                ((Control)buyFeeLabel).Text = String.Concat(((IMarketAgent)marketAgent).MarketSetting.BuyFeeRate.ToString(), StringLookup.cpi(866));
+            }
+            else
+            {
+                ((Control)buyFeeLabel).Text = String.Concat(((IMarketAgent)marketAgent).MarketSetting.BuyFeeRate.ToString(), StringLookup.cpi(874));
+            }
+
+            if (((IMarketAgent)marketAgent).MarketSetting.SellFeeRateType.Equals(MarketSetting.FeeRateType.Percent))
+            {
+                ((Control)sellFeeLabel).Text = String.Concat(((IMarketAgent)marketAgent).MarketSetting.SellFeeRate.ToString(), StringLookup.cpi(866));
+            }
+            else
+            {
+                ((Control)sellFeeLabel).Text = String.Concat(((IMarketAgent)marketAgent).MarketSetting.SellFeeRate.ToString(), StringLookup.cpi(874));
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void InitializeMainPanel()
+        {
+            // TopLevel must be false before the form is added to Controls, because Windows Forms
+            // rejects adding a top-level form as a child.
+            chartPanel = new BrowserForm();
+            ((Form)chartPanel).TopLevel = false;
+            ((Form)chartPanel).Dock = DockStyle.Fill;
+            ((Form)chartPanel).FormBorderStyle = FormBorderStyle.None;
+            ((Form)chartPanel).Show();
+            ((Control)loadingState).Controls.Add((Control)chartPanel);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void InitializeSidePanel()
+        {
+            tickerPanel = new MarketWindow();
+            ((Form)tickerPanel).TopLevel = false;
+            ((Form)tickerPanel).Dock = DockStyle.Fill;
+            ((Form)tickerPanel).FormBorderStyle = FormBorderStyle.None;
+            ((Form)tickerPanel).Show();
+            ((Control)closedState).Controls.Add((Control)tickerPanel);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void InitializeMarketOverview()
+        {
+            depthFeed = new MarketGridControl((MarketArea)marketArea);
+            ((Control)depthFeed).Dock = DockStyle.Fill;
+            ((Control)failedState).Controls.Add((Control)depthFeed);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void InitializeAgentGrid()
+        {
+            agentListView = new MarketBalanceControl((MarketArea)marketArea, null);
+            ((Control)agentListView).Dock = DockStyle.Fill;
+            ((Control)loadedState).Controls.Add((Control)agentListView);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private RadioButton CreateTradePairButton(TradePair pair)
+        {
+            RadioButton button;
+            RadioButton existing;
+
+            // A button is created once per pair; later calls return the cached one.
+            if (!tradePairButtons.ContainsKey(pair))
+            {
+                button = new RadioButton();
+                button.CheckedChanged += new EventHandler(OnMarketRadioChanged);
+                button.Text = pair.ToString();
+                button.Appearance = Appearance.Button;
+                button.FlatAppearance.CheckedBackColor = Color.SkyBlue;
+                button.FlatAppearance.MouseOverBackColor = Color.SkyBlue;
+                button.BackColor = Color.White;
+                button.Width = 65;
+                // Name carries the same prefix that LookupText adds to a key.
+                button.Name = String.Concat(StringLookup.cpi(858), pair.ToString());
+                button.FlatStyle = FlatStyle.Flat;
+                button.TextAlign = ContentAlignment.MiddleCenter;
+                tradePairButtons.Add(pair, button);
+            }
+            existing = tradePairButtons[pair];
+            // Every call unchecks the button, so the caller decides which pair ends up selected.
+            existing.Checked = false;
+            return existing;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void PopulateTradePairButtons(IMarketAgent agent)
+        {
+            RadioButton firstButton;
+            IList<TradePair> pairs;
+            RadioButton button;
+            int padding, rowHeight;
+            double pairsPerRow;
+            int rows;
+
+            ((Control)refreshTimer).Controls.Clear();
+            if (agent == null)
+            {
+                return;
+            }
+
+            firstButton = null;
+            pairs = agent.SupportedTradePairs;
+            using (IEnumerator<TradePair> enumerator = pairs.GetEnumerator())
+            {
+                while (enumerator.MoveNext())
+                {
+                    TradePair pair = enumerator.Current;
+                    // Both calls return the same cached button, so the variable and the added
+                    // control are one instance.
+                    button = CreateTradePairButton(pair);
+                    ((Control)refreshTimer).Controls.Add(CreateTradePairButton(pair));
+                    if (firstButton == null)
+                    {
+                        firstButton = button;
+                    }
+                }
+            }
+            padding = 20;
+            rowHeight = 30;
+            pairsPerRow = 7.0;
+            // At most three rows of seven pairs are sized for, e.g. 10 pairs give 2 rows and a
+            // height of 80, and 25 pairs cap at 3 rows and 110.
+            rows = Math.Min(3, (int)Math.Ceiling(pairs.Count / pairsPerRow));
+            ((Control)radBoxPanel).Height = rows * rowHeight + padding;
+            // Checked is set after every button is added; since each one was just unchecked, this
+            // always raises CheckedChanged for the first pair.
+            firstButton.Checked = true;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void ResetLayout()
+        {
+            if (IsAgentAvailable())
+            {
+                UpdateLoginStatus(null, null);
+            }
+            else
+            {
+                ((DataGridView)orderGrid).DataSource = null;
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool IsAgentAvailable()
+        {
+            // True only when an agent is set, its login status exists, and that status reports
+            // Available.
+            return marketAgent != null && ((IMarketAgent)marketAgent).StatusOfLogin != null && ((IMarketAgent)marketAgent).StatusOfLogin.Available;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using BtcJL.MarketEngines;
+using BtcJL.MarketEngines.Model;
+using Awesomium.Core;
+using Awesomium.Windows.Forms;
+using Newtonsoft.Json;
+using Localization;
+
+namespace MarketBrowser
+{
+    class BrowserForm : Form
+    {
+        private IContainer components;
+        private WebControl web_browser_control;
+
+        public BrowserForm()
+        {
+            InitializeComponent();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
+            if (disposing)
+            {
+                bool hasParentView = false;
+                if (web_browser_control != null)
+                    hasParentView = web_browser_control.ParentView != null;
+                if (web_browser_control != null)
+                    web_browser_control.Dispose();
+                if (!hasParentView)
+                    WebCore.Shutdown();
+            }
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new Container();
+            this.web_browser_control = new WebControl(this.components);
+            this.SuspendLayout();
+            this.web_browser_control.Dock = DockStyle.Fill;
+            this.web_browser_control.Location = new Point(0, 0);
+            this.web_browser_control.Size = new Size(672, 447);
+            this.web_browser_control.Source = new Uri(StringLookup.cpi(13546), UriKind.Absolute);
+            this.web_browser_control.TabIndex = 1;
+            this.web_browser_control.DocumentReady += new UrlEventHandler(this.web_browser_control_DocumentReady);
+            this.AutoScaleDimensions = new SizeF(6F, 12F);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(672, 447);
+            this.Controls.Add(this.web_browser_control);
+            this.Name = StringLookup.cpi(14772);
+            this.Text = StringLookup.cpi(4398);
+            this.FormClosing += new FormClosingEventHandler(this.BrowserForm_FormClosing);
+            this.FormClosed += new FormClosedEventHandler(this.BrowserForm_FormClosed);
+            this.Load += new EventHandler(this.BrowserForm_Load);
+            this.ResumeLayout(false);
+        }
+
+        public void NavigateToPair(Market m, TradePair tradepair)
+        {
+            string url = "";
+            if (m != null && tradepair != null)
+                url = RuleRegistry.ResolvePairText(m, tradepair);
+            // With no market, no pair, or no matching rule, the default start page is shown
+            // instead.
+            if (string.IsNullOrEmpty(url))
+                url = StringLookup.cpi(13546);
+
+            try
+            {
+                // Invoke runs the Source change on the UI thread, so this method can be called
+                // from other threads. Failures, including a malformed url in the Uri constructor,
+                // are logged rather than rethrown.
+                this.Invoke(new MethodInvoker(delegate()
+                {
+                    this.web_browser_control.Source = new Uri(url);
+                }));
+            }
+            catch (Exception e)
+            {
+                BtcJL.Utility.BtcJLLogger.Error(e.Message+"\r\n"+e.StackTrace);
+            }
+        }
+
+        private void web_browser_control_DocumentReady(object sender, UrlEventArgs e)
+        {
+            // DocumentReady can still arrive while the form or the view is being torn down.
+            // Running scripts then would touch a disposed control.
+            if (this.IsDisposed)
+                return;
+            if (!this.web_browser_control.IsLive)
+                return;
+            try
+            {
+                if (this.web_browser_control.Source == null)
+                    return;
+                string host = this.web_browser_control.Source.Host;
+                PairRuleBase rule = RuleRegistry.FindRule(host);
+                if (rule == null)
+                    return;
+                // Scripts run only on hosts that some rule claims. Other pages are left untouched.
+                rule.ApplyScripts(this.web_browser_control);
+                this.web_browser_control.Refresh();
+            }
+            catch (Exception ex)
+            {
+                BtcJL.Utility.BtcJLLogger.Error(ex.Message+"\r\n"+ex.StackTrace);
+            }
+        }
+
+        private void BrowserForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+        }
+
+        private void BrowserForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+        }
+
+        private void BrowserForm_Load(object sender, EventArgs e)
+        {
+            // WebCore.ResourceInterceptor is process-wide, so every view served by WebCore gets
+            // the extra header, not just this form's control.
+            HeaderResourceInterceptor interceptor = new HeaderResourceInterceptor();
+            WebCore.ResourceInterceptor = interceptor;
+        }
+
+        private abstract class PairRuleBase
+        {
+            public Dictionary<string, HashSet<TradePair>> Rules{get;set;}
+
+            public abstract string RuleKey { get; }
+
+            public abstract string TemplateText { get; }
+
+            public abstract List<string> ScriptUrls { get; }
+
+            public PairRuleBase()
+            {
+                Rules = new Dictionary<string,HashSet<TradePair>>();
+            }
+
+            /// <summary>
+            /// Duplicate entries in the comma list collapse into one pair because they go into a
+            /// HashSet. Registering the same market twice throws from Dictionary.Add.
+            /// </summary>
+            public void RegisterPairs(string market, string trades, string currency_flag)
+            {
+                string[] ts = trades.Split(',');
+                HashSet<TradePair> pairs = new HashSet<TradePair>();
+
+                for (int i = 0; i < ts.Length; i++)
+                {
+                    var t = ts[i];
+                    pairs.Add(TradePair.FromString(t, currency_flag));
+                }
+
+                Rules.Add(market, pairs);
+            }
+
+            /// <summary>
+            /// Returns "" when the market isn't registered or the pair isn't in its set. Callers
+            /// treat "" as no match.
+            /// </summary>
+            virtual public string GetPairRule(Market m, TradePair tradepair)
+            {
+                if (!Rules.ContainsKey(m.MarketCode.ToString()))
+                    return "";
+                if (!Rules[m.MarketCode].Contains(tradepair))
+                    return "";
+                return string.Format(StringLookup.cpi(14808), TemplateText, GetMarketLabel(m), tradepair.ToString("",true));
+            }
+
+            /// <summary>
+            /// Only the "huobi" market code is remapped; every other code is used unchanged.
+            /// </summary>
+            public string GetMarketLabel(Market m)
+            {
+                if (m.MarketCode=="huobi")
+                    return "huobi_btccny";
+                return m.MarketCode;
+            }
+
+            /// <summary>
+            /// Each script URL is evaluated in list order. A null result is skipped, otherwise a
+            /// member of the result is invoked with the result as its argument.
+            /// </summary>
+            public virtual void ApplyScripts(WebControl control)
+            {
+                foreach (string s in ScriptUrls)
+                {
+                    JSObject loader = (JSObject)control.ExecuteJavascriptWithResult(string.Format(StringLookup.cpi(14858), s));
+                    if (loader != null)
+                    {
+                        JSObject target = (JSObject)loader[StringLookup.cpi(13474)];
+                        target.Invoke(StringLookup.cpi(13448), loader);
+                    }
+                }
+            }
+        }
+
+        private class RuleRegistry
+        {
+            private static Dictionary<string, PairRuleBase> rules;
+
+            /// <summary>
+            /// Each rule is keyed by its own RuleKey. Dictionary.Add throws if two rules return the
+            /// same key, and that would fail the whole type initializer.
+            /// </summary>
+            static RuleRegistry()
+            {
+                rules = new Dictionary<string, PairRuleBase>();
+                ScriptedRule scripted = new ScriptedRule();
+                rules.Add(scripted.RuleKey, scripted);
+                MultiScriptRule multiScript = new MultiScriptRule();
+                rules.Add(multiScript.RuleKey, multiScript);
+                BtcCnyPairRule btcCny = new BtcCnyPairRule();
+                rules.Add(btcCny.RuleKey, btcCny);
+                LtcPairRule ltc = new LtcPairRule();
+                rules.Add(ltc.RuleKey, ltc);
+            }
+
+            /// <summary>
+            /// Matching is by substring, and the first rule in dictionary enumeration order wins. A
+            /// host containing several keys therefore resolves to whichever rule is enumerated
+            /// first.
+            /// </summary>
+            public static PairRuleBase FindRule(string host)
+            {
+                if (string.IsNullOrEmpty(host))
+                    return null;
+                foreach (PairRuleBase rule in rules.Values)
+                {
+                    if (host.Contains(rule.RuleKey))
+                        return rule;
+                }
+                return null;
+            }
+
+            /// <summary>
+            /// A rule keyed by the market code itself is tried first. After that every rule is
+            /// scanned, and the first non-empty text wins. An empty result means no rule knows this
+            /// market and pair.
+            /// </summary>
+            public static string ResolvePairText(Market m, TradePair tradepair)
+            {
+                string text = "";
+                if (rules.ContainsKey(m.MarketCode))
+                    text = rules[m.MarketCode].GetPairRule(m, tradepair);
+                if (!string.IsNullOrEmpty(text))
+                    return text;
+                foreach (PairRuleBase rule in rules.Values)
+                {
+                    text = rule.GetPairRule(m, tradepair);
+                    if (!string.IsNullOrEmpty(text))
+                        return text;
+                }
+                return "";
+            }
+        }
+
+        private class ScriptedRule : PairRuleBase
+        {
+            private List<string> scriptUrls;
+
+            public override string RuleKey
+            {
+                get { return StringLookup.cpi(15590); }
+            }
+
+            public override string TemplateText
+            {
+                get { return StringLookup.cpi(15606); }
+            }
+
+            public override List<string> ScriptUrls
+            {
+                get
+                {
+                    // The list is filled on the first read only, so repeated reads don't append
+                    // the same script again.
+                    if (scriptUrls.Count == 0)
+                        scriptUrls.Add(StringLookup.cpi(15666));
+                    return scriptUrls;
+                }
+            }
+
+            public override void ApplyScripts(WebControl control)
+            {
+                base.ApplyScripts(control);
+                // This runs after the base scripts, so anything they define on the page already
+                // exists here. The first element of the returned array is passed in.
+                JSObject page = (JSObject)control.ExecuteJavascriptWithResult(string.Format(StringLookup.cpi(14858), StringLookup.cpi(15696)));
+                if (page != null)
+                {
+                    JSValue[] items = (JSValue[])page[StringLookup.cpi(15712)];
+                    page.Invoke(StringLookup.cpi(13448), items[0]);
+                }
+            }
+        }
+
+        private class MultiScriptRule : PairRuleBase
+        {
+            private List<string> scriptUrls;
+
+            public override string RuleKey
+            {
+                get { return StringLookup.cpi(16146); }
+            }
+
+            public override string TemplateText
+            {
+                get { return StringLookup.cpi(16176); }
+            }
+
+            public override List<string> ScriptUrls
+            {
+                get
+                {
+                    // Both scripts are added in this order on the first read only. The base class
+                    // loads them in that same order.
+                    if (scriptUrls.Count == 0)
+                    {
+                        scriptUrls.Add(StringLookup.cpi(16248));
+                        scriptUrls.Add(StringLookup.cpi(15666));
+                    }
+                    return scriptUrls;
+                }
+            }
+
+            public override void ApplyScripts(WebControl control)
+            {
+                base.ApplyScripts(control);
+                JSObject page = (JSObject)control.ExecuteJavascriptWithResult(string.Format(StringLookup.cpi(14858), StringLookup.cpi(15696)));
+                if (page != null)
+                {
+                    // Element 1 is invoked before element 0. The array is read again before the
+                    // second call, so it reflects any change the first call made.
+                    JSValue[] secondItems = (JSValue[])page[StringLookup.cpi(15712)];
+                    page.Invoke(StringLookup.cpi(13448), secondItems[1]);
+                    JSValue[] firstItems = (JSValue[])page[StringLookup.cpi(15712)];
+                    page.Invoke(StringLookup.cpi(13448), firstItems[0]);
+                }
+            }
+        }
+
+        private class BtcCnyPairRule : PairRuleBase
+        {
+            private List<string> scriptUrls;
+
+            public override string RuleKey
+            {
+                get { return StringLookup.cpi(7336); }
+            }
+
+            public override string TemplateText
+            {
+                get { return StringLookup.cpi(16278); }
+            }
+
+            public override List<string> ScriptUrls
+            {
+                get { return scriptUrls; }
+            }
+
+            /// <summary>
+            /// This rule returns fixed texts for BTC/CNY and LTC/CNY without using TemplateText.
+            /// Any other registered pair gets "".
+            /// </summary>
+            public override string GetPairRule(Market m, TradePair tradepair)
+            {
+                if (!Rules.ContainsKey(m.MarketCode.ToString()))
+                    return "";
+                if (!Rules[m.MarketCode].Contains(tradepair))
+                    return "";
+                if (tradepair.FirstCurrency == CurrencyType.BTC && tradepair.SecondCurrency == CurrencyType.CNY)
+                    return StringLookup.cpi(16356);
+                if (tradepair.FirstCurrency == CurrencyType.LTC && tradepair.SecondCurrency == CurrencyType.CNY)
+                    return StringLookup.cpi(16490);
+                return "";
+            }
+        }
+
+        private class LtcPairRule : PairRuleBase
+        {
+            private List<string> scriptUrls;
+
+            public override string RuleKey
+            {
+                get { return StringLookup.cpi(15248); }
+            }
+
+            public override string TemplateText
+            {
+                get { return StringLookup.cpi(16622); }
+            }
+
+            public override List<string> ScriptUrls
+            {
+                get { return scriptUrls; }
+            }
+
+            /// <summary>
+            /// Unlike BtcCnyPairRule, this rule builds the result as TemplateText plus a per-pair
+            /// suffix.
+            /// </summary>
+            public override string GetPairRule(Market m, TradePair tradepair)
+            {
+                if (!Rules.ContainsKey(m.MarketCode.ToString()))
+                    return "";
+                if (!Rules[m.MarketCode].Contains(tradepair))
+                    return "";
+                if (tradepair.FirstCurrency == CurrencyType.BTC && tradepair.SecondCurrency == CurrencyType.CNY)
+                    return TemplateText + StringLookup.cpi(480);
+                if (tradepair.FirstCurrency == CurrencyType.LTC && tradepair.SecondCurrency == CurrencyType.CNY)
+                    return TemplateText + StringLookup.cpi(16726);
+                return "";
+            }
+        }
+
+        internal class HeaderResourceInterceptor : IResourceInterceptor
+        {
+            /// <summary>
+            /// Returning null lets the request proceed normally, now carrying the appended header.
+            /// </summary>
+            public ResourceResponse OnRequest(ResourceRequest request)
+            {
+                request.AppendExtraHeader(StringLookup.cpi(16732), StringLookup.cpi(16766));
+                return null;
+            }
+
+            /// <summary>
+            /// Returning false blocks no navigation.
+            /// </summary>
+            public bool OnFilterNavigation(NavigationRequest request)
+            {
+                return false;
+            }
+        }
+    }
+}
