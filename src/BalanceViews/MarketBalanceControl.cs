@@ -30,7 +30,7 @@ namespace BalanceViews
         private Label referCurrencyLabel;
         private Label localTotalLabel;
         private Label totalCaptionLabel;
-        private b.MarketGridModel balanceGrid;
+        private CellMerge.MarketGridModel balanceGrid;
         private DataGridViewTextBoxColumn marketColumn;
         private DataGridViewTextBoxColumn currencyColumn;
         private DataGridViewTextBoxColumn freeAmountColumn;
@@ -53,11 +53,11 @@ namespace BalanceViews
             // 40 px tall.
             balanceGrid.ColumnHeadersHeight = 40;
             balanceGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
-            balanceGrid.cww.Add(StringLookup.cpi(38));
-            // The dx calls take a start column, a span and a caption, so columns 1–3 and 4–5 share
-            // the two captions.
-            balanceGrid.dx(1, 3, StringLookup.cpi(62));
-            balanceGrid.dx(4, 2, StringLookup.cpi(70));
+            balanceGrid.MergeColumns.Add(StringLookup.cpi(38));
+            // The AddSpan calls take a start column, a span and a caption, so columns 1–3 and 4–5
+            // share the two captions.
+            balanceGrid.AddSpan(1, 3, StringLookup.cpi(62));
+            balanceGrid.AddSpan(4, 2, StringLookup.cpi(70));
             balanceTable = new DataTable();
             balanceTable.Columns.Add(StringLookup.cpi(38), Type.GetType(StringLookup.cpi(82)));
             balanceTable.Columns.Add(StringLookup.cpi(112), Type.GetType(StringLookup.cpi(82)));
@@ -320,7 +320,7 @@ namespace BalanceViews
             referCurrencyLabel = new Label();
             localTotalLabel = new Label();
             totalCaptionLabel = new Label();
-            balanceGrid = new b.MarketGridModel();
+            balanceGrid = new CellMerge.MarketGridModel();
             marketColumn = new DataGridViewTextBoxColumn();
             currencyColumn = new DataGridViewTextBoxColumn();
             freeAmountColumn = new DataGridViewTextBoxColumn();
@@ -411,8 +411,8 @@ namespace BalanceViews
             balanceGrid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             balanceGrid.Columns.AddRange(new DataGridViewColumn[] { marketColumn, currencyColumn, freeAmountColumn, frozenAmountColumn, localValueColumn, referValueColumn });
             balanceGrid.Location = new Point(3, 44);
-            balanceGrid.cwx = SystemColors.Control;
-            balanceGrid.cww = (List<string>)resources.GetObject(StringLookup.cpi(686));
+            balanceGrid.HeaderBackColor = SystemColors.Control;
+            balanceGrid.MergeColumns = (List<string>)resources.GetObject(StringLookup.cpi(686));
             balanceGrid.Name = StringLookup.cpi(752);
             balanceGrid.ReadOnly = true;
             balanceGrid.RowTemplate.Height = 23;

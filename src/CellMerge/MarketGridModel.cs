@@ -22,7 +22,6 @@ namespace CellMerge
             mergeColumns = new List<string>();
             spans = new Dictionary<int, MergeInfo>();
             headerBackColor = SystemColors.Control;
-            eh(this);
             InitializeComponent();
         }
 
@@ -352,6 +351,8 @@ namespace CellMerge
             ((ISupportInitialize)this).BeginInit();
             SuspendLayout();
             timer.Interval = 20;
+            timer.Tick += new EventHandler(OnTimerTick);
+            Scroll += new ScrollEventHandler(OnGridScroll);
             RowTemplate.Height = 23;
             ((ISupportInitialize)this).EndInit();
             ResumeLayout(false);

@@ -31,7 +31,6 @@ namespace Login
             // The static start-up work runs before InitializeComponent, so it has finished before
             // any control or string lookup in the designer code is used.
             LoginForm.InitializeApplication();
-            cih(this);
             this.InitializeComponent();
         }
 

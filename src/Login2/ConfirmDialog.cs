@@ -39,15 +39,23 @@ namespace Login2
         {
             Startup.cse();
 
-            PrepareForm(this);
-
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 从已打开的主窗口登录：不再打开第二个主窗口，也不显示测试账号按钮
+        /// </summary>
+        public ConfirmDialog(MarketForm mainForm) : this()
+        {
+            this.mainForm = mainForm;
         }
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (!isHiding)
             {
+                // Application.Exit raises FormClosing again for this form; the flag makes that pass return.
+                isHiding = true;
                 Application.Exit();
             }
         }
@@ -255,7 +263,10 @@ namespace Login2
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start(MarketForm.WebBaseUrl + StringLookup.cpi(7404));
+            using (Login3.LoginForm registerForm = new Login3.LoginForm())
+            {
+                registerForm.ShowDialog(this);
+            }
         }
 
         protected override void Dispose(bool disposing)

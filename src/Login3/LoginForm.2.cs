@@ -9,8 +9,10 @@ namespace Login3
 		{
 			/// <summary>
 			/// The token lives in a plain field behind get and set methods, not a property;
-			/// SetToken overwrites any earlier value, null included.
+			/// SetToken overwrites any earlier value, null included. It is sent with the
+			/// registration data.
 			/// </summary>
+			[Newtonsoft.Json.JsonProperty]
 			private string token;
 
 			public string UserId
@@ -45,7 +47,6 @@ namespace Login3
 			public Credentials()
 			{
 				Startup.cse();
-				InitializeInstance(this);
 			}
 		}
 	}

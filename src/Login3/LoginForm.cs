@@ -48,7 +48,6 @@ namespace Login3
 		public LoginForm()
 		{
 			Startup.cse();
-			InitializeInstance(this);
 			InitializeComponent();
 		}
 
@@ -124,6 +123,7 @@ namespace Login3
 			cancelButton.TabIndex = 45;
 			cancelButton.Text = StringLookup.cpi(7486);
 			cancelButton.UseVisualStyleBackColor = true;
+			cancelButton.DialogResult = DialogResult.Cancel;
 			registerButton.Font = new Font(StringLookup.cpi(2274), 16f, FontStyle.Regular, GraphicsUnit.Point, (byte)134);
 			registerButton.Location = new Point(137, 365);
 			registerButton.Margin = new Padding(2, 3, 2, 3);
@@ -242,11 +242,11 @@ namespace Login3
 			{
 				return;
 			}
-			GetRegistrationData();
-			string.Format(StringLookup.cpi(13854), StringLookup.cpi(13970));
+			string data = System.Web.HttpUtility.UrlEncode(GetRegistrationData());
+			string url = MarketTrading.MarketForm.WebBaseUrl + string.Format(StringLookup.cpi(13854), StringLookup.cpi(13970));
 			try
 			{
-				string response = WebPageGetter.GetWebPage(StringLookup.cpi(13988), StringLookup.cpi(5250));
+				string response = WebPageGetter.GetWebPage(url + StringLookup.cpi(13988) + data, StringLookup.cpi(5250));
 				// Parse throws on text that is not JSON, and a missing key yields null, which
 				// ToString or the bool cast turns into an exception; all of these end in the
 				// catch.

@@ -23,10 +23,9 @@ namespace MarketSettingsUi
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MarketPanel(BtcJL.MarketEngines.TradeMgmt.MarketArea marketArea)
         {
-            // These two calls stay ahead of InitializeComponent, which reads every caption and
+            // This call stays ahead of InitializeComponent, which reads every caption and
             // control Name through StringLookup.
             EnsureAppInitialized();
-            asc(this);
             InitializeComponent();
             this.marketArea = marketArea;
         }

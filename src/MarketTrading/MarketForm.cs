@@ -40,7 +40,6 @@ namespace MarketTrading
         public MarketForm()
         {
             Services.Startup.cse();
-            cbk(this);
 
             WebConfig webConfig = WebCore.Configuration;
             webConfig.PluginsPath =
@@ -349,8 +348,9 @@ namespace MarketTrading
 
         private void btnLogin_Click(object sender, EventArgs e)
         {
-            g.ConfirmDialog topForm = new g.ConfirmDialog(this);
+            Login2.ConfirmDialog topForm = new Login2.ConfirmDialog(this);
             topForm.ShowDialog();
+            topForm.Dispose();
         }
 
         private void MarketSettingViewShow()
@@ -411,7 +411,7 @@ namespace MarketTrading
         {
             this.Invoke(new MethodInvoker(delegate()
             {
-                h.WaitDialog ic = new h.WaitDialog(
+                Notifications.WaitDialog ic = new Notifications.WaitDialog(
                         new EventHandler<EventArgs>(
                         BtnCloseClickHandler), 30, Localization.StringLookup.cpi(21614), false, false);
 

@@ -28,7 +28,7 @@ namespace MarketViews
             this.chkExchangeRateLocalCurrency = new System.Windows.Forms.CheckBox();
             this.chkExchangeRateReferCurrency = new System.Windows.Forms.CheckBox();
             this.cmbMarketTagList = new System.Windows.Forms.ComboBox();
-            this.dgvMarketAreaExchangeRate = new b.MarketGridModel();
+            this.dgvMarketAreaExchangeRate = new CellMerge.MarketGridModel();
             this.col_Code = new System.Windows.Forms.DataGridViewLinkColumn();
             this.col_Last_Local = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.col_Last_Refer = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -140,8 +140,8 @@ namespace MarketViews
             dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
             this.dgvMarketAreaExchangeRate.DefaultCellStyle = dataGridViewCellStyle1;
             this.dgvMarketAreaExchangeRate.Location = new System.Drawing.Point(3, 37);
-            this.dgvMarketAreaExchangeRate.cwx = System.Drawing.SystemColors.Control;
-            this.dgvMarketAreaExchangeRate.cww = ((System.Collections.Generic.List<string>)(resources.GetObject(StringLookup.cpi(8656))));
+            this.dgvMarketAreaExchangeRate.HeaderBackColor = System.Drawing.SystemColors.Control;
+            this.dgvMarketAreaExchangeRate.MergeColumns = ((System.Collections.Generic.List<string>)(resources.GetObject(StringLookup.cpi(8656))));
             this.dgvMarketAreaExchangeRate.Name = StringLookup.cpi(8710);
             this.dgvMarketAreaExchangeRate.RowHeadersVisible = false;
             this.dgvMarketAreaExchangeRate.RowTemplate.Height = 23;
@@ -276,7 +276,7 @@ namespace MarketViews
         private System.Windows.Forms.CheckBox chkExchangeRateLocalCurrency;
         private System.Windows.Forms.CheckBox chkExchangeRateReferCurrency;
         private System.Windows.Forms.ComboBox cmbMarketTagList;
-        private b.MarketGridModel dgvMarketAreaExchangeRate;
+        private CellMerge.MarketGridModel dgvMarketAreaExchangeRate;
         private System.Windows.Forms.DataGridViewLinkColumn col_Code;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_Last_Local;
         private System.Windows.Forms.DataGridViewTextBoxColumn col_Last_Refer;

@@ -35,8 +35,6 @@ namespace MarketViews
 
             this.currencyTypeList = new List<CurrencyType>();
 
-            RegisterControl(this);
-
             InitializeComponent();
 
             this.marketArea = mga;
@@ -112,7 +110,7 @@ namespace MarketViews
             // The designer columns and any previous layout are dropped. The column set is rebuilt
             // from the checkbox states each time one of them changes.
             this.dgvMarketAreaExchangeRate.Columns.Clear();
-            this.dgvMarketAreaExchangeRate.dy();
+            this.dgvMarketAreaExchangeRate.ClearSpans();
             // The header height is fixed at 40 and resizing is turned off, in place of the
             // designer's auto-size setting.
             this.dgvMarketAreaExchangeRate.ColumnHeadersHeight = 40;
@@ -206,7 +204,7 @@ namespace MarketViews
             {
                 // Only groups with two or more columns reach this call, with the group's first
                 // index and width in columns.
-                this.dgvMarketAreaExchangeRate.dx(firstIndex, addedCount, groupHeader);
+                this.dgvMarketAreaExchangeRate.AddSpan(firstIndex, addedCount, groupHeader);
             }
             return addedCount;
         }

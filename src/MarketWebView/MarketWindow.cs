@@ -20,7 +20,6 @@ namespace MarketWebView
 		public MarketWindow()
 		{
 			MarketWindow.RunStartup();
-			ava(this);
 			this.InitializeComponent();
 			this.webControl.Source = new Uri(Environment.CurrentDirectory + Localization.StringLookup.cpi(12334));
 		}
@@ -253,6 +252,7 @@ namespace MarketWebView
 			this.webControl.Location = new Point(0, 0);
 			this.webControl.Size = new Size(722, 371);
 			this.webControl.TabIndex = 0;
+			this.webControl.DocumentReady += this.OnPageReady;
 			base.AutoScaleDimensions = new SizeF(6f, 12f);
 			base.AutoScaleMode = AutoScaleMode.Font;
 			base.ClientSize = new Size(722, 371);

@@ -16,7 +16,7 @@ namespace TradeUi
     /// </summary>
     internal partial class MarketTradeForm : Form
     {
-        private j.MarketPanel marketPanel;
+        private MarketSettingsUi.MarketPanel marketPanel;
         private MarketArea marketArea;
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.GroupBox groupBox1;
@@ -26,7 +26,6 @@ namespace TradeUi
         public MarketTradeForm(MarketArea marketArea)
         {
             Services.Startup.cse();
-            InitializeForm(this);
             this.marketArea = marketArea;
             InitializeComponent();
         }
@@ -39,7 +38,7 @@ namespace TradeUi
 
             // The panel must exist before DataSource is assigned below, because binding selects
             // the first item and raises SelectedIndexChanged, which pushes data into this panel.
-            marketPanel = new j.MarketPanel(marketArea);
+            marketPanel = new MarketSettingsUi.MarketPanel(marketArea);
             marketPanel.Dock = DockStyle.Fill;
             this.grpMarkets.Controls.Add(marketPanel);
 
@@ -66,7 +65,7 @@ namespace TradeUi
 
             this.grpMarkets.Text = StringLookup.cpi(1936) + market.MarketName;
 
-            this.marketPanel.arq(market, marketAccount, marketSetting);
+            this.marketPanel.PopulateFields(market, marketAccount, marketSetting);
         }
 
         private void lbxCurrentMarket_SelectedIndexChanged(object sender, EventArgs e)

@@ -12,13 +12,13 @@ namespace App.Views {
 				return;
 			}
 			MarketTicker ticker = marketAgent.MarketTickerDic[pair];
-			vm(Localization.StringLookup.cpi(1060), new object[] { marketAgent.Market.MarketCode, ticker.Last, ticker.Low, ticker.High, ticker.Volume, pair.SecondCurrency, pair.FirstCurrency, pair.ToString() });
+			SetTickerSummary(Localization.StringLookup.cpi(1060), new object[] { marketAgent.Market.MarketCode, ticker.Last, ticker.Low, ticker.High, ticker.Volume, pair.SecondCurrency, pair.FirstCurrency, pair.ToString() });
 		}
 
 		// Update balance and freeze labels.
 		void UpdateBalances() {
 			TradePair pair = selectedTradePair;
-			if (ri() && marketAgent.AccountInfo != null && pair != null) {
+			if (IsAgentAvailable() && marketAgent.AccountInfo != null && pair != null) {
 				secondCurrencyLabel.Text = pair.SecondCurrency.ToString();
 				freeSecondAmountLabel.Text = marketAgent.GetCurrencyFreeAmount(pair.SecondCurrency).ToString();
 				frozenSecondAmountLabel.Text = marketAgent.GetCurrencyFrozenAmount(pair.SecondCurrency).ToString();
@@ -37,7 +37,7 @@ namespace App.Views {
 
 		// Shows how much can be bought with the free balance at the current price.
 		void UpdateDepthPrice() {
-			if (!ri() || marketAgent.AccountInfo == null || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair)) {
+			if (!IsAgentAvailable() || marketAgent.AccountInfo == null || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair)) {
 				depthPriceLabel.Text = Localization.StringLookup.cpi(480);
 				return;
 			}
@@ -85,7 +85,7 @@ namespace App.Views {
 			if (o.Rows.Count <= n) {
 				return;
 			}
-			vt(o, n);
+			SetFirstDisplayedRow(o, n);
 		}
 
 		// Update depth grids and update labels.
@@ -112,7 +112,7 @@ namespace App.Views {
 					if (marketAgent.MarketTickerDic.ContainsKey(pair)) {
 						ticker = marketAgent.MarketTickerDic[pair];
 					}
-					vz(tickerPanel, depth, ticker, marketAgent.Market.MarketCode, selectedTradePair);
+					RenderDepthChart(tickerPanel, depth, ticker, marketAgent.Market.MarketCode, selectedTradePair);
 					lastRefreshTime = DateTime.Now;
 				}
 			} else {
@@ -121,7 +121,7 @@ namespace App.Views {
 				lastUpdatedLabel.Text = "";
 				statusLabel.Text = "";
 				if (tickerPanel != null) {
-					vz(tickerPanel, null, null, "", null);
+					RenderDepthChart(tickerPanel, null, null, "", null);
 				}
 				lastRefreshTime = DateTime.MinValue;
 			}
@@ -129,7 +129,7 @@ namespace App.Views {
 
 		// Update sell price and total fields.
 		void UpdateSellTotals() {
-			if (!ri() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
+			if (!IsAgentAvailable() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
 				if (sellAutoToggle.Checked) {
 					sellPriceInput.Text = Localization.StringLookup.cpi(480);
 				}
@@ -158,7 +158,7 @@ namespace App.Views {
 
 		// Update buy price and total fields.
 		void UpdateBuyTotals() {
-			if (!ri() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
+			if (!IsAgentAvailable() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
 				// Placeholders are only written in auto mode, so a price the user typed by hand is
 				// left alone.
 				if (autoTradeToggle.Checked) {
@@ -191,14 +191,14 @@ namespace App.Views {
 			foreach (var agent in marketArea.MarketAgentList) {
 				Market market = agent.Market;
 				RadioButton button = new RadioButton();
-				ur(button, new EventHandler(qp));
+				AddCheckedChangedHandler(button, new EventHandler(OnTradePairClicked));
 				button.Text = market.MarketName;
 				button.Appearance = Appearance.Button;
-				uv(button.FlatAppearance, uu());
-				uw(button.FlatAppearance, uu());
-				uy(button, ux());
+				SetCheckedBackColor(button.FlatAppearance, GetSkyBlueColor());
+				SetMouseOverBackColor(button.FlatAppearance, GetSkyBlueColor());
+				SetBackColor(button, GetWhiteColor());
 				button.Width = 75;
-				va(button, qq(market.MarketCode));
+				SetControlName(button, LookupText(market.MarketCode));
 				button.FlatStyle = FlatStyle.Flat;
 				button.TextAlign = global::System.Drawing.ContentAlignment.MiddleCenter;
 				buttonPanel.Controls.Add(button);
@@ -219,7 +219,7 @@ namespace App.Views {
 		}
 
 		void ReportStatus(string o) {
-			wb(o);
+			ShowMessageBox(o);
 		}
 	}
 }

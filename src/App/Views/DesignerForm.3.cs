@@ -22,17 +22,17 @@ namespace App.Views
             string orderType = order.Type;
             // Sell, buy and cancel are matched in this order. An unknown or null type sends
             // nothing, so success stays false and the failure message is shown.
-            if (orderType != null && tn(orderType, Localization.StringLookup.cpi(1186)))
+            if (orderType != null && IsSameText(orderType, Localization.StringLookup.cpi(1186)))
             {
                 success = agent.Sell(order);
                 action = Localization.StringLookup.cpi(1222);
             }
-            else if (orderType != null && tn(orderType, Localization.StringLookup.cpi(1196)))
+            else if (orderType != null && IsSameText(orderType, Localization.StringLookup.cpi(1196)))
             {
                 success = agent.Buy(order);
                 action = Localization.StringLookup.cpi(1234);
             }
-            else if (orderType != null && tn(orderType, Localization.StringLookup.cpi(1206)))
+            else if (orderType != null && IsSameText(orderType, Localization.StringLookup.cpi(1206)))
             {
                 success = agent.Cancel(order);
                 action = Localization.StringLookup.cpi(1246);
@@ -44,7 +44,7 @@ namespace App.Views
 
             if (success)
             {
-                ShowMessage((string)tk(action, Localization.StringLookup.cpi(1258)));
+                ShowMessage((string)ConcatText(action, Localization.StringLookup.cpi(1258)));
             }
             else
             {
@@ -52,21 +52,21 @@ namespace App.Views
                 // The type is read again so the error is taken from the status object of the same
                 // operation that was attempted.
                 orderType = order.Type;
-                if (orderType != null && tn(orderType, Localization.StringLookup.cpi(1186)))
+                if (orderType != null && IsSameText(orderType, Localization.StringLookup.cpi(1186)))
                 {
                     if (agent.StatusOfSellOrder != null && agent.StatusOfSellOrder.LastErrorMsg != null)
                     {
                         error = agent.StatusOfSellOrder.LastErrorMsg.Message;
                     }
                 }
-                else if (orderType != null && tn(orderType, Localization.StringLookup.cpi(1196)))
+                else if (orderType != null && IsSameText(orderType, Localization.StringLookup.cpi(1196)))
                 {
                     if (agent.StatusOfBuyOrder != null && agent.StatusOfBuyOrder.LastErrorMsg != null)
                     {
                         error = agent.StatusOfBuyOrder.LastErrorMsg.Message;
                     }
                 }
-                else if (orderType != null && tn(orderType, Localization.StringLookup.cpi(1206)))
+                else if (orderType != null && IsSameText(orderType, Localization.StringLookup.cpi(1206)))
                 {
                     if (agent.StatusOfCancelOrder != null && agent.StatusOfCancelOrder.LastErrorMsg != null)
                     {
@@ -75,8 +75,8 @@ namespace App.Views
                 }
                 // An empty agent error adds no detail text, and the failure message is built from
                 // the action alone.
-                error = wc(error) ? "" : (string)tk(Localization.StringLookup.cpi(1266), error);
-                ShowMessage((string)vw(action, Localization.StringLookup.cpi(1272), error));
+                error = IsEmptyText(error) ? "" : (string)ConcatText(Localization.StringLookup.cpi(1266), error);
+                ShowMessage((string)ConcatText(action, Localization.StringLookup.cpi(1272), error));
             }
             // A null sender keeps UpdateLoginStatus from showing its warnings, so a finished
             // background order never raises a login prompt. It only queues an order refresh when
@@ -94,46 +94,46 @@ namespace App.Views
             // failed check shows one message and stops.
             if (this.marketAgent == null || ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Status != BtcJL.Utility.AutoJobStatus.Running)
             {
-                wb(Localization.StringLookup.cpi(1280));
+                ShowMessageBox(Localization.StringLookup.cpi(1280));
                 return false;
             }
             if (((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).StatusOfLogin == null || !((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).StatusOfLogin.Available)
             {
-                wb(Localization.StringLookup.cpi(1312));
+                ShowMessageBox(Localization.StringLookup.cpi(1312));
                 return false;
             }
             if (this.selectedTradePair == null)
             {
-                wb(Localization.StringLookup.cpi(1344));
+                ShowMessageBox(Localization.StringLookup.cpi(1344));
                 return false;
             }
             double num = 0.0;
             // The price field is checked only when the buyFormReady test passes. The amount is
             // always checked, and the price error takes priority over the amount error.
-            if (tj(this.buyFormReady))
+            if (IsRadioChecked(this.buyFormReady))
             {
-                if (!double.TryParse((string)vn(this.buyAmountBox), out num))
+                if (!double.TryParse((string)GetControlText(this.buyAmountBox), out num))
                 {
-                    wb(Localization.StringLookup.cpi(1376));
+                    ShowMessageBox(Localization.StringLookup.cpi(1376));
                     return false;
                 }
                 if (num <= 0.0)
                 {
-                    wb(Localization.StringLookup.cpi(1376));
+                    ShowMessageBox(Localization.StringLookup.cpi(1376));
                     return false;
                 }
             }
             // The value is reset so a failed parse of the amount never leaves the price value
             // behind.
             num = 0.0;
-            if (!double.TryParse((string)vn(this.buyAmountInput), out num))
+            if (!double.TryParse((string)GetControlText(this.buyAmountInput), out num))
             {
-                wb(Localization.StringLookup.cpi(1416));
+                ShowMessageBox(Localization.StringLookup.cpi(1416));
                 return false;
             }
             if (num <= 0.0)
             {
-                wb(Localization.StringLookup.cpi(1416));
+                ShowMessageBox(Localization.StringLookup.cpi(1416));
                 return false;
             }
             return true;
@@ -150,10 +150,10 @@ namespace App.Views
             order.TradePair = (BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair;
             order.Type = Localization.StringLookup.cpi(1196);
             // ValidateBuyOrder has already checked that this field parses as a positive double.
-            order.AmountOriginal = wd(vo(vn(this.buyAmountInput)));
+            order.AmountOriginal = ParseDouble(TrimText(GetControlText(this.buyAmountInput)));
             order.DealPrice = order.Price;
             order.Amount = new double?(order.AmountOriginal);
-            if (tj(this.autoTradeToggle))
+            if (IsRadioChecked(this.autoTradeToggle))
             {
                 double safePrice = 0.0;
                 int depth = 0;
@@ -163,13 +163,13 @@ namespace App.Views
             }
             else
             {
-                order.Price = wd(vn(this.buyAmountBox));
+                order.Price = ParseDouble(GetControlText(this.buyAmountBox));
             }
             // A zero or negative price is rejected, whether it was typed or returned by the
             // safe-price lookup.
             if (order.Price <= 0.0)
             {
-                wb(Localization.StringLookup.cpi(1456));
+                ShowMessageBox(Localization.StringLookup.cpi(1456));
                 return;
             }
             // The buy must be covered by the free balance of the quote currency, fee included. For
@@ -177,10 +177,10 @@ namespace App.Views
             // must not exceed GetCurrencyFreeAmount(SecondCurrency).
             if (order.AmountOriginal * order.Price + ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).GetBuyFee(order.AmountOriginal * order.Price) > ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).GetCurrencyFreeAmount(((BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair).SecondCurrency))
             {
-                wb(Localization.StringLookup.cpi(1476));
+                ShowMessageBox(Localization.StringLookup.cpi(1476));
                 return;
             }
-            we(new WaitCallback(this.ExecuteOrder), order);
+            QueueWork(new WaitCallback(this.ExecuteOrder), order);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -190,39 +190,39 @@ namespace App.Views
             // failed check shows one message and stops.
             if (this.marketAgent == null || ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Status != BtcJL.Utility.AutoJobStatus.Running)
             {
-                wb(Localization.StringLookup.cpi(1280));
+                ShowMessageBox(Localization.StringLookup.cpi(1280));
                 return false;
             }
             if (((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).StatusOfLogin == null || !((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).StatusOfLogin.Available)
             {
-                wb(Localization.StringLookup.cpi(1312));
+                ShowMessageBox(Localization.StringLookup.cpi(1312));
                 return false;
             }
             double num = 0.0;
             // The price field is checked only when the sellFormReady test passes. The amount is
             // always checked afterwards.
-            if (tj(this.sellFormReady))
+            if (IsRadioChecked(this.sellFormReady))
             {
-                if (!double.TryParse((string)vn(this.sellPriceInput), out num))
+                if (!double.TryParse((string)GetControlText(this.sellPriceInput), out num))
                 {
-                    wb(Localization.StringLookup.cpi(1506));
+                    ShowMessageBox(Localization.StringLookup.cpi(1506));
                     return false;
                 }
                 if (num <= 0.0)
                 {
-                    wb(Localization.StringLookup.cpi(1506));
+                    ShowMessageBox(Localization.StringLookup.cpi(1506));
                     return false;
                 }
             }
             num = 0.0;
-            if (!double.TryParse((string)vn(this.sellAmountBox), out num))
+            if (!double.TryParse((string)GetControlText(this.sellAmountBox), out num))
             {
-                wb(Localization.StringLookup.cpi(1546));
+                ShowMessageBox(Localization.StringLookup.cpi(1546));
                 return false;
             }
             if (num <= 0.0)
             {
-                wb(Localization.StringLookup.cpi(1546));
+                ShowMessageBox(Localization.StringLookup.cpi(1546));
                 return false;
             }
             return true;
@@ -239,10 +239,10 @@ namespace App.Views
             order.Type = Localization.StringLookup.cpi(1186);
             order.TradePair = (BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair;
             // ValidateSellOrder has already checked that this field parses as a positive double.
-            order.AmountOriginal = wd(vo(vn(this.sellAmountBox)));
+            order.AmountOriginal = ParseDouble(TrimText(GetControlText(this.sellAmountBox)));
             order.DealPrice = order.Price;
             order.Amount = new double?(order.AmountOriginal);
-            if (tj(this.sellAutoToggle))
+            if (IsRadioChecked(this.sellAutoToggle))
             {
                 double safePrice = 0.0;
                 int depth = 0;
@@ -252,59 +252,59 @@ namespace App.Views
             }
             else
             {
-                order.Price = wd(vn(this.sellPriceInput));
+                order.Price = ParseDouble(GetControlText(this.sellPriceInput));
             }
             if (order.Price <= 0.0)
             {
-                wb(Localization.StringLookup.cpi(1456));
+                ShowMessageBox(Localization.StringLookup.cpi(1456));
                 return;
             }
             // A sell is limited by the free amount of the base currency only. No fee is added on
             // this side.
             if (order.AmountOriginal > ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).AccountInfo.GetFreeAmount(((BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair).FirstCurrency))
             {
-                wb(wf(Localization.StringLookup.cpi(1586), ((BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair).FirstCurrency));
+                ShowMessageBox(FormatText(Localization.StringLookup.cpi(1586), ((BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair).FirstCurrency));
                 return;
             }
-            we(new WaitCallback(this.ExecuteOrder), order);
+            QueueWork(new WaitCallback(this.ExecuteOrder), order);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToggleBuyControls(object sender, EventArgs e)
         {
-            wg(this.buyAmountBox, tj(this.autoTradeToggle));
+            SetTextBoxReadOnly(this.buyAmountBox, IsRadioChecked(this.autoTradeToggle));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToggleSellControls(object sender, EventArgs e)
         {
-            wg(this.sellPriceInput, tj(this.sellAutoToggle));
+            SetTextBoxReadOnly(this.sellPriceInput, IsRadioChecked(this.sellAutoToggle));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FormatBuyRowNumber(object sender, DataGridViewCellFormattingEventArgs e)
         {
-            if (wh(e) == 0)
+            if (GetFormattingColumnIndex(e) == 0)
             {
                 // Rows are shown numbered from 1, so row index 0 displays as 1.
-                wj(e, tk(Localization.StringLookup.cpi(1622), (wi(e) + 1).ToString()));
+                SetFormattingValue(e, ConcatText(Localization.StringLookup.cpi(1622), (GetFormattingRowIndex(e) + 1).ToString()));
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FormatSellRowNumber(object sender, DataGridViewCellFormattingEventArgs e)
         {
-            if (wh(e) == 0)
+            if (GetFormattingColumnIndex(e) == 0)
             {
                 // Rows are shown numbered from 1, so row index 0 displays as 1.
-                wj(e, tk(Localization.StringLookup.cpi(1628), (wi(e) + 1).ToString()));
+                SetFormattingValue(e, ConcatText(Localization.StringLookup.cpi(1628), (GetFormattingRowIndex(e) + 1).ToString()));
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnOrderGridScroll(object sender, ScrollEventArgs e)
         {
-            this.scrollOffset = wk(e);
+            this.scrollOffset = GetScrollNewValue(e);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -319,15 +319,15 @@ namespace App.Views
             // The market code is read before and after the fetch, and the two values are compared.
             // This decides whether the fetched orders are handed to refreshOrdersDelegate.
             string marketCode = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Market.MarketCode;
-            IList<BtcJL.MarketEngines.Model.MarketOrder> orders = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).GetOrders(wl(this.orderFilter), (BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair);
+            IList<BtcJL.MarketEngines.Model.MarketOrder> orders = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).GetOrders(GetOrderFilter(this.orderFilter), (BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair);
             string currentMarketCode = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Market.MarketCode;
-            if (wm(marketCode, currentMarketCode))
+            if (IsDifferentText(marketCode, currentMarketCode))
             {
                 return;
             }
             // The list is handed over through refreshOrdersDelegate instead of being bound here on
             // the worker thread.
-            wa(this, this.refreshOrdersDelegate, new object[] { orders });
+            InvokeOnControl(this, this.refreshOrdersDelegate, new object[] { orders });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -339,19 +339,19 @@ namespace App.Views
             {
                 if (sender != null)
                 {
-                    wb(Localization.StringLookup.cpi(1634));
+                    ShowMessageBox(Localization.StringLookup.cpi(1634));
                 }
                 return;
             }
             // Orders are refreshed only while the login status reports available.
             if (((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).StatusOfLogin != null && ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).StatusOfLogin.Available)
             {
-                wn(new WaitCallback(this.RefreshOrders));
+                QueueWork(new WaitCallback(this.RefreshOrders));
                 return;
             }
             if (sender != null)
             {
-                wb(Localization.StringLookup.cpi(1670));
+                ShowMessageBox(Localization.StringLookup.cpi(1670));
             }
         }
 
@@ -359,25 +359,25 @@ namespace App.Views
         private void PaintOrderCell(object sender, DataGridViewCellPaintingEventArgs e)
         {
             // A negative row index is skipped before any row or cell lookup uses it.
-            if (wo(e) < 0)
+            if (GetPaintingRowIndex(e) < 0)
             {
                 return;
             }
-            if (!tn(wr(wq(tx(this.orderGrid), wp(e))), Localization.StringLookup.cpi(882)))
+            if (!IsSameText(GetColumnName(GetColumnAt(GetGridColumns(this.orderGrid), GetPaintingColumnIndex(e))), Localization.StringLookup.cpi(882)))
             {
                 return;
             }
-            App.Cells.TemplateButtonCell buttonCell = (App.Cells.TemplateButtonCell)wu(wt(ws(vr(this.orderGrid), wo(e))), Localization.StringLookup.cpi(882));
-            DataGridViewTextBoxCell statusCell = (DataGridViewTextBoxCell)wu(wt(ws(vr(this.orderGrid), wo(e))), Localization.StringLookup.cpi(1706));
+            App.Cells.TemplateButtonCell buttonCell = (App.Cells.TemplateButtonCell)GetCellByName(GetRowCells(GetRowAt(GetGridRows(this.orderGrid), GetPaintingRowIndex(e))), Localization.StringLookup.cpi(882));
+            DataGridViewTextBoxCell statusCell = (DataGridViewTextBoxCell)GetCellByName(GetRowCells(GetRowAt(GetGridRows(this.orderGrid), GetPaintingRowIndex(e))), Localization.StringLookup.cpi(1706));
             // Rows without a status value leave the button cell untouched.
-            if (wv(statusCell) == null)
+            if (GetCellValue(statusCell) == null)
             {
                 return;
             }
             // The button state depends on whether the status text matches either of two looked-up
             // values.
-            ww(buttonCell, tn(wv(statusCell).ToString(), Localization.StringLookup.cpi(1738)) || tn(wv(statusCell).ToString(), Localization.StringLookup.cpi(1750)));
-            wx(buttonCell, Localization.StringLookup.cpi(928));
+            SetCellHighlighted(buttonCell, IsSameText(GetCellValue(statusCell).ToString(), Localization.StringLookup.cpi(1738)) || IsSameText(GetCellValue(statusCell).ToString(), Localization.StringLookup.cpi(1750)));
+            SetCellValue(buttonCell, Localization.StringLookup.cpi(928));
         }
 
         #endregion

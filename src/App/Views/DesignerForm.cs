@@ -19,8 +19,8 @@ namespace App.Views
     internal partial class DesignerForm : Form
     {
         #region fields
-        private object marketArea;
-        private object marketAgent;
+        private MarketArea marketArea;
+        private IMarketAgent marketAgent;
         private object tickerPanel;
         private object chartPanel;
         private object agentListView;
@@ -33,58 +33,58 @@ namespace App.Views
         private int depthScrollValue;
         private IDictionary<TradePair, RadioButton> tradePairButtons;
         private DateTime lastRefreshTime;
-        private object messageDialog;
+        private StatusMessageHandler messageDialog;
         private object refreshOrdersDelegate;
-        private object selectedTradePair;
+        private TradePair selectedTradePair;
         private object marketAreaPresenter;
-        private object components;
+        private System.ComponentModel.IContainer components;
         private object defaultFocusControl;
         private object control1;
-        private object frozenSecondAmountLabel;
-        private object freeSecondAmountLabel;
+        private Label frozenSecondAmountLabel;
+        private Label freeSecondAmountLabel;
         private object control2;
         private object control3;
-        private object secondCurrencyLabel;
+        private Label secondCurrencyLabel;
         private object accountLabel;
         private object control4;
         private object control5;
-        private object depthPriceLabel;
+        private Label depthPriceLabel;
         private object control6;
         private object buyFeeLabel;
         private object control7;
-        private object buyTotalLabel;
+        private Label buyTotalLabel;
         private object control8;
         private object buyButton;
         private object orderGrid;
-        private object frozenFirstAmountLabel;
-        private object freeFirstAmountBox;
+        private Label frozenFirstAmountLabel;
+        private Label freeFirstAmountBox;
         private object control9;
         private object control10;
-        private object firstCurrencyLabel;
-        private object tradesGrid;
+        private Label firstCurrencyLabel;
+        private DataGridView tradesGrid;
         private object marketLabel;
         private object sellButton;
-        private object sellTotalLabel;
+        private Label sellTotalLabel;
         private object control11;
         private object sellFeeLabel;
         private object control12;
-        private object freeFirstAmountLabel;
+        private Label freeFirstAmountLabel;
         private object control13;
         private object control14;
         private object control15;
-        private object autoTradeToggle;
+        private RadioButton autoTradeToggle;
         private object buyFormReady;
-        private object sellAutoToggle;
+        private RadioButton sellAutoToggle;
         private object sellFormReady;
         private object control16;
         private object control17;
         private object control18;
         private object control19;
         private object control20;
-        private object buyAmountInput;
-        private object buyAmountBox;
-        private object sellPriceInput;
-        private object sellAmountBox;
+        private TextBox buyAmountInput;
+        private TextBox buyAmountBox;
+        private TextBox sellPriceInput;
+        private TextBox sellAmountBox;
         private object stateProvider;
         private object control21;
         private object failedState;
@@ -96,16 +96,16 @@ namespace App.Views
         private object radBoxPanel;
         private object refreshTimer;
         private object control23;
-        private object bidsGrid;
-        private object asksGrid;
+        private DataGridView bidsGrid;
+        private DataGridView asksGrid;
         private object control24;
         private object control25;
-        private object lastUpdatedLabel;
+        private Label lastUpdatedLabel;
         private object control26;
-        private object statusLabel;
+        private Label statusLabel;
         private object control27;
         private object submitButton;
-        private object buttonPanel;
+        private FlowLayoutPanel buttonPanel;
         private object infoPanel;
         private object control28;
         private object control29;
@@ -146,7 +146,6 @@ namespace App.Views
             // Starts earlier than any real time, so the first comparison against it sees the form
             // as never refreshed.
             lastRefreshTime = DateTime.MinValue;
-            tg(this);
             InitializeComponent();
             marketArea = area;
             refreshOrdersDelegate = new MarketOrdersHandler(SetOrderGridSource);
@@ -179,7 +178,7 @@ namespace App.Views
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeComponents(object sender, EventArgs e)
         {
-            StatusItem statusColumn;
+            TemplateButtonColumn statusColumn;
             string toolTipText;
 
             ((Control)radBoxPanel).MouseEnter += new EventHandler(NoOpHandler);
@@ -192,7 +191,7 @@ namespace App.Views
             ((DataGridView)orderGrid).AutoGenerateColumns = false;
             ((DataGridView)tradesGrid).AutoGenerateColumns = false;
 
-            statusColumn = new StatusItem();
+            statusColumn = new TemplateButtonColumn();
             statusColumn.Name = StringLookup.cpi(882);
             statusColumn.HeaderText = StringLookup.cpi(920);
             statusColumn.Text = StringLookup.cpi(928);

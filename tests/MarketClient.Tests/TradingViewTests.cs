@@ -1,0 +1,180 @@
+// Tests of the trading view (job 11) and its order rules, against the stand-in exchange.
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using App.Views;
+using BtcJL.Business;
+using BtcJL.Common;
+using BtcJL.MarketEngines.MarketAgent;
+using BtcJL.MarketEngines.Model;
+using BtcJL.MarketEngines.TradeMgmt;
+using Localization;
+using Xunit;
+
+public class TradingViewTests
+{
+    private static readonly TradePair BtcCny = TradePair.FromString("BTC/CNY");
+
+    /// <summary>
+    /// Opens the view over one running key-based market whose account holds the stand-in's demo keys
+    /// (or none), waits until its depth shows (and, with keys, the sign-in and balances), runs body.
+    /// </summary>
+    private static void WithView(bool withKeys, Action<DesignerForm, IMarketAgent> body)
+    {
+        TestSupport.StartServer();
+        TestSupport.RunSta(() =>
+        {
+            UserInfo user = BtcJLContext.CurUser;
+            MarketAccount account = new MarketAccount { MarketCode = "btcstar", User = user };
+            if (withKeys)
+            {
+                account.AccessKey = user.EnText("demo-key");
+                account.SecretKey = user.EnText("demo-secret");
+            }
+            MarketArea.IsMainFrameClosed = false;
+            MarketArea area = new MarketArea();
+            IMarketAgent agent = MarketAgentFactory.NewMarketAgent(MarketDS.GetMarketFromCache("btcstar"), account,
+                MarketSettingDS.GetMarketSettingFromCache("btcstar", user.UserId), area, null);
+            area.AddMarketAgent(agent);
+            area.Start();
+            DesignerForm form = new DesignerForm(area);
+            form.Show();
+            try
+            {
+                DataGridView bids = TestSupport.Get<DataGridView>(form, "bidsGrid"), trades = TestSupport.Get<DataGridView>(form, "tradesGrid");
+                Assert.True(TestSupport.WaitFor(() => bids.Rows.Count > 0 && trades.Rows.Count > 0 && (!withKeys || agent.AccountInfo != null)));
+                body(form, agent);
+            }
+            finally
+            {
+                // Lets an order refresh still in flight reach the form before it closes.
+                TestSupport.WaitFor(() => false, 1000);
+                form.Close();
+                area.Stop(true);
+            }
+        });
+    }
+
+    private static void Type(DesignerForm form, string box, string text)
+    {
+        TestSupport.Get<TextBox>(form, box).Text = text;
+    }
+
+    private static string Click(DesignerForm form, string handler)
+    {
+        TestSupport.MessageTexts.Clear();
+        TestSupport.Call(form, handler, null, EventArgs.Empty);
+        return TestSupport.LastMessage;
+    }
+
+    [Fact]
+    public void BuyAtManualPriceReachesStandInAndIsCancelledFromItsButton()
+    {
+        WithView(true, (form, agent) =>
+        {
+            DataGridView orders = TestSupport.Get<DataGridView>(form, "orderGrid");
+            double price = Math.Round(agent.MarketDepthDic[BtcCny].Bids[0].Price - 100, 2);
+            Type(form, "buyAmountBox", price.ToString());
+            Type(form, "buyAmountInput", "0.01");
+            Click(form, "OnBuyClick");
+            Assert.True(TestSupport.WaitFor(() => TestSupport.LastMessage != null));
+            Assert.Equal(StringLookup.cpi(1234) + StringLookup.cpi(1258), TestSupport.LastMessage);
+
+            // The order list refreshes with the open order; its cancel button cancels it on the stand-in.
+            Func<int> row = () => orders.Rows.Cast<DataGridViewRow>().ToList().FindIndex(r => ((MarketOrder)r.DataBoundItem).Price == price);
+            Assert.True(TestSupport.WaitFor(() => row() >= 0));
+            string id = ((MarketOrder)orders.Rows[row()].DataBoundItem).OrderId;
+            int button = orders.Columns[StringLookup.cpi(882)].Index;
+            TestSupport.MessageTexts.Clear();
+            orders.CurrentCell = orders.Rows[row()].Cells[button];
+            TestSupport.Call(form, "HandleOrderGridCellClick", null, new DataGridViewCellEventArgs(button, row()));
+            Assert.True(TestSupport.WaitFor(() => TestSupport.LastMessage != null));
+            Assert.Equal(StringLookup.cpi(1246) + StringLookup.cpi(1258), TestSupport.LastMessage);
+            Assert.DoesNotContain(agent.GetOrders(true, BtcCny), o => o.OrderId == id);
+        });
+    }
+
+    [Fact]
+    public void OrdersAreRefusedWithTheirMessages()
+    {
+        WithView(true, (form, agent) =>
+        {
+            // Too little balance: the demo account holds 100000 CNY and 10 BTC.
+            Type(form, "buyAmountBox", "3000");
+            Type(form, "buyAmountInput", "1000");
+            Assert.Equal(StringLookup.cpi(1476), Click(form, "OnBuyClick"));
+            Type(form, "sellPriceInput", "3000");
+            Type(form, "sellAmountBox", "1000");
+            Assert.Equal(string.Format(StringLookup.cpi(1586), BtcCny.FirstCurrency), Click(form, "OnSellClick"));
+
+            // Zero price: the safe price of an amount the depth cannot cover is 0.
+            TestSupport.Get<RadioButton>(form, "autoTradeToggle").Checked = true;
+            Type(form, "buyAmountInput", "100000");
+            Assert.Equal(StringLookup.cpi(1456), Click(form, "OnBuyClick"));
+
+            // A stopped market.
+            agent.Stop(true);
+            Assert.Equal(StringLookup.cpi(1280), Click(form, "OnBuyClick"));
+            Assert.Equal(StringLookup.cpi(1280), Click(form, "OnSellClick"));
+        });
+    }
+
+    [Fact]
+    public void OrdersOfAMarketNotSignedInAreRefused()
+    {
+        WithView(false, (form, agent) =>
+        {
+            Type(form, "buyAmountBox", "3000");
+            Type(form, "buyAmountInput", "0.01");
+            Assert.Equal(StringLookup.cpi(1312), Click(form, "OnBuyClick"));
+            Assert.Equal(StringLookup.cpi(1312), Click(form, "OnSellClick"));
+            Assert.False(TestSupport.Get<Button>(form, "buyButton").Enabled);
+        });
+    }
+
+    [Fact]
+    public void SafePriceModeBuysAtTheSafePrice()
+    {
+        WithView(true, (form, agent) =>
+        {
+            double safeAmount;
+            int level;
+            TestSupport.Get<RadioButton>(form, "autoTradeToggle").Checked = true;
+            Type(form, "buyAmountInput", "0.01");
+            double expected = agent.GetSafeBuyPrice(BtcCny, 0.01, out safeAmount, out level);
+            Assert.True(expected > 0);
+            Assert.Equal(expected.ToString(), TestSupport.Get<TextBox>(form, "buyAmountBox").Text);
+            Click(form, "OnBuyClick");
+            Assert.True(TestSupport.WaitFor(() => TestSupport.LastMessage != null));
+            MarketOrder last = agent.GetOrders(false, BtcCny).OrderBy(o => long.Parse(o.OrderId)).Last();
+            Assert.Equal(expected, last.Price);
+        });
+    }
+
+    [Fact]
+    public void FractionLabelFillsThatShareOfTheFreeAmountAndTheBestBid()
+    {
+        WithView(true, (form, agent) =>
+        {
+            Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
+            TestSupport.Call(form, "RefreshBidPrice", third, EventArgs.Empty);
+            Assert.Equal(Math.Round(agent.GetCurrencyFreeAmount(BtcCny.FirstCurrency) / 3, 6).ToString(), TestSupport.Get<TextBox>(form, "sellAmountBox").Text);
+            Assert.Equal(agent.MarketDepthDic[BtcCny].Bids[0].Price.ToString(), TestSupport.Get<TextBox>(form, "sellPriceInput").Text);
+        });
+    }
+
+    [Fact]
+    public void DepthRowsAreNumberedFromOneAndAClickFillsThePrice()
+    {
+        WithView(false, (form, agent) =>
+        {
+            DataGridView bids = TestSupport.Get<DataGridView>(form, "bidsGrid"), asks = TestSupport.Get<DataGridView>(form, "asksGrid");
+            Assert.Equal(StringLookup.cpi(1628) + "1", bids.Rows[0].Cells[0].FormattedValue);
+            Assert.Equal(StringLookup.cpi(1622) + "2", asks.Rows[1].Cells[0].FormattedValue);
+            asks.CurrentCell = asks.Rows[1].Cells[1];
+            TestSupport.Call(form, "OnAskDepthCellClick", null, new DataGridViewCellEventArgs(1, 1));
+            Assert.Equal(((MarketDepthUnit)asks.Rows[1].DataBoundItem).PriceString, TestSupport.Get<TextBox>(form, "buyAmountBox").Text);
+            Assert.True(TestSupport.Get<RadioButton>(form, "buyFormReady").Checked);
+        });
+    }
+}
