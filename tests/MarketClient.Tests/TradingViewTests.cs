@@ -47,10 +47,10 @@ public class TradingViewTests
             }
             finally
             {
-                // Lets an order refresh still in flight reach the form before it closes.
-                TestSupport.WaitFor(() => false, 1000);
-                form.Close();
+                // The view stays undisposed: an order refresh still in flight would otherwise invoke on a closing form.
                 area.Stop(true);
+                TestSupport.WaitFor(() => false, 500);
+                form.Hide();
             }
         });
     }
@@ -156,6 +156,7 @@ public class TradingViewTests
     {
         WithView(true, (form, agent) =>
         {
+            Assert.True(TestSupport.WaitFor(() => TestSupport.Get<Label>(form, "freeFirstAmountLabel").Text != ""));
             Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
             TestSupport.Call(form, "RefreshBidPrice", third, EventArgs.Empty);
             Assert.Equal(Math.Round(agent.GetCurrencyFreeAmount(BtcCny.FirstCurrency) / 3, 6).ToString(), TestSupport.Get<TextBox>(form, "sellAmountBox").Text);
