@@ -1,4 +1,4 @@
-using BtcJL.Business;
+using BtcJL.Utility;
 using Localization;
 
 namespace Services

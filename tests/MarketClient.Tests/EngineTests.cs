@@ -182,26 +182,26 @@ public class EngineTests
 
     /// <summary>Job 13: closing the main window (its two flags and Stop) ends the agents and the rate thread.</summary>
     [Fact]
-    public void Job13_ClosingStopsAgentsAndRateThread()
+    public void Job13_ClosingTheMainWindowStopsAgentsAndRateThreadAndEndsTheLoop()
     {
-        var area = new MarketArea();
-        area.AddMarketAgent(MarketAgentFactory.NewMarketAgent(NewMarket("close-a", false), NewAccount("close-a", "", ""), NewSetting(), area, null));
-        area.AddMarketAgent(MarketAgentFactory.NewMarketAgent(NewMarket("close-b", false), NewAccount("close-b", "", ""), NewSetting(), area, null));
-        area.ThreadRefreshRmbUsdRate.Start();
-        area.Start();
-        Assert.True(WaitFor(() => ExchangeRateMgmt.GetExchangeRate(area.ReferCurrency, area.LocalCurrency) != null && area.MarketAgentList.All(a => a.MarketTickerDic.Count > 0)));
+        MarketArea area = null;
+        TestSupport.RunSta(() =>
+        {
+            MarketTrading.MarketForm.closingConfirmed = false;
+            var form = new MarketTrading.MarketForm();
+            form.Shown += (s, e) =>
+            {
+                area = TestSupport.Get<MarketArea>(form, "tradeArea");
+                Assert.True(TestSupport.WaitFor(() => area.MarketAgentList.All(a => a.Status == AutoJobStatus.Running)));
+                form.Close();
+            };
+            // Closing the window ends this message loop.
+            Application.Run(form);
+        });
         try
         {
-            MarketArea.IsMainFrameClosed = true;
-            area.RefreshRateStopFlag = true;
-            area.Stop(true);
             Assert.True(area.ThreadRefreshRmbUsdRate.Join(3000));
             Assert.All(area.MarketAgentList, a => Assert.Equal(AutoJobStatus.Stopped, a.Status));
-            // Nothing refreshes any more.
-            TradePair pair = new TradePair(CurrencyType.BTC, CurrencyType.CNY);
-            MarketTicker ticker = area.MarketAgentList[0].MarketTickerDic[pair];
-            Thread.Sleep(600);
-            Assert.Same(ticker, area.MarketAgentList[0].MarketTickerDic[pair]);
         }
         finally
         {

@@ -172,7 +172,9 @@ namespace App.Views
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InvokeOnControl(object control, object method, object args)
         {
-            ((Control)control).Invoke((Delegate)method, (object[])args);
+            // Waits like Invoke; posted so that it runs on the form's thread also while the form
+            // is loading, when Mono's Invoke would run it on the calling worker thread.
+            ((Control)control).EndInvoke(((Control)control).BeginInvoke((Delegate)method, (object[])args));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using BtcJL.Common;
 using BtcJL.MarketEngines.Model;
+using BtcJL.Utility;
 
 namespace BtcJL.Business
 {

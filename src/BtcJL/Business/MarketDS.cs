@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using BtcJL.MarketEngines.Model;
+using BtcJL.Utility;
 
 namespace BtcJL.Business
 {

@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using BtcJL.Common;
 using BtcJL.MarketEngines.Model;
+using BtcJL.Utility;
 
 namespace BtcJL.Business
 {

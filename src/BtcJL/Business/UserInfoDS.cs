@@ -1,5 +1,6 @@
 using System.Data;
 using BtcJL.Common;
+using BtcJL.Utility;
 
 namespace BtcJL.Business
 {

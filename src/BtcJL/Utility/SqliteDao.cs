@@ -4,7 +4,7 @@ using System.IO;
 using System.Reflection;
 using Mono.Data.Sqlite;
 
-namespace BtcJL.Business
+namespace BtcJL.Utility
 {
     /// <summary>
     /// 一个 SQLite 数据库文件的连接（Mono.Data.Sqlite），用完调用 CloseCon。
