@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -415,14 +414,7 @@ namespace BtcJL.MarketEngines.MarketAgent
             }
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url.ToString());
-                request.Timeout = 10000;
-                JToken json;
-                using (WebResponse response = request.GetResponse())
-                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                {
-                    json = JToken.Parse(reader.ReadToEnd());
-                }
+                JToken json = JToken.Parse(WebPageGetter.GetWebPage(url.ToString(), "utf-8"));
                 if (json.Type == JTokenType.Object && json["error"] != null)
                 {
                     if ((int?)json["code"] == 401)

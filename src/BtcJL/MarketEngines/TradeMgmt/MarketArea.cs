@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Threading;
 using BtcJL.MarketEngines.CurrencyExchangeRate;
 using BtcJL.MarketEngines.MarketAgent;
@@ -114,11 +113,8 @@ namespace BtcJL.MarketEngines.TradeMgmt
                 {
                     try
                     {
-                        using (WebClient client = new WebClient())
-                        {
-                            JObject json = JObject.Parse(client.DownloadString(RateServiceUrl));
-                            ExchangeRateMgmt.SetExchangeRate(CurrencyType.CurrencyTypeList[(string)json["from"]], CurrencyType.CurrencyTypeList[(string)json["to"]], (double)json["rate"]);
-                        }
+                        JObject json = JObject.Parse(WebPageGetter.GetWebPage(RateServiceUrl, "utf-8"));
+                        ExchangeRateMgmt.SetExchangeRate(CurrencyType.CurrencyTypeList[(string)json["from"]], CurrencyType.CurrencyTypeList[(string)json["to"]], (double)json["rate"]);
                         next = DateTime.Now.AddSeconds(RateRefreshInterval);
                     }
                     catch (Exception ex)
