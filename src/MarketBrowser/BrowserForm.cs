@@ -224,6 +224,9 @@ namespace MarketBrowser
                 rules.Add(btcCny.RuleKey, btcCny);
                 LtcPairRule ltc = new LtcPairRule();
                 rules.Add(ltc.RuleKey, ltc);
+                // Each market's pairs go to the rule its code keys, every other market to the generic rule.
+                foreach (Market market in BtcJL.Business.MarketDS.CachedMarketList.Values)
+                    (rules.ContainsKey(market.MarketCode) ? rules[market.MarketCode] : scripted).RegisterPairs(market.MarketCode, market.TradePairs, "/");
             }
 
             /// <summary>

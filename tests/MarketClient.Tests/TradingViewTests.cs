@@ -178,4 +178,58 @@ public class TradingViewTests
             Assert.True(TestSupport.Get<RadioButton>(form, "buyFormReady").Checked);
         });
     }
+
+    [Fact]
+    public void EveryMarketButtonOfTheMainWindowIsShownAndTheTenthOpensItsPairs()
+    {
+        TestSupport.StartServer();
+        TestSupport.RunSta(() =>
+        {
+            MarketTrading.MarketForm.closingConfirmed = false;
+            var main = new MarketTrading.MarketForm();
+            main.Shown += (s, e) =>
+            {
+                TabControl tabs = TestSupport.Get<TabControl>(main, "nbcMain");
+                tabs.SelectedTab = TestSupport.Get<TabPage>(main, "tabPageDesigner");
+                DesignerForm form = TestSupport.Get<DesignerForm>(main, "ucDesigner");
+                FlowLayoutPanel markets = TestSupport.Get<FlowLayoutPanel>(form, "buttonPanel");
+                Assert.True(TestSupport.WaitFor(() => markets.Controls.Count == 10));
+                Assert.All(markets.Controls.Cast<Control>(), b => Assert.True(markets.ClientRectangle.Contains(b.Bounds), b.Text));
+                Assert.True(markets.Right <= TestSupport.Get<Button>(form, "submitButton").Left);
+
+                RadioButton tenth = (RadioButton)markets.Controls[9];
+                tenth.Checked = true;
+                FlowLayoutPanel pairs = TestSupport.Get<FlowLayoutPanel>(form, "refreshTimer");
+                Assert.Equal(new[] { "BTC/USD", "LTC/BTC" }, pairs.Controls.Cast<Control>().Select(c => c.Text));
+                IMarketAgent agent = (IMarketAgent)TestSupport.Get<object>(form, "marketAgent");
+                Assert.Equal(tenth.Text, agent.Market.MarketName);
+                DataGridView bids = TestSupport.Get<DataGridView>(form, "bidsGrid"), trades = TestSupport.Get<DataGridView>(form, "tradesGrid");
+                TradePair btcUsd = TradePair.FromString("BTC/USD");
+                Assert.True(TestSupport.WaitFor(() => agent.MarketDepthDic.ContainsKey(btcUsd) && bids.DataSource == agent.MarketDepthDic[btcUsd].Bids
+                    && trades.Rows.Count > 0 && agent.MarketTradeDic[btcUsd].TradeList.Contains((MarketTradeUnit)trades.Rows[0].DataBoundItem)));
+                main.Close();
+            };
+            Application.Run(main);
+        });
+        MarketArea.IsMainFrameClosed = false;
+    }
+
+    [Fact]
+    public void PairWebPageShowsTheAddressOfTheMarketsRuleElseTheStartPage()
+    {
+        TestSupport.RunSta(() =>
+        {
+            var browser = new MarketBrowser.BrowserForm();
+            browser.Show();
+            Func<string, string, string> show = (code, pair) =>
+            {
+                browser.NavigateToPair(MarketDS.GetMarketFromCache(code), TradePair.FromString(pair));
+                return TestSupport.Get<Awesomium.Windows.Forms.WebControl>(browser, "web_browser_control").Source.ToString();
+            };
+            Assert.Equal(StringLookup.cpi(16490), show("huobi", "LTC/CNY"));
+            Assert.EndsWith("/coinbox/?pair=ltcbtc", show("coinbox", "LTC/BTC"));
+            Assert.Equal(StringLookup.cpi(13546), show("bitdragon", "LTC/CNY"));
+            browser.Close();
+        });
+    }
 }

@@ -485,8 +485,8 @@ namespace App.Views
             topPanel.Dock = DockStyle.Top;
             defaultFocusControl = PlaceControl<Button>(topPanel, "", 0, 0, 0, 0);
             marketLabel = PlaceControl<Label>(topPanel, "市场", 5, 9, 40, 18);
-            buttonPanel = PlaceControl<FlowLayoutPanel>(topPanel, "", 45, 2, 730, 30);
-            submitButton = PlaceControl<Button>(topPanel, "", 780, 4, 210, 26);
+            buttonPanel = PlaceControl<FlowLayoutPanel>(topPanel, "", 45, 2, 815, 30);
+            submitButton = PlaceControl<Button>(topPanel, "", 865, 4, 130, 26);
             AddControlClickHandler(submitButton, new EventHandler(LoadMarketContext));
 
             // Trading page: depth and trades on the left, balances, buy, sell and orders on the right.
