@@ -209,9 +209,9 @@ public class TradingViewTests
                     && trades.Rows.Count > 0 && agent.MarketTradeDic[btcUsd].TradeList.Contains((MarketTradeUnit)trades.Rows[0].DataBoundItem)));
                 main.Close();
             };
-            Application.Run(main);
+            try { Application.Run(main); }
+            finally { MarketArea.IsMainFrameClosed = false; }
         });
-        MarketArea.IsMainFrameClosed = false;
     }
 
     [Fact]
