@@ -230,7 +230,7 @@ namespace CellMerge
                 //向下查找值相同的行
                 for (int row = e.RowIndex; row < Rows.Count; row++)
                 {
-                    if (!Rows[row].Cells[e.ColumnIndex].Value.ToString().Equals(value))
+                    if (!string.Concat(Rows[row].Cells[e.ColumnIndex].Value).Trim().Equals(value))
                     {
                         break;
                     }
@@ -245,7 +245,7 @@ namespace CellMerge
                 //向上查找值相同的行
                 for (int row = e.RowIndex; row >= 0; row--)
                 {
-                    if (!Rows[row].Cells[e.ColumnIndex].Value.ToString().Equals(value))
+                    if (!string.Concat(Rows[row].Cells[e.ColumnIndex].Value).Trim().Equals(value))
                     {
                         break;
                     }

@@ -33,7 +33,7 @@ namespace Launcher
             }
             catch (Exception ex)
             {
-                CreateErrorReport(ex, string.Empty);
+                BtcJLLogger.Error(CreateErrorReport(ex, string.Empty));
             }
         }
 

@@ -153,6 +153,7 @@ namespace Login2
 
                 PasswordDialog dialog = new PasswordDialog(accounts);
                 dialog.ShowDialog();
+                dialog.Dispose();
                 if (dialog.Status == "")
                 {
                     return;

@@ -270,7 +270,7 @@ namespace MarketBrowser
 
         private class ScriptedRule : PairRuleBase
         {
-            private List<string> scriptUrls;
+            private List<string> scriptUrls = new List<string>();
 
             public override string RuleKey
             {
@@ -310,7 +310,7 @@ namespace MarketBrowser
 
         private class MultiScriptRule : PairRuleBase
         {
-            private List<string> scriptUrls;
+            private List<string> scriptUrls = new List<string>();
 
             public override string RuleKey
             {
@@ -355,7 +355,7 @@ namespace MarketBrowser
 
         private class BtcCnyPairRule : PairRuleBase
         {
-            private List<string> scriptUrls;
+            private List<string> scriptUrls = new List<string>();
 
             public override string RuleKey
             {
@@ -392,7 +392,7 @@ namespace MarketBrowser
 
         private class LtcPairRule : PairRuleBase
         {
-            private List<string> scriptUrls;
+            private List<string> scriptUrls = new List<string>();
 
             public override string RuleKey
             {

@@ -150,6 +150,7 @@ namespace MarketSettingsUi
                 true);
             waitDialog.ShowDialog(this);
             waitDialog.Message();
+            waitDialog.Dispose();
 
             // Read after the modal dialog closes; it stays false unless the delegate set it.
             if (testRst)

@@ -33,6 +33,7 @@ namespace MarketSettingsUi
                 validNumFrame.ShowDialog();
                 rst = validNumFrame.ValidRst;
                 msgTmp = validNumFrame.ValidMsg;
+                validNumFrame.Dispose();
             }));
             msg = msgTmp;
             return rst;

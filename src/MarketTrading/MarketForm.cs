@@ -165,6 +165,7 @@ namespace MarketTrading
                 validWin.ShowDialog();
                 rst = validWin.ValidRst;
                 msgTmp = validWin.ValidMsg;
+                validWin.Dispose();
             }));
 
             msg = msgTmp;
@@ -177,10 +178,10 @@ namespace MarketTrading
 
             btnLogin = new Button();
             btnLogin.Name = Localization.StringLookup.cpi(21556);
-            btnLogin.Anchor = AnchorStyles.Left;
+            btnLogin.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             btnLogin.Top = 6;
             // The button sits 182 px in from the form's right edge. With a width of 149 this
-            // leaves 33 px on the right. The Left anchor keeps it there when the form is resized.
+            // leaves 33 px on the right. The Right anchor keeps it there when the form is resized.
             btnLogin.Left = this.Width - 182;
             btnLogin.Width = 149;
             btnLogin.Height = 34;

@@ -111,16 +111,16 @@ namespace MarketWebView
 			double bidTotal = 0.0;
 			state.lastBidPrice = 0.0;
 			// Bids are kept only down to a third of the best bid. With a best bid of 300 the loop
-			// stops after the first bid below 100, and that bid is still included. This line needs
-			// at least one bid.
-			double minBidPrice = depth.Bids[0].Price / 3.0;
+			// stops after the first bid below 100, and that bid is still included. With no bids
+			// the series holds only the asks.
+			double minBidPrice = depth.Bids.Count > 0 ? depth.Bids[0].Price / 3.0 : 0.0;
 			StringBuilder askBuilder = new StringBuilder();
 			double askTotal = 0.0;
 			state.lastAskPrice = 0.0;
 			// Asks are kept only up to three times the best ask. With a best ask of 300 the loop
-			// stops after the first ask above 900, and that ask is still included. This line needs
-			// at least one ask.
-			double maxAskPrice = depth.Asks[0].Price * 3.0;
+			// stops after the first ask above 900, and that ask is still included. With no asks
+			// the series holds only the bids.
+			double maxAskPrice = depth.Asks.Count > 0 ? depth.Asks[0].Price * 3.0 : 0.0;
 			// Each side has at most 150 levels, so at most 300 points per series.
 			int limit = 150;
 			int count = 0;

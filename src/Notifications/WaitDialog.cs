@@ -186,6 +186,15 @@ namespace Notifications
             if (((IAsyncResult)this.asyncResult).IsCompleted)
             {
                 this.SetMessage(string.Empty);
+                // A work method that threw closes the dialog with its error as the message.
+                try
+                {
+                    this.work.EndInvoke((IAsyncResult)this.asyncResult);
+                }
+                catch (Exception ex)
+                {
+                    this.SetMessage(ex.Message);
+                }
                 this.Close();
                 return;
             }
@@ -218,6 +227,8 @@ namespace Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WaitDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // The countdown ends with the first close, so it cannot overwrite the reason.
+            ((Timer)this.countdownTimer).Stop();
             if (!this.FadeEnabled())
                 return;
             // A fully opaque form cancels its first close and starts the fade timer instead. The
@@ -234,7 +245,7 @@ namespace Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FadeTimer_Tick(object sender, EventArgs e)
         {
-            // Fade ticks can still arrive after the form is disposed.
+            // A disposed form ignores any tick that still arrives.
             if (this.IsDisposed)
                 return;
             if (this.fadingIn)
@@ -269,6 +280,7 @@ namespace Notifications
             if (disposing && this.components != null)
             {
                 ((IDisposable)this.components).Dispose();
+                ((IDisposable)this.fadeTimer).Dispose();
             }
 
             base.Dispose(disposing);

@@ -32,9 +32,9 @@ namespace TradeUi
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            // Fires on each user change for the lifetime of this form. It reloads whichever market
+            // Fires on each user change until Dispose removes it. It reloads whichever market
             // is currently selected, using the new user's account and settings.
-            BtcJL.Common.BtcJLContext.UserChanged += (o, c) => { this.ReloadMarket(); };
+            BtcJL.Common.BtcJLContext.UserChanged += new EventHandler(OnUserChanged);
 
             // The panel must exist before DataSource is assigned below, because binding selects
             // the first item and raises SelectedIndexChanged, which pushes data into this panel.
@@ -78,6 +78,11 @@ namespace TradeUi
             LoadSelectedMarket();
         }
 
+        private void OnUserChanged(object sender, EventArgs e)
+        {
+            this.ReloadMarket();
+        }
+
         private void Form1_MouseEnter(object sender, EventArgs e)
         {
         }
@@ -98,6 +103,7 @@ namespace TradeUi
             {
                 components.Dispose();
             }
+            BtcJL.Common.BtcJLContext.UserChanged -= new EventHandler(OnUserChanged);
             base.Dispose(disposing);
         }
 

@@ -112,6 +112,9 @@ public class DataTests
             Assert.Equal("0.5", box("txtBuyFeeAmount").Text);
             form.Close();
             first.Close();
+            // Closed, the tab reloads no more on a user change.
+            BtcJLContext.Login(user);
+            Assert.Equal("", box("txtUserName").Text);
         });
     }
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -132,6 +133,21 @@ public class EngineTests
                 balances = TestSupport.Get<DataTable>(balanceView, "balanceTable").Copy();
                 gridView.StopRefresh();
                 balanceView.StopRefresh();
+                // Equal values of a merge column, spaces aside, paint as one run that ends at the new-row placeholder.
+                var merged = new CellMerge.MarketGridModel();
+                form.Controls.Add(merged);
+                merged.Columns.Add("c", "c");
+                merged.MergeColumns.Add("c");
+                merged.Rows.Add(" a ");
+                merged.Rows.Add(" a ");
+                using (Graphics g = merged.CreateGraphics())
+                    foreach (int row in new[] { 0, 1 })
+                    {
+                        var cell = new DataGridViewCellPaintingEventArgs(merged, g, merged.ClientRectangle, merged.GetCellDisplayRectangle(0, row, false), row, 0,
+                            DataGridViewElementStates.None, " a ", " a ", "", merged.Rows[row].Cells[0].InheritedStyle, new DataGridViewAdvancedBorderStyle(), DataGridViewPaintParts.All);
+                        TestSupport.Call(merged, "PaintMergedCell", cell);
+                        Assert.True(cell.Handled);
+                    }
                 form.Close();
             });
             // BTC is first by priority: one row per market; the USD market's prices are converted by the rate.

@@ -62,9 +62,17 @@ public class ScreensTests
             {
                 dialog.ShowDialog();
                 Assert.Equal(string.Format(StringLookup.cpi(7804), 1), dialog.Message());
-                // The count goes on while the dialog fades out.
-                Assert.Contains(TestSupport.Get<Label>(dialog, "countdownLabel").Text, new[] { string.Format(StringLookup.cpi(7792), 1), string.Format(StringLookup.cpi(7792), 2) });
+                // The count stops when the dialog starts to fade out.
+                Assert.Equal(string.Format(StringLookup.cpi(7792), 1), TestSupport.Get<Label>(dialog, "countdownLabel").Text);
             }
+            // A work method that throws closes the dialog with its error; once disposed, its fade timer stops.
+            Notifications.WaitDialog failed;
+            using (failed = new Notifications.WaitDialog((s, e) => { throw new InvalidOperationException("work failed"); }, 30, "wait", true, true))
+            {
+                failed.ShowDialog();
+                Assert.Equal("work failed", failed.Message());
+            }
+            Assert.False(TestSupport.Get<System.Windows.Forms.Timer>(failed, "fadeTimer").Enabled);
         });
         release.Set();
     }
@@ -130,6 +138,11 @@ public class ScreensTests
                 Assert.Equal("[null,null,null,[101,1.5],[102,2]]", JArray.Parse(call.Value[1].ToString()).ToString(Formatting.None));
                 Assert.Equal(new[] { "20", "102", "BTC", "CNY", "title" }, Array.ConvertAll(new[] { 2, 3, 4, 5, 6 }, i => call.Value[i].ToString()));
                 Assert.Equal(100.5, (double)JObject.Parse(call.Value[7].ToString())["Last"]);
+
+                // With no asks the bids are drawn alone.
+                depth.Asks.Clear();
+                window.RenderMarketDepth(depth, null, "title", pair);
+                Assert.Equal("[[20,8],[99,3],[100,1]]", JArray.Parse(chart.Calls[chart.Calls.Count - 1].Value[0].ToString()).ToString(Formatting.None));
 
                 window.RenderMarketDepth(null, null, "title", pair);
                 Assert.Equal(StringLookup.cpi(13608), chart.Calls[chart.Calls.Count - 1].Key);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using BtcJL.Utility;
 using Xunit;
@@ -37,5 +38,17 @@ public class StartTests
         Assert.NotNull(dialog);
         Assert.False(string.IsNullOrEmpty(dialog.Text));
         Assert.Contains(marker, File.ReadAllText(BtcJLLogger.LogPath));
+
+        // An error that ends the start itself is logged too.
+        string startMarker = "start error " + Guid.NewGuid();
+        EventHandler fail = null;
+        fail = (s, e) => { Application.Idle -= fail; throw new InvalidOperationException(startMarker); };
+        TestSupport.RunSta(() =>
+        {
+            Application.Idle += fail;
+            Launcher.Bootstrap.StartApplication(new string[0]);
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Dispose();
+        });
+        Assert.Contains(startMarker, File.ReadAllText(BtcJLLogger.LogPath));
     }
 }

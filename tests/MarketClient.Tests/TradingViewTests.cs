@@ -1,5 +1,6 @@
 // Tests of the trading view (job 11) and its order rules, against the stand-in exchange.
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using App.Views;
@@ -85,6 +86,14 @@ public class TradingViewTests
             Assert.True(TestSupport.WaitFor(() => row() >= 0));
             string id = ((MarketOrder)orders.Rows[row()].DataBoundItem).OrderId;
             int button = orders.Columns[StringLookup.cpi(882)].Index;
+            // The row header of the order's row paints as the grid's own.
+            using (Graphics g = orders.CreateGraphics())
+            {
+                var header = new DataGridViewCellPaintingEventArgs(orders, g, orders.ClientRectangle, orders.GetCellDisplayRectangle(-1, row(), false), row(), -1,
+                    DataGridViewElementStates.None, null, null, "", orders.RowHeadersDefaultCellStyle, new DataGridViewAdvancedBorderStyle(), DataGridViewPaintParts.All);
+                TestSupport.Call(form, "PaintOrderCell", orders, header);
+                Assert.False(header.Handled);
+            }
             TestSupport.MessageTexts.Clear();
             orders.CurrentCell = orders.Rows[row()].Cells[button];
             TestSupport.Call(form, "HandleOrderGridCellClick", null, new DataGridViewCellEventArgs(button, row()));
@@ -129,6 +138,49 @@ public class TradingViewTests
             Assert.Equal(StringLookup.cpi(1312), Click(form, "OnBuyClick"));
             Assert.Equal(StringLookup.cpi(1312), Click(form, "OnSellClick"));
             Assert.False(TestSupport.Get<Button>(form, "buyButton").Enabled);
+        });
+    }
+
+    [Fact]
+    public void EmptyDepthSidesTradeListsAndMarketsLeaveTheViewWorking()
+    {
+        WithView(true, (form, agent) =>
+        {
+            TestSupport.Get<RadioButton>(form, "autoTradeToggle").Checked = true;
+            Type(form, "sellPriceInput", "");
+            Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
+            agent.MarketDepthDic[BtcCny] = new MarketDepth();
+            agent.MarketTradeDic[BtcCny] = new MarketTrade { TradeList = null };
+            TestSupport.Call(form, "UpdateDepthPrice");
+            Assert.Equal("", TestSupport.Get<Label>(form, "depthPriceLabel").Text);
+            TestSupport.Call(form, "RefreshBidPrice", third, EventArgs.Empty);
+            Assert.Equal("", TestSupport.Get<TextBox>(form, "sellPriceInput").Text);
+            TestSupport.Call(form, "RefreshTrades");
+            Assert.Null(TestSupport.Get<DataGridView>(form, "tradesGrid").DataSource);
+            // With no pair chosen a sell is refused as a buy is.
+            TestSupport.Call(form, "SelectMarket", agent, null);
+            Assert.Equal(StringLookup.cpi(1344), Click(form, "OnSellClick"));
+        });
+        // A view over no market, and over a market without pairs, opens with nothing chosen.
+        TestSupport.RunSta(() =>
+        {
+            foreach (int count in new[] { 0, 1 })
+            {
+                MarketArea area = new MarketArea();
+                if (count == 1)
+                {
+                    IMarketAgent bare = MarketAgentFactory.NewMarketAgent(MarketDS.GetMarketFromCache("btcstar"), new MarketAccount { MarketCode = "btcstar", User = BtcJLContext.CurUser },
+                        MarketSettingDS.GetMarketSettingFromCache("btcstar", BtcJLContext.CurUser.UserId), area, null);
+                    bare.SupportedTradePairs.Clear();
+                    area.AddMarketAgent(bare);
+                }
+                using (DesignerForm view = new DesignerForm(area))
+                {
+                    view.Show();
+                    Assert.Equal(count, TestSupport.Get<FlowLayoutPanel>(view, "buttonPanel").Controls.Count);
+                    Assert.Empty(TestSupport.Get<FlowLayoutPanel>(view, "refreshTimer").Controls);
+                }
+            }
         });
     }
 
@@ -229,6 +281,11 @@ public class TradingViewTests
             Assert.Equal(StringLookup.cpi(16490), show("huobi", "LTC/CNY"));
             Assert.EndsWith("/coinbox/?pair=ltcbtc", show("coinbox", "LTC/BTC"));
             Assert.Equal(StringLookup.cpi(13546), show("bitdragon", "LTC/CNY"));
+            // A page on a host that a rule claims gets that rule's scripts.
+            var web = TestSupport.Get<Awesomium.Windows.Forms.WebControl>(browser, "web_browser_control");
+            web.Source = new Uri("http://" + StringLookup.cpi(15590) + ".localhost/");
+            var header = (Awesomium.Core.JSObject)web.ExecuteJavascriptWithResult(string.Format(StringLookup.cpi(14858), StringLookup.cpi(15666)));
+            Assert.Equal(StringLookup.cpi(13448), ((Awesomium.Core.JSObject)header[StringLookup.cpi(13474)]).Calls.Single().Key);
             browser.Close();
         });
     }

@@ -44,9 +44,8 @@ namespace App.Views {
 			MarketDepth depth = marketAgent.MarketDepthDic[selectedTradePair];
 			double price = 0d;
 			if (autoTradeToggle.Checked) {
-				// The auto mode uses the best ask, so it assumes the ask list has at least one
-				// entry once depth exists for the pair.
-				price = depth.Asks[0].Price;
+				// The auto mode uses the best ask; with no asks the price stays 0.
+				price = depth.Asks.Count > 0 ? depth.Asks[0].Price : 0d;
 			} else {
 				// When the text does not parse, the price stays 0 and the label is cleared instead
 				// of dividing by zero.
@@ -71,7 +70,7 @@ namespace App.Views {
 			}
 			MarketTrade trades = marketAgent.MarketTradeDic[pair];
 			// The trade list is shown reversed, so its last entry comes first.
-			tradesGrid.DataSource = Enumerable.Reverse(trades.TradeList).ToList();
+			tradesGrid.DataSource = trades.TradeList == null ? null : Enumerable.Reverse(trades.TradeList).ToList();
 			if (trades.TradeList == null || trades.TradeList.Count <= 0) {
 				return;
 			}
@@ -207,8 +206,10 @@ namespace App.Views {
 				}
 			}
 			// Checking the first button fires its handler and picks the first market; with no
-			// agents firstButton stays null and this line throws.
-			firstButton.Checked = true;
+			// agents no market is picked.
+			if (firstButton != null) {
+				firstButton.Checked = true;
+			}
 		}
 
 		// Passes a message to the message handler on the UI thread.

@@ -198,6 +198,11 @@ namespace App.Views
                 ShowMessageBox(Localization.StringLookup.cpi(1312));
                 return false;
             }
+            if (this.selectedTradePair == null)
+            {
+                ShowMessageBox(Localization.StringLookup.cpi(1344));
+                return false;
+            }
             double num = 0.0;
             // The price field is checked only when the sellFormReady test passes. The amount is
             // always checked afterwards.
@@ -358,8 +363,8 @@ namespace App.Views
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PaintOrderCell(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            // A negative row index is skipped before any row or cell lookup uses it.
-            if (GetPaintingRowIndex(e) < 0)
+            // A negative row or column index (a header cell) is skipped before any lookup uses it.
+            if (GetPaintingRowIndex(e) < 0 || GetPaintingColumnIndex(e) < 0)
             {
                 return;
             }

@@ -495,8 +495,7 @@ namespace App.Views
             BtcJL.MarketEngines.Model.MarketDepth depth;
 
             // The best ask is filled in only while the box is empty, so a price the user typed or
-            // clicked is kept. The depth entry for the pair must hold at least one ask at this
-            // point.
+            // clicked is kept.
             if (string.IsNullOrEmpty((string)this.GetControlText(this.buyAmountBox)))
             {
                 if (this.marketAgent == null)
@@ -515,6 +514,11 @@ namespace App.Views
                 }
 
                 depth = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).MarketDepthDic[(BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair];
+
+                if (depth.Asks.Count == 0)
+                {
+                    return;
+                }
 
                 this.SetControlText(this.buyAmountBox, depth.Asks[0].Price.ToString());
 
@@ -550,6 +554,11 @@ namespace App.Views
                 }
 
                 depth = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).MarketDepthDic[(BtcJL.MarketEngines.Model.TradePair)this.selectedTradePair];
+
+                if (depth.Bids.Count == 0)
+                {
+                    return;
+                }
 
                 this.SetControlText(this.sellPriceInput, depth.Bids[0].Price.ToString());
             }

@@ -39,6 +39,7 @@ namespace App.Views
                 {
                     components.Dispose();
                 }
+                BtcJL.Common.BtcJLContext.UserChanged -= new EventHandler(OnUserChanged);
             }
             base.Dispose(disposing);
         }

@@ -209,8 +209,8 @@ namespace App.Views
             ((Timer)pendingOrder).Interval = 500;
             ((Timer)pendingOrder).Tick += new EventHandler(OnTimerTick);
             ((Timer)pendingOrder).Start();
-            // The handler is attached to a static event, so it keeps this form reachable until it
-            // is removed.
+            // The handler is attached to a static event, so it keeps this form reachable until
+            // Dispose removes it.
             BtcJLContext.UserChanged += new EventHandler(OnUserChanged);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -455,8 +455,11 @@ namespace App.Views
             rows = Math.Min(3, (int)Math.Ceiling(pairs.Count / pairsPerRow));
             ((Control)radBoxPanel).Height = rows * rowHeight + padding;
             // Checked is set after every button is added; since each one was just unchecked, this
-            // always raises CheckedChanged for the first pair.
-            firstButton.Checked = true;
+            // always raises CheckedChanged for the first pair. A market without pairs checks none.
+            if (firstButton != null)
+            {
+                firstButton.Checked = true;
+            }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ResetLayout()
