@@ -244,7 +244,8 @@ public class DataTests
         string cipher = testUser.EnText(text);
         Assert.NotEqual(text, cipher);
         Assert.Equal(text, testUser.DeText(cipher));
-        Assert.Equal("", new UserInfo { ClientKey = "other" }.DeText(cipher));
+        // Another key never gets the text back (it mostly fails the padding and gives "").
+        Assert.NotEqual(text, new UserInfo { ClientKey = "other" }.DeText(cipher));
         Assert.Equal("", testUser.EnText(""));
         Assert.Equal("", testUser.DeText(null));
     }
