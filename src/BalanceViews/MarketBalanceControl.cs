@@ -40,7 +40,7 @@ namespace BalanceViews
 
         public MarketBalanceControl(MarketArea o, IList<IMarketAgent> marketAgentList)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             InitializeComponent();
             marketArea = o;
             marketAgents = marketAgentList;

@@ -37,7 +37,7 @@ namespace Login
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void InitializeApplication()
         {
-            Startup.cse();
+            Startup.EnsureStringsLoaded();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

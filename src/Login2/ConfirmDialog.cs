@@ -37,7 +37,7 @@ namespace Login2
 
         public ConfirmDialog()
         {
-            Startup.cse();
+            Startup.EnsureStringsLoaded();
 
             InitializeComponent();
         }

@@ -47,7 +47,7 @@ namespace Login3
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LoginForm()
 		{
-			Startup.cse();
+			Startup.EnsureStringsLoaded();
 			InitializeComponent();
 		}
 

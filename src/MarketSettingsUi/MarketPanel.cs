@@ -144,7 +144,7 @@ namespace MarketSettingsUi
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void EnsureAppInitialized()
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
         }
     }
 }

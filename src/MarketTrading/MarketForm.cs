@@ -32,14 +32,14 @@ namespace MarketTrading
 
         static MarketForm()
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             WebBaseUrl = Localization.StringLookup.cpi(21644);
             closingConfirmed = false;
         }
 
         public MarketForm()
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
 
             WebConfig webConfig = WebCore.Configuration;
             webConfig.PluginsPath =

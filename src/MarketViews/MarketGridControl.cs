@@ -31,7 +31,7 @@ namespace MarketViews
 
         public MarketGridControl(MarketArea mga)
         {
-            Startup.cse();
+            Startup.EnsureStringsLoaded();
 
             this.currencyTypeList = new List<CurrencyType>();
 

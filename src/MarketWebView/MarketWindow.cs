@@ -76,7 +76,7 @@ namespace MarketWebView
 
 		internal static void RunStartup()
 		{
-			Services.Startup.cse();
+			Services.Startup.EnsureStringsLoaded();
 		}
 
 		private void PushEmptyData()

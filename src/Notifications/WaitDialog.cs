@@ -67,7 +67,7 @@ namespace Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WaitDialog(EventHandler<EventArgs> method, int timeoutSeconds, string text, bool showCancel, bool showCountdown)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             this.fadingIn = true;
             this.fadeSteps = 10;
             this.fadeDuration = 500;
@@ -79,7 +79,7 @@ namespace Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WaitDialog(EventHandler<EventArgs> method)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             this.fadingIn = true;
             this.fadeSteps = 10;
             this.fadeDuration = 500;
@@ -94,7 +94,7 @@ namespace Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WaitDialog(EventHandler<EventArgs> method, string text)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             this.fadingIn = true;
             this.fadeSteps = 10;
             this.fadeDuration = 500;
@@ -107,7 +107,7 @@ namespace Notifications
         [MethodImpl(MethodImplOptions.NoInlining)]
         public WaitDialog(EventHandler<EventArgs> method, bool showCancel, bool showCountdown)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             this.fadingIn = true;
             this.fadeSteps = 10;
             this.fadeDuration = 500;

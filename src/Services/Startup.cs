@@ -11,7 +11,7 @@ namespace Services
         /// <summary>
         /// Makes sure the string data is loaded; cheap after the first call, safe from any thread.
         /// </summary>
-        public static void cse()
+        public static void EnsureStringsLoaded()
         {
             StringLookup.Load();
         }
@@ -21,7 +21,7 @@ namespace Services
         /// </summary>
         public static void Initialize()
         {
-            cse();
+            EnsureStringsLoaded();
             SqliteDao.EnsureDatabase();
         }
     }

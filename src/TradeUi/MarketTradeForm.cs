@@ -25,7 +25,7 @@ namespace TradeUi
 
         public MarketTradeForm(MarketArea marketArea)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             this.marketArea = marketArea;
             InitializeComponent();
         }

@@ -19,7 +19,7 @@ namespace Trading
 
         public MarketControlForm(MarketArea area)
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
             this.area = area;
 
             agentList = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };

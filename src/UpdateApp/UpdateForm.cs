@@ -15,7 +15,7 @@ namespace UpdateApp
 
         public UpdateForm(string initParam)
         {
-            Startup.cse();
+            Startup.EnsureStringsLoaded();
             this.initParam = initParam;
             this.ShowInTaskbar = false;
             this.Opacity = 0;

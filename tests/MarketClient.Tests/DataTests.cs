@@ -46,7 +46,7 @@ public class DataTests
     }
 
     [Fact]
-    public void Job6_TradeTabValidatesStoresAndReloads()
+    public void TradeTabValidatesStoresAndReloads()
     {
         var user = new UserInfo { UserId = NewUserId(), ClientKey = "key6" };
         string code = StringLookup.cpi(15144);
@@ -119,7 +119,7 @@ public class DataTests
     }
 
     [Fact]
-    public void Job5_SignInMigratesPreviousVersionAccounts()
+    public void SignInMigratesPreviousVersionAccounts()
     {
         Services.Startup.Initialize();
         var user = new UserInfo { UserId = NewUserId(), ClientKey = "key5" };
@@ -172,7 +172,7 @@ public class DataTests
     [Fact]
     public void Database_IsCreatedWithTenMarketsAndDefaultSettings()
     {
-        Services.Startup.cse();
+        Services.Startup.EnsureStringsLoaded();
         File.Delete(AppDomain.CurrentDomain.BaseDirectory + StringLookup.cpi(5424));
         Services.Startup.Initialize();
         string defaultUser = StringLookup.cpi(9988);

@@ -68,7 +68,7 @@ public class EngineTests
 
     /// <summary>Job 7: the panel's test button signs in with the typed credentials and shows the result.</summary>
     [Fact]
-    public void Job7_TestConnectionFromPanel()
+    public void TestConnectionFromPanel()
     {
         var messages = new List<string>();
         TestSupport.DialogHandler = TypeWrongCode;
@@ -107,7 +107,7 @@ public class EngineTests
 
     /// <summary>Jobs 8 and 9: market grid rows in CNY and USD, balances with their values once signed in to two markets.</summary>
     [Fact]
-    public void Job8And9_GridAndBalanceViews()
+    public void GridAndBalanceViews()
     {
         ExchangeRateMgmt.SetExchangeRate(CurrencyType.USD, CurrencyType.CNY, 6.2);
         var area = new MarketArea();
@@ -171,7 +171,7 @@ public class EngineTests
 
     /// <summary>Job 12: the depth chart gets the two series built from the agent's depth.</summary>
     [Fact]
-    public void Job12_DepthChartSeriesPushed()
+    public void DepthChartSeriesPushed()
     {
         IMarketAgent agent = NewAgent(NewMarket("chart", false), NewAccount("chart", "", ""));
         TradePair pair = new TradePair(CurrencyType.BTC, CurrencyType.CNY);
@@ -198,7 +198,7 @@ public class EngineTests
 
     /// <summary>Job 13: closing the main window (its two flags and Stop) ends the agents and the rate thread.</summary>
     [Fact]
-    public void Job13_ClosingTheMainWindowStopsAgentsAndRateThreadAndEndsTheLoop()
+    public void ClosingTheMainWindowStopsAgentsAndRateThreadAndEndsTheLoop()
     {
         MarketArea area = null;
         TestSupport.RunSta(() =>

@@ -30,7 +30,7 @@ namespace App.Cells {
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public TemplateButtonCell() {
-            global::Services.Startup.cse();
+            global::Services.Startup.EnsureStringsLoaded();
             // Cells start in the normal, enabled look.
             this.highlighted = true;
         }

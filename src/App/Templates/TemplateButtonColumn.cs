@@ -8,7 +8,7 @@ namespace App.Templates {
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public TemplateButtonColumn() {
-            global::Services.Startup.cse();
+            global::Services.Startup.EnsureStringsLoaded();
             // Set after the call above. New rows clone this template, so each starts with
             // highlighted set to true.
             this.CellTemplate = new global::App.Cells.TemplateButtonCell();

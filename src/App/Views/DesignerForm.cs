@@ -139,7 +139,7 @@ namespace App.Views
         public DesignerForm(MarketArea area)
         {
             // Runs before any field is set, so it must not depend on this form's state.
-            TriggerEngineCycle();
+            RunStartup();
             // Buttons are cached per pair for the form's lifetime, so switching agents reuses the
             // same RadioButton for a pair the agents share.
             tradePairButtons = new Dictionary<TradePair, RadioButton>();

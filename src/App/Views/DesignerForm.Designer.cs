@@ -12,13 +12,13 @@ namespace App.Views
         #region helpers
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void TriggerEngineCycle()
+        internal static void RunStartup()
         {
-            Services.Startup.cse();
+            Services.Startup.EnsureStringsLoaded();
         }
 
         // The helpers below take their targets as object and cast them, like those in
-        // DesignerForm.7.cs.
+        // DesignerForm.LayoutHelpers.cs.
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetTickerSummary(object format, object args)
         {

@@ -46,7 +46,7 @@ namespace Login3
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public Credentials()
 			{
-				Startup.cse();
+				Startup.EnsureStringsLoaded();
 			}
 		}
 	}

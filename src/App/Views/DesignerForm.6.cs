@@ -1,8 +1,0 @@
-using System.Windows.Forms;
-
-namespace App.Views
-{
-	internal partial class DesignerForm : Form
-	{
-	}
-}
