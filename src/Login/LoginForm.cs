@@ -229,243 +229,243 @@ namespace Login
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetControlText(object object_1)
+        internal static object GetControlText(object control)
         {
-            return ((Control)object_1).Text;
+            return ((Control)control).Text;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool IsTextEmpty(object object_1)
+        internal static bool IsTextEmpty(object text)
         {
-            return string.IsNullOrEmpty((string)object_1);
+            return string.IsNullOrEmpty((string)text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool FocusControl(object object_1)
+        internal static bool FocusControl(object control)
         {
-            return ((Control)object_1).Focus();
+            return ((Control)control).Focus();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static DialogResult ShowMessage(object object_1)
+        internal static DialogResult ShowMessage(object text)
         {
-            return MessageBox.Show((string)object_1);
+            return MessageBox.Show((string)text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void ShowControl(object object_1)
+        internal static void ShowControl(object control)
         {
-            ((Control)object_1).Show();
+            ((Control)control).Show();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void CloseForm(object object_1)
+        internal static void CloseForm(object form)
         {
-            ((Form)object_1).Close();
+            ((Form)form).Close();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetControlText(object object_1, object object_2)
+        internal static void SetControlText(object control, object text)
         {
-            ((Control)object_1).Text = (string)object_2;
+            ((Control)control).Text = (string)text;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Keys GetKeyCode(object object_1)
+        internal static Keys GetKeyCode(object args)
         {
-            return ((KeyEventArgs)object_1).KeyCode;
+            return ((KeyEventArgs)args).KeyCode;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void ClickButton(object object_1)
+        internal static void ClickButton(object button)
         {
-            ((Button)object_1).PerformClick();
+            ((Button)button).PerformClick();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void DisposeObject(object object_1)
+        internal static void DisposeObject(object disposable)
         {
-            ((IDisposable)object_1).Dispose();
+            ((IDisposable)disposable).Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Type ResolveType(RuntimeTypeHandle runtimeTypeHandle_0)
+        internal static Type ResolveType(RuntimeTypeHandle handle)
         {
-            return Type.GetTypeFromHandle(runtimeTypeHandle_0);
+            return Type.GetTypeFromHandle(handle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SuspendControlLayout(object object_1)
+        internal static void SuspendControlLayout(object control)
         {
-            ((Control)object_1).SuspendLayout();
+            ((Control)control).SuspendLayout();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetAutoSize(object object_1, bool bool_0)
+        internal static void SetAutoSize(object control, bool value)
         {
-            ((Control)object_1).AutoSize = bool_0;
+            ((Control)control).AutoSize = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetFont(object object_1, object object_2)
+        internal static void SetFont(object control, object font)
         {
-            ((Control)object_1).Font = (Font)object_2;
+            ((Control)control).Font = (Font)font;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetLocation(object object_1, Point point_0)
+        internal static void SetLocation(object control, Point value)
         {
-            ((Control)object_1).Location = point_0;
+            ((Control)control).Location = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetName(object object_1, object object_2)
+        internal static void SetName(object control, object name)
         {
-            ((Control)object_1).Name = (string)object_2;
+            ((Control)control).Name = (string)name;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetSize(object object_1, Size size_0)
+        internal static void SetSize(object control, Size value)
         {
-            ((Control)object_1).Size = size_0;
+            ((Control)control).Size = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetTabIndex(object object_1, int int_0)
+        internal static void SetTabIndex(object control, int value)
         {
-            ((Control)object_1).TabIndex = int_0;
+            ((Control)control).TabIndex = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetUseVisualStyleBackColor(object object_1, bool bool_0)
+        internal static void SetUseVisualStyleBackColor(object button, bool value)
         {
-            ((ButtonBase)object_1).UseVisualStyleBackColor = bool_0;
+            ((ButtonBase)button).UseVisualStyleBackColor = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void AddClickHandler(object object_1, object object_2)
+        internal static void AddClickHandler(object control, object handler)
         {
-            ((Control)object_1).Click += (EventHandler)object_2;
+            ((Control)control).Click += (EventHandler)handler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetImeMode(object object_1, ImeMode imeMode_0)
+        internal static void SetImeMode(object control, ImeMode value)
         {
-            ((Control)object_1).ImeMode = imeMode_0;
+            ((Control)control).ImeMode = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetMaxLength(object object_1, int int_0)
+        internal static void SetMaxLength(object textBox, int value)
         {
-            ((TextBoxBase)object_1).MaxLength = int_0;
+            ((TextBoxBase)textBox).MaxLength = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetPasswordChar(object object_1, char char_0)
+        internal static void SetPasswordChar(object textBox, char value)
         {
-            ((TextBox)object_1).PasswordChar = char_0;
+            ((TextBox)textBox).PasswordChar = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void AddKeyDownHandler(object object_1, object object_2)
+        internal static void AddKeyDownHandler(object control, object handler)
         {
-            ((Control)object_1).KeyDown += (KeyEventHandler)object_2;
+            ((Control)control).KeyDown += (KeyEventHandler)handler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetAutoScaleDimensions(object object_1, SizeF sizeF_0)
+        internal static void SetAutoScaleDimensions(object container, SizeF value)
         {
-            ((ContainerControl)object_1).AutoScaleDimensions = sizeF_0;
+            ((ContainerControl)container).AutoScaleDimensions = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetAutoScaleMode(object object_1, AutoScaleMode autoScaleMode_0)
+        internal static void SetAutoScaleMode(object container, AutoScaleMode value)
         {
-            ((ContainerControl)object_1).AutoScaleMode = autoScaleMode_0;
+            ((ContainerControl)container).AutoScaleMode = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetClientSize(object object_1, Size size_0)
+        internal static void SetClientSize(object form, Size value)
         {
-            ((Form)object_1).ClientSize = size_0;
+            ((Form)form).ClientSize = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetControls(object object_1)
+        internal static object GetControls(object control)
         {
-            return ((Control)object_1).Controls;
+            return ((Control)control).Controls;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void AddControl(object object_1, object object_2)
+        internal static void AddControl(object controls, object control)
         {
-            ((Control.ControlCollection)object_1).Add((Control)object_2);
+            ((Control.ControlCollection)controls).Add((Control)control);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetResourceObject(object object_1, object object_2)
+        internal static object GetResourceObject(object resources, object name)
         {
-            return ((ResourceManager)object_1).GetObject((string)object_2);
+            return ((ResourceManager)resources).GetObject((string)name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetIcon(object object_1, object object_2)
+        internal static void SetIcon(object form, object icon)
         {
-            ((Form)object_1).Icon = (Icon)object_2;
+            ((Form)form).Icon = (Icon)icon;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetMaximizeBox(object object_1, bool bool_0)
+        internal static void SetMaximizeBox(object form, bool value)
         {
-            ((Form)object_1).MaximizeBox = bool_0;
+            ((Form)form).MaximizeBox = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetMinimizeBox(object object_1, bool bool_0)
+        internal static void SetMinimizeBox(object form, bool value)
         {
-            ((Form)object_1).MinimizeBox = bool_0;
+            ((Form)form).MinimizeBox = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetControlName(object object_1, object object_2)
+        internal static void SetControlName(object control, object name)
         {
-            ((Control)object_1).Name = (string)object_2;
+            ((Control)control).Name = (string)name;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetStartPosition(object object_1, FormStartPosition formStartPosition_0)
+        internal static void SetStartPosition(object form, FormStartPosition value)
         {
-            ((Form)object_1).StartPosition = formStartPosition_0;
+            ((Form)form).StartPosition = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void AddFormClosingHandler(object object_1, object object_2)
+        internal static void AddFormClosingHandler(object form, object handler)
         {
-            ((Form)object_1).FormClosing += (FormClosingEventHandler)object_2;
+            ((Form)form).FormClosing += (FormClosingEventHandler)handler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void AddLoadHandler(object object_1, object object_2)
+        internal static void AddLoadHandler(object form, object handler)
         {
-            ((Form)object_1).Load += (EventHandler)object_2;
+            ((Form)form).Load += (EventHandler)handler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void AddShownHandler(object object_1, object object_2)
+        internal static void AddShownHandler(object form, object handler)
         {
-            ((Form)object_1).Shown += (EventHandler)object_2;
+            ((Form)form).Shown += (EventHandler)handler;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void ResumeControlLayout(object object_1, bool bool_0)
+        internal static void ResumeControlLayout(object control, bool performLayout)
         {
-            ((Control)object_1).ResumeLayout(bool_0);
+            ((Control)control).ResumeLayout(performLayout);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void PerformControlLayout(object object_1)
+        internal static void PerformControlLayout(object control)
         {
-            ((Control)object_1).PerformLayout();
+            ((Control)control).PerformLayout();
         }
     }
 }
