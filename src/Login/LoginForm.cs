@@ -41,7 +41,7 @@ namespace Login
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoginForm_FormClosing(object o, FormClosingEventArgs e)
+        private void LoginForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Any close that is not a successful login (the Cancel button, the title-bar close
             // box, Alt+F4) ends the application, so no other window is left running without a
@@ -67,7 +67,7 @@ namespace Login
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OkButton_Click(object o, EventArgs e)
+        private void OkButton_Click(object sender, EventArgs e)
         {
             if (!this.ValidateInput())
             {
@@ -98,7 +98,7 @@ namespace Login
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CancelButton_Click(object o, EventArgs e)
+        private void CancelButton_Click(object sender, EventArgs e)
         {
             // Closing here leaves loginSucceeded false, so the FormClosing handler exits the
             // application.
@@ -106,7 +106,7 @@ namespace Login
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoginForm_Load(object o, EventArgs e)
+        private void LoginForm_Load(object sender, EventArgs e)
         {
             this.PreloadMarketList();
         }
@@ -120,12 +120,12 @@ namespace Login
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LoginForm_Shown(object o, EventArgs e)
+        private void LoginForm_Shown(object sender, EventArgs e)
         {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PasswordTextBox_KeyDown(object o, KeyEventArgs e)
+        private void PasswordTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             // Enter in the password box acts as pressing OK, running the same validation and login
             // path.
