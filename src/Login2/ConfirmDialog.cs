@@ -50,7 +50,7 @@ namespace Login2
             this.mainForm = mainForm;
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void ConfirmDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (!isHiding)
             {
@@ -226,7 +226,7 @@ namespace Login2
             var tabDs = MarketDS.CachedMarketList["tabDs"];
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void ConfirmDialog_Load(object sender, EventArgs e)
         {
             if (mainForm != null)
             {
@@ -235,12 +235,12 @@ namespace Login2
             LoadMarketData();
         }
 
-        private void Form1_Shown(object sender, EventArgs e)
+        private void ConfirmDialog_Shown(object sender, EventArgs e)
         {
 
         }
 
-        private void textBoxUserName_KeyDown(object sender, KeyEventArgs e)
+        private void textBoxPassword_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
@@ -335,7 +335,7 @@ namespace Login2
             this.textBoxPassword.PasswordChar = '*';
             this.textBoxPassword.Size = new System.Drawing.Size(233, 29);
             this.textBoxPassword.TabIndex = 3;
-            this.textBoxPassword.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBoxUserName_KeyDown);
+            this.textBoxPassword.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBoxPassword_KeyDown);
             // 
             // textBox用户名
             // 
@@ -412,9 +412,9 @@ namespace Login2
             this.Name = StringLookup.cpi(7696);
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = StringLookup.cpi(7716);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
-            this.Shown += new System.EventHandler(this.Form1_Shown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ConfirmDialog_FormClosing);
+            this.Load += new System.EventHandler(this.ConfirmDialog_Load);
+            this.Shown += new System.EventHandler(this.ConfirmDialog_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
