@@ -32,7 +32,7 @@ namespace Login2
         private System.Windows.Forms.TextBox textBox用户名;
         private System.Windows.Forms.Label label用户名;
         private System.Windows.Forms.Button button添加葵花宝典账号;
-        private System.Windows.Forms.LinkLabel linkLabel1;
+        private System.Windows.Forms.LinkLabel linkLabelRegister;
         private System.Windows.Forms.LinkLabel linkLabelCustomerService;
 
         public ConfirmDialog()
@@ -262,7 +262,7 @@ namespace Login2
             Process.Start(MarketForm.WebBaseUrl + StringLookup.cpi(7372));
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelRegister_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             using (Login3.LoginForm registerForm = new Login3.LoginForm())
             {
@@ -289,7 +289,7 @@ namespace Login2
             this.textBox用户名 = new System.Windows.Forms.TextBox();
             this.label用户名 = new System.Windows.Forms.Label();
             this.button添加葵花宝典账号 = new System.Windows.Forms.Button();
-            this.linkLabel1 = new System.Windows.Forms.LinkLabel();
+            this.linkLabelRegister = new System.Windows.Forms.LinkLabel();
             this.linkLabelCustomerService = new System.Windows.Forms.LinkLabel();
             this.SuspendLayout();
             // 
@@ -368,17 +368,17 @@ namespace Login2
             this.button添加葵花宝典账号.UseVisualStyleBackColor = true;
             this.button添加葵花宝典账号.Click += new System.EventHandler(this.button添加葵花宝典账号_Click);
             // 
-            // linkLabel1
+            // linkLabelRegister
             // 
-            this.linkLabel1.AutoSize = true;
-            this.linkLabel1.Font = new System.Drawing.Font(StringLookup.cpi(2274), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.linkLabel1.Location = new System.Drawing.Point(360, 29);
-            this.linkLabel1.Name = StringLookup.cpi(7592);
-            this.linkLabel1.Size = new System.Drawing.Size(72, 16);
-            this.linkLabel1.TabIndex = 13;
-            this.linkLabel1.TabStop = true;
-            this.linkLabel1.Text = StringLookup.cpi(7620);
-            this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabelRegister.AutoSize = true;
+            this.linkLabelRegister.Font = new System.Drawing.Font(StringLookup.cpi(2274), 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.linkLabelRegister.Location = new System.Drawing.Point(360, 29);
+            this.linkLabelRegister.Name = StringLookup.cpi(7592);
+            this.linkLabelRegister.Size = new System.Drawing.Size(72, 16);
+            this.linkLabelRegister.TabIndex = 13;
+            this.linkLabelRegister.TabStop = true;
+            this.linkLabelRegister.Text = StringLookup.cpi(7620);
+            this.linkLabelRegister.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelRegister_LinkClicked);
             // 
             // linkLabelCustomerService
             // 
@@ -398,7 +398,7 @@ namespace Login2
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(466, 181);
             this.Controls.Add(this.linkLabelCustomerService);
-            this.Controls.Add(this.linkLabel1);
+            this.Controls.Add(this.linkLabelRegister);
             this.Controls.Add(this.button添加葵花宝典账号);
             this.Controls.Add(this.textBox用户名);
             this.Controls.Add(this.label用户名);
