@@ -178,7 +178,7 @@ public class TradingViewTests
                 {
                     view.Show();
                     Assert.Equal(count, TestSupport.Get<FlowLayoutPanel>(view, "buttonPanel").Controls.Count);
-                    Assert.Empty(TestSupport.Get<FlowLayoutPanel>(view, "refreshTimer").Controls);
+                    Assert.Empty(TestSupport.Get<FlowLayoutPanel>(view, "pairButtonPanel").Controls);
                 }
             }
         });
@@ -251,7 +251,7 @@ public class TradingViewTests
 
                 RadioButton tenth = (RadioButton)markets.Controls[9];
                 tenth.Checked = true;
-                FlowLayoutPanel pairs = TestSupport.Get<FlowLayoutPanel>(form, "refreshTimer");
+                FlowLayoutPanel pairs = TestSupport.Get<FlowLayoutPanel>(form, "pairButtonPanel");
                 Assert.Equal(new[] { "BTC/USD", "LTC/BTC" }, pairs.Controls.Cast<Control>().Select(c => c.Text));
                 IMarketAgent agent = (IMarketAgent)TestSupport.Get<object>(form, "marketAgent");
                 Assert.Equal(tenth.Text, agent.Market.MarketName);

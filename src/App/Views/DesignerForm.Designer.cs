@@ -475,11 +475,11 @@ namespace App.Views
 
             radBoxPanel = PlaceControl<Panel>(this, "", 0, 0, 1000, 50);
             ((Control)radBoxPanel).Dock = DockStyle.Top;
-            refreshTimer = PlaceControl<FlowLayoutPanel>(radBoxPanel, "", 0, 0, 0, 0);
-            ((Control)refreshTimer).Dock = DockStyle.Fill;
-            SetScrollableControlAutoScroll(refreshTimer, true);
-            AddScrollableControlScrollHandler(refreshTimer, new ScrollEventHandler(HandleDepthScroll));
-            AddControlMouseEnterHandler(refreshTimer, new EventHandler(OnRefreshTick2));
+            pairButtonPanel = PlaceControl<FlowLayoutPanel>(radBoxPanel, "", 0, 0, 0, 0);
+            ((Control)pairButtonPanel).Dock = DockStyle.Fill;
+            SetScrollableControlAutoScroll(pairButtonPanel, true);
+            AddScrollableControlScrollHandler(pairButtonPanel, new ScrollEventHandler(HandleDepthScroll));
+            AddControlMouseEnterHandler(pairButtonPanel, new EventHandler(OnRefreshTick2));
 
             control5 = topPanel = PlaceControl<Panel>(this, "", 0, 0, 1000, 34);
             topPanel.Dock = DockStyle.Top;

@@ -294,7 +294,7 @@ namespace App.Views
         {
             // The timer is stopped before the lazily created panels below are closed. Each panel
             // is checked for null because it exists only if its tab was opened.
-            this.StopTimer(this.pendingOrder);
+            this.StopTimer(this.refreshTimer);
 
             System.Threading.Thread.Sleep(50);
 
@@ -322,7 +322,7 @@ namespace App.Views
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void OnRefreshTick2(object sender, System.EventArgs e)
         {
-            this.FocusControl(this.refreshTimer);
+            this.FocusControl(this.pairButtonPanel);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -28,7 +28,7 @@ namespace App.Views
         private int bidsMaxRows;
         private int asksMaxRows;
         private int scrollOffset;
-        private object pendingOrder;
+        private object refreshTimer;
         private object statusBar;
         private int depthScrollValue;
         private IDictionary<TradePair, RadioButton> tradePairButtons;
@@ -94,7 +94,7 @@ namespace App.Views
         private object loadingState;
         private object loadedState;
         private object radBoxPanel;
-        private object refreshTimer;
+        private object pairButtonPanel;
         private object control23;
         private DataGridView bidsGrid;
         private DataGridView asksGrid;
@@ -183,7 +183,7 @@ namespace App.Views
 
             ((Control)radBoxPanel).MouseEnter += new EventHandler(NoOpHandler);
             ((Control)radBoxPanel).MouseLeave += new EventHandler(OnRefreshTick);
-            ((Control)refreshTimer).MouseWheel += new MouseEventHandler(OnMouseWheelScroll);
+            ((Control)pairButtonPanel).MouseWheel += new MouseEventHandler(OnMouseWheelScroll);
             // Must run after the mouse handlers are attached.
             RebuildMarketButtons();
             ((DataGridView)bidsGrid).AutoGenerateColumns = false;
@@ -205,10 +205,10 @@ namespace App.Views
 
             // A Windows Forms timer ticks on the UI thread, so OnTimerTick can write to controls
             // without Invoke.
-            pendingOrder = new Timer();
-            ((Timer)pendingOrder).Interval = 500;
-            ((Timer)pendingOrder).Tick += new EventHandler(OnTimerTick);
-            ((Timer)pendingOrder).Start();
+            refreshTimer = new Timer();
+            ((Timer)refreshTimer).Interval = 500;
+            ((Timer)refreshTimer).Tick += new EventHandler(OnTimerTick);
+            ((Timer)refreshTimer).Start();
             // The handler is attached to a static event, so it keeps this form reachable until
             // Dispose removes it.
             BtcJLContext.UserChanged += new EventHandler(OnUserChanged);
@@ -221,7 +221,7 @@ namespace App.Views
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnMouseWheelScroll(object sender, MouseEventArgs e)
         {
-            ScrollProperties scroll = ((ScrollableControl)refreshTimer).VerticalScroll;
+            ScrollProperties scroll = ((ScrollableControl)pairButtonPanel).VerticalScroll;
             int value;
             int direction;
 
@@ -424,7 +424,7 @@ namespace App.Views
             double pairsPerRow;
             int rows;
 
-            ((Control)refreshTimer).Controls.Clear();
+            ((Control)pairButtonPanel).Controls.Clear();
             if (agent == null)
             {
                 return;
@@ -440,7 +440,7 @@ namespace App.Views
                     // Both calls return the same cached button, so the variable and the added
                     // control are one instance.
                     button = CreateTradePairButton(pair);
-                    ((Control)refreshTimer).Controls.Add(CreateTradePairButton(pair));
+                    ((Control)pairButtonPanel).Controls.Add(CreateTradePairButton(pair));
                     if (firstButton == null)
                     {
                         firstButton = button;
