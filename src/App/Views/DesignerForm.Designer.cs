@@ -478,8 +478,8 @@ namespace App.Views
             pairButtonPanel = PlaceControl<FlowLayoutPanel>(radBoxPanel, "", 0, 0, 0, 0);
             ((Control)pairButtonPanel).Dock = DockStyle.Fill;
             SetScrollableControlAutoScroll(pairButtonPanel, true);
-            AddScrollableControlScrollHandler(pairButtonPanel, new ScrollEventHandler(HandleDepthScroll));
-            AddControlMouseEnterHandler(pairButtonPanel, new EventHandler(OnRefreshTick2));
+            AddScrollableControlScrollHandler(pairButtonPanel, new ScrollEventHandler(OnPairPanelScroll));
+            AddControlMouseEnterHandler(pairButtonPanel, new EventHandler(FocusPairPanel));
 
             control5 = topPanel = PlaceControl<Panel>(this, "", 0, 0, 1000, 34);
             topPanel.Dock = DockStyle.Top;

@@ -320,7 +320,7 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void OnRefreshTick2(object sender, System.EventArgs e)
+        void FocusPairPanel(object sender, System.EventArgs e)
         {
             this.FocusControl(this.pairButtonPanel);
         }
@@ -372,9 +372,9 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void HandleDepthScroll(object sender, System.Windows.Forms.ScrollEventArgs e)
+        void OnPairPanelScroll(object sender, System.Windows.Forms.ScrollEventArgs e)
         {
-            this.depthScrollValue = e.NewValue;
+            this.pairScrollValue = e.NewValue;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -30,7 +30,7 @@ namespace App.Views
         private int scrollOffset;
         private object refreshTimer;
         private object statusBar;
-        private int depthScrollValue;
+        private int pairScrollValue;
         private IDictionary<TradePair, RadioButton> tradePairButtons;
         private DateTime lastRefreshTime;
         private StatusMessageHandler messageDialog;
@@ -182,7 +182,7 @@ namespace App.Views
             string toolTipText;
 
             ((Control)radBoxPanel).MouseEnter += new EventHandler(NoOpHandler);
-            ((Control)radBoxPanel).MouseLeave += new EventHandler(OnRefreshTick);
+            ((Control)radBoxPanel).MouseLeave += new EventHandler(FocusDefaultControl);
             ((Control)pairButtonPanel).MouseWheel += new MouseEventHandler(OnMouseWheelScroll);
             // Must run after the mouse handlers are attached.
             RebuildMarketButtons();
@@ -234,7 +234,7 @@ namespace App.Views
             direction = e.Delta > 0 ? -1 : 1;
             // Each notch moves 30 units from the stored position, e.g. 50 becomes 80 going down,
             // and a Maximum of 70 clamps it to 70.
-            value = depthScrollValue + 30 * direction;
+            value = pairScrollValue + 30 * direction;
             if (value <= scroll.Minimum)
             {
                 value = scroll.Minimum;
@@ -246,10 +246,10 @@ namespace App.Views
             scroll.Value = value;
             // The position is kept here so the next notch steps from the clamped value rather than
             // from the scrollbar.
-            depthScrollValue = value;
+            pairScrollValue = value;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnRefreshTick(object sender, EventArgs e)
+        private void FocusDefaultControl(object sender, EventArgs e)
         {
             ((Control)defaultFocusControl).Focus();
         }
