@@ -75,7 +75,7 @@ public class TradingViewTests
         {
             DataGridView orders = TestSupport.Get<DataGridView>(form, "orderGrid");
             double price = Math.Round(agent.MarketDepthDic[BtcCny].Bids[0].Price - 100, 2);
-            Type(form, "buyAmountBox", price.ToString());
+            Type(form, "buyPriceInput", price.ToString());
             Type(form, "buyAmountInput", "0.01");
             Click(form, "OnBuyClick");
             Assert.True(TestSupport.WaitFor(() => TestSupport.LastMessage != null));
@@ -109,7 +109,7 @@ public class TradingViewTests
         WithView(true, (form, agent) =>
         {
             // Too little balance: the demo account holds 100000 CNY and 10 BTC.
-            Type(form, "buyAmountBox", "3000");
+            Type(form, "buyPriceInput", "3000");
             Type(form, "buyAmountInput", "1000");
             Assert.Equal(StringLookup.cpi(1476), Click(form, "OnBuyClick"));
             Type(form, "sellPriceInput", "3000");
@@ -117,7 +117,7 @@ public class TradingViewTests
             Assert.Equal(string.Format(StringLookup.cpi(1586), BtcCny.FirstCurrency), Click(form, "OnSellClick"));
 
             // Zero price: the safe price of an amount the depth cannot cover is 0.
-            TestSupport.Get<RadioButton>(form, "autoTradeToggle").Checked = true;
+            TestSupport.Get<RadioButton>(form, "buyAutoToggle").Checked = true;
             Type(form, "buyAmountInput", "100000");
             Assert.Equal(StringLookup.cpi(1456), Click(form, "OnBuyClick"));
 
@@ -133,7 +133,7 @@ public class TradingViewTests
     {
         WithView(false, (form, agent) =>
         {
-            Type(form, "buyAmountBox", "3000");
+            Type(form, "buyPriceInput", "3000");
             Type(form, "buyAmountInput", "0.01");
             Assert.Equal(StringLookup.cpi(1312), Click(form, "OnBuyClick"));
             Assert.Equal(StringLookup.cpi(1312), Click(form, "OnSellClick"));
@@ -146,7 +146,7 @@ public class TradingViewTests
     {
         WithView(true, (form, agent) =>
         {
-            TestSupport.Get<RadioButton>(form, "autoTradeToggle").Checked = true;
+            TestSupport.Get<RadioButton>(form, "buyAutoToggle").Checked = true;
             Type(form, "sellPriceInput", "");
             Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
             agent.MarketDepthDic[BtcCny] = new MarketDepth();
@@ -191,11 +191,11 @@ public class TradingViewTests
         {
             double safeAmount;
             int level;
-            TestSupport.Get<RadioButton>(form, "autoTradeToggle").Checked = true;
+            TestSupport.Get<RadioButton>(form, "buyAutoToggle").Checked = true;
             Type(form, "buyAmountInput", "0.01");
             double expected = agent.GetSafeBuyPrice(BtcCny, 0.01, out safeAmount, out level);
             Assert.True(expected > 0);
-            Assert.Equal(expected.ToString(), TestSupport.Get<TextBox>(form, "buyAmountBox").Text);
+            Assert.Equal(expected.ToString(), TestSupport.Get<TextBox>(form, "buyPriceInput").Text);
             Click(form, "OnBuyClick");
             Assert.True(TestSupport.WaitFor(() => TestSupport.LastMessage != null));
             MarketOrder last = agent.GetOrders(false, BtcCny).OrderBy(o => long.Parse(o.OrderId)).Last();
@@ -226,8 +226,8 @@ public class TradingViewTests
             Assert.Equal(StringLookup.cpi(1622) + "2", asks.Rows[1].Cells[0].FormattedValue);
             asks.CurrentCell = asks.Rows[1].Cells[1];
             TestSupport.Call(form, "OnAskDepthCellClick", null, new DataGridViewCellEventArgs(1, 1));
-            Assert.Equal(((MarketDepthUnit)asks.Rows[1].DataBoundItem).PriceString, TestSupport.Get<TextBox>(form, "buyAmountBox").Text);
-            Assert.True(TestSupport.Get<RadioButton>(form, "buyFormReady").Checked);
+            Assert.Equal(((MarketDepthUnit)asks.Rows[1].DataBoundItem).PriceString, TestSupport.Get<TextBox>(form, "buyPriceInput").Text);
+            Assert.True(TestSupport.Get<RadioButton>(form, "buyManualToggle").Checked);
         });
     }
 

@@ -513,16 +513,16 @@ namespace App.Views
             frozenFirstAmountLabel = PlaceControl<Label>(tradePage, "", 900, 25, 90, 18);
 
             control2 = buyBox = PlaceControl<GroupBox>(tradePage, "买入", 515, 45, 235, 215);
-            autoTradeToggle = PlaceControl<RadioButton>(buyBox, "安全价", 10, 18, 90, 22);
-            buyFormReady = PlaceControl<RadioButton>(buyBox, "手动价", 110, 18, 90, 22);
-            SetRadioChecked(buyFormReady, true);
-            AddCheckedChangedHandler(autoTradeToggle, new EventHandler(ToggleBuyControls));
-            AddCheckedChangedHandler(buyFormReady, new EventHandler(ToggleBuyControls));
+            buyAutoToggle = PlaceControl<RadioButton>(buyBox, "安全价", 10, 18, 90, 22);
+            buyManualToggle = PlaceControl<RadioButton>(buyBox, "手动价", 110, 18, 90, 22);
+            SetRadioChecked(buyManualToggle, true);
+            AddCheckedChangedHandler(buyAutoToggle, new EventHandler(ToggleBuyControls));
+            AddCheckedChangedHandler(buyManualToggle, new EventHandler(ToggleBuyControls));
             PlaceControl<Label>(buyBox, "价格", 10, 48, 50, 18);
-            buyAmountBox = PlaceControl<TextBox>(buyBox, "", 60, 45, 160, 22);
+            buyPriceInput = PlaceControl<TextBox>(buyBox, "", 60, 45, 160, 22);
             PlaceControl<Label>(buyBox, "数量", 10, 76, 50, 18);
             buyAmountInput = PlaceControl<TextBox>(buyBox, "", 60, 73, 160, 22);
-            AddControlTextChangedHandler(buyAmountBox, new EventHandler(ReloadMarketState));
+            AddControlTextChangedHandler(buyPriceInput, new EventHandler(ReloadMarketState));
             AddControlTextChangedHandler(buyAmountInput, new EventHandler(ReloadMarketState));
             PlaceControl<Label>(buyBox, "可买", 10, 122, 50, 18);
             depthPriceLabel = PlaceControl<Label>(buyBox, "", 60, 122, 160, 18);
@@ -535,10 +535,10 @@ namespace App.Views
 
             control3 = sellBox = PlaceControl<GroupBox>(tradePage, "卖出", 755, 45, 235, 215);
             sellAutoToggle = PlaceControl<RadioButton>(sellBox, "安全价", 10, 18, 90, 22);
-            sellFormReady = PlaceControl<RadioButton>(sellBox, "手动价", 110, 18, 90, 22);
-            SetRadioChecked(sellFormReady, true);
+            sellManualToggle = PlaceControl<RadioButton>(sellBox, "手动价", 110, 18, 90, 22);
+            SetRadioChecked(sellManualToggle, true);
             AddCheckedChangedHandler(sellAutoToggle, new EventHandler(ToggleSellControls));
-            AddCheckedChangedHandler(sellFormReady, new EventHandler(ToggleSellControls));
+            AddCheckedChangedHandler(sellManualToggle, new EventHandler(ToggleSellControls));
             PlaceControl<Label>(sellBox, "价格", 10, 48, 50, 18);
             sellPriceInput = PlaceControl<TextBox>(sellBox, "", 60, 45, 160, 22);
             PlaceControl<Label>(sellBox, "数量", 10, 76, 50, 18);

@@ -114,9 +114,9 @@ namespace App.Views
                 return;
             }
 
-            this.SetControlText(this.buyAmountBox, unit.PriceString);
+            this.SetControlText(this.buyPriceInput, unit.PriceString);
 
-            this.SetRadioChecked(this.buyFormReady, true);
+            this.SetRadioChecked(this.buyManualToggle, true);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -138,7 +138,7 @@ namespace App.Views
 
             this.SetControlText(this.sellPriceInput, unit.PriceString);
 
-            this.SetRadioChecked(this.sellFormReady, true);
+            this.SetRadioChecked(this.sellManualToggle, true);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -496,7 +496,7 @@ namespace App.Views
 
             // The best ask is filled in only while the box is empty, so a price the user typed or
             // clicked is kept.
-            if (string.IsNullOrEmpty((string)this.GetControlText(this.buyAmountBox)))
+            if (string.IsNullOrEmpty((string)this.GetControlText(this.buyPriceInput)))
             {
                 if (this.marketAgent == null)
                 {
@@ -520,7 +520,7 @@ namespace App.Views
                     return;
                 }
 
-                this.SetControlText(this.buyAmountBox, depth.Asks[0].Price.ToString());
+                this.SetControlText(this.buyPriceInput, depth.Asks[0].Price.ToString());
 
                 this.UpdateBuyTotals();
             }

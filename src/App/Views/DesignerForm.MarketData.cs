@@ -43,13 +43,13 @@ namespace App.Views {
 			}
 			MarketDepth depth = marketAgent.MarketDepthDic[selectedTradePair];
 			double price = 0d;
-			if (autoTradeToggle.Checked) {
+			if (buyAutoToggle.Checked) {
 				// The auto mode uses the best ask; with no asks the price stays 0.
 				price = depth.Asks.Count > 0 ? depth.Asks[0].Price : 0d;
 			} else {
 				// When the text does not parse, the price stays 0 and the label is cleared instead
 				// of dividing by zero.
-				double.TryParse(buyAmountBox.Text.Trim(), out price);
+				double.TryParse(buyPriceInput.Text.Trim(), out price);
 			}
 			if (price > 0d) {
 				// Free amount of the second currency divided by the price, rounded to six places;
@@ -160,26 +160,26 @@ namespace App.Views {
 			if (!IsAgentAvailable() || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair) || !marketAgent.MarketTradeDic.ContainsKey(selectedTradePair)) {
 				// Placeholders are only written in auto mode, so a price the user typed by hand is
 				// left alone.
-				if (autoTradeToggle.Checked) {
-					buyAmountBox.Text = Localization.StringLookup.cpi(480);
+				if (buyAutoToggle.Checked) {
+					buyPriceInput.Text = Localization.StringLookup.cpi(480);
 					buyTotalLabel.Text = Localization.StringLookup.cpi(480);
 				}
 				return;
 			}
 			double amount = 0d;
 			double price = 0d;
-			// The buy side mirrors the sell side, but the auto price is written into buyAmountBox
+			// The buy side mirrors the sell side: the auto price is written into buyPriceInput
 			// and the amount is read from buyAmountInput.
-			if (autoTradeToggle.Checked) {
+			if (buyAutoToggle.Checked) {
 				if (double.TryParse(buyAmountInput.Text.Trim(), out amount)) {
 					double safeAmount = 0d;
 					int level = 0;
 					price = marketAgent.GetSafeBuyPrice(selectedTradePair, amount, out safeAmount, out level);
-					buyAmountBox.Text = price.ToString();
+					buyPriceInput.Text = price.ToString();
 				}
 			} else {
 				double.TryParse(buyAmountInput.Text, out amount);
-				double.TryParse(buyAmountBox.Text, out price);
+				double.TryParse(buyPriceInput.Text, out price);
 			}
 			buyTotalLabel.Text = Math.Round(amount * price, 6).ToString();
 		}

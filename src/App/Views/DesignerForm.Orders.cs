@@ -108,11 +108,11 @@ namespace App.Views
                 return false;
             }
             double num = 0.0;
-            // The price field is checked only when the buyFormReady test passes. The amount is
+            // The price field is checked only when the buyManualToggle test passes. The amount is
             // always checked, and the price error takes priority over the amount error.
-            if (IsRadioChecked(this.buyFormReady))
+            if (IsRadioChecked(this.buyManualToggle))
             {
-                if (!double.TryParse((string)GetControlText(this.buyAmountBox), out num))
+                if (!double.TryParse((string)GetControlText(this.buyPriceInput), out num))
                 {
                     ShowMessageBox(Localization.StringLookup.cpi(1376));
                     return false;
@@ -153,7 +153,7 @@ namespace App.Views
             order.AmountOriginal = ParseDouble(TrimText(GetControlText(this.buyAmountInput)));
             order.DealPrice = order.Price;
             order.Amount = new double?(order.AmountOriginal);
-            if (IsRadioChecked(this.autoTradeToggle))
+            if (IsRadioChecked(this.buyAutoToggle))
             {
                 double safePrice = 0.0;
                 int depth = 0;
@@ -163,7 +163,7 @@ namespace App.Views
             }
             else
             {
-                order.Price = ParseDouble(GetControlText(this.buyAmountBox));
+                order.Price = ParseDouble(GetControlText(this.buyPriceInput));
             }
             // A zero or negative price is rejected, whether it was typed or returned by the
             // safe-price lookup.
@@ -204,9 +204,9 @@ namespace App.Views
                 return false;
             }
             double num = 0.0;
-            // The price field is checked only when the sellFormReady test passes. The amount is
+            // The price field is checked only when the sellManualToggle test passes. The amount is
             // always checked afterwards.
-            if (IsRadioChecked(this.sellFormReady))
+            if (IsRadioChecked(this.sellManualToggle))
             {
                 if (!double.TryParse((string)GetControlText(this.sellPriceInput), out num))
                 {
@@ -277,7 +277,7 @@ namespace App.Views
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToggleBuyControls(object sender, EventArgs e)
         {
-            SetTextBoxReadOnly(this.buyAmountBox, IsRadioChecked(this.autoTradeToggle));
+            SetTextBoxReadOnly(this.buyPriceInput, IsRadioChecked(this.buyAutoToggle));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -72,17 +72,17 @@ namespace App.Views
         private object control13;
         private object control14;
         private object control15;
-        private RadioButton autoTradeToggle;
-        private object buyFormReady;
+        private RadioButton buyAutoToggle;
+        private object buyManualToggle;
         private RadioButton sellAutoToggle;
-        private object sellFormReady;
+        private object sellManualToggle;
         private object control16;
         private object control17;
         private object control18;
         private object control19;
         private object control20;
         private TextBox buyAmountInput;
-        private TextBox buyAmountBox;
+        private TextBox buyPriceInput;
         private TextBox sellPriceInput;
         private TextBox sellAmountBox;
         private object stateProvider;
@@ -200,7 +200,7 @@ namespace App.Views
 
             // Both auto toggles share one tooltip text.
             toolTipText = StringLookup.cpi(936);
-            ((ToolTip)infoPanel).SetToolTip((Control)autoTradeToggle, toolTipText);
+            ((ToolTip)infoPanel).SetToolTip((Control)buyAutoToggle, toolTipText);
             ((ToolTip)infoPanel).SetToolTip((Control)sellAutoToggle, toolTipText);
 
             // A Windows Forms timer ticks on the UI thread, so OnTimerTick can write to controls
