@@ -151,8 +151,8 @@ public class TradingViewTests
             Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
             agent.MarketDepthDic[BtcCny] = new MarketDepth();
             agent.MarketTradeDic[BtcCny] = new MarketTrade { TradeList = null };
-            TestSupport.Call(form, "UpdateDepthPrice");
-            Assert.Equal("", TestSupport.Get<Label>(form, "depthPriceLabel").Text);
+            TestSupport.Call(form, "UpdateBuyableAmount");
+            Assert.Equal("", TestSupport.Get<Label>(form, "buyableAmountLabel").Text);
             TestSupport.Call(form, "RefreshBidPrice", third, EventArgs.Empty);
             Assert.Equal("", TestSupport.Get<TextBox>(form, "sellPriceInput").Text);
             TestSupport.Call(form, "RefreshTrades");

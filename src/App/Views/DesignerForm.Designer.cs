@@ -525,7 +525,7 @@ namespace App.Views
             AddControlTextChangedHandler(buyPriceInput, new EventHandler(ReloadMarketState));
             AddControlTextChangedHandler(buyAmountInput, new EventHandler(ReloadMarketState));
             PlaceControl<Label>(buyBox, "可买", 10, 122, 50, 18);
-            depthPriceLabel = PlaceControl<Label>(buyBox, "", 60, 122, 160, 18);
+            buyableAmountLabel = PlaceControl<Label>(buyBox, "", 60, 122, 160, 18);
             PlaceControl<Label>(buyBox, "金额", 10, 142, 50, 18);
             buyTotalLabel = PlaceControl<Label>(buyBox, "", 60, 142, 160, 18);
             PlaceControl<Label>(buyBox, "手续费", 10, 162, 50, 18);

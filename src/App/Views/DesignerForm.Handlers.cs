@@ -84,7 +84,7 @@ namespace App.Views
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void ReloadMarketState(object sender, System.EventArgs e)
         {
-            this.UpdateDepthPrice();
+            this.UpdateBuyableAmount();
 
             this.UpdateBuyTotals();
         }
@@ -526,7 +526,7 @@ namespace App.Views
             }
 
             // sender is cast to Label, so only Label events may be wired to this handler.
-            this.UpdatePriceDifference((System.Windows.Forms.Label)this.depthPriceLabel, (System.Windows.Forms.Label)sender, (System.Windows.Forms.TextBox)this.buyAmountInput);
+            this.UpdatePriceDifference(this.buyableAmountLabel, (System.Windows.Forms.Label)sender, this.buyAmountInput);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

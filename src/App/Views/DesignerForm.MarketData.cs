@@ -36,9 +36,9 @@ namespace App.Views {
 		}
 
 		// Shows how much can be bought with the free balance at the current price.
-		void UpdateDepthPrice() {
+		void UpdateBuyableAmount() {
 			if (!IsAgentAvailable() || marketAgent.AccountInfo == null || selectedTradePair == null || !marketAgent.MarketDepthDic.ContainsKey(selectedTradePair)) {
-				depthPriceLabel.Text = Localization.StringLookup.cpi(480);
+				buyableAmountLabel.Text = Localization.StringLookup.cpi(480);
 				return;
 			}
 			MarketDepth depth = marketAgent.MarketDepthDic[selectedTradePair];
@@ -55,9 +55,9 @@ namespace App.Views {
 				// Free amount of the second currency divided by the price, rounded to six places;
 				// for example 100 free at a price of 3 shows 33.333333.
 				double amount = Math.Round(marketAgent.GetCurrencyFreeAmount(selectedTradePair.SecondCurrency) / price, 6);
-				depthPriceLabel.Text = amount.ToString();
+				buyableAmountLabel.Text = amount.ToString();
 			} else {
-				depthPriceLabel.Text = "";
+				buyableAmountLabel.Text = "";
 			}
 		}
 

@@ -48,7 +48,7 @@ namespace App.Views
         private object accountLabel;
         private object control4;
         private object control5;
-        private Label depthPriceLabel;
+        private Label buyableAmountLabel;
         private object control6;
         private object buyFeeLabel;
         private object control7;
@@ -267,7 +267,7 @@ namespace App.Views
             RefreshOrderBook();
             RefreshTrades();
             UpdateBalances();
-            UpdateDepthPrice();
+            UpdateBuyableAmount();
             UpdateBuyTotals();
             UpdateSellTotals();
         }
