@@ -458,14 +458,14 @@ namespace App.Views
             SetFormClientSize(this, new Size(1000, 640));
 
             // The sub-tabs: trading first, then the four pages UpdateLayoutState fills on first use.
-            stateProvider = PlaceControl<TabControl>(this, "", 0, 0, 1000, 540);
-            ((Control)stateProvider).Dock = DockStyle.Fill;
-            control21 = tradePage = PlaceControl<TabPage>(stateProvider, "交易", 0, 0, 0, 0);
-            loadedState = PlaceControl<TabPage>(stateProvider, "资产", 0, 0, 0, 0);
-            failedState = PlaceControl<TabPage>(stateProvider, "行情", 0, 0, 0, 0);
-            loadingState = PlaceControl<TabPage>(stateProvider, "网页", 0, 0, 0, 0);
-            closedState = PlaceControl<TabPage>(stateProvider, "深度图", 0, 0, 0, 0);
-            AddTabControlSelectedIndexChangedHandler(stateProvider, new EventHandler(UpdateLayoutState));
+            viewTabs = PlaceControl<TabControl>(this, "", 0, 0, 1000, 540);
+            ((Control)viewTabs).Dock = DockStyle.Fill;
+            control21 = tradePage = PlaceControl<TabPage>(viewTabs, "交易", 0, 0, 0, 0);
+            balancePage = PlaceControl<TabPage>(viewTabs, "资产", 0, 0, 0, 0);
+            marketGridPage = PlaceControl<TabPage>(viewTabs, "行情", 0, 0, 0, 0);
+            pairWebPage = PlaceControl<TabPage>(viewTabs, "网页", 0, 0, 0, 0);
+            depthChartPage = PlaceControl<TabPage>(viewTabs, "深度图", 0, 0, 0, 0);
+            AddTabControlSelectedIndexChangedHandler(viewTabs, new EventHandler(UpdateLayoutState));
 
             // Docked Top controls added later sit higher: ticker line, pair buttons, market buttons.
             control6 = tickerLine = PlaceControl<Panel>(this, "", 0, 0, 1000, 24);

@@ -387,9 +387,9 @@ namespace App.Views
         {
             // Each tab's panel is built the first time that tab is selected. The null checks keep
             // the initializers to a single run each.
-            object selectedTab = this.GetSelectedTab(this.stateProvider);
+            object selectedTab = this.GetSelectedTab(this.viewTabs);
 
-            if (selectedTab == this.loadedState)
+            if (selectedTab == this.balancePage)
             {
                 if (this.agentListView == null)
                 {
@@ -398,14 +398,14 @@ namespace App.Views
                     this.UpdateAgentList();
                 }
             }
-            else if (selectedTab == this.failedState)
+            else if (selectedTab == this.marketGridPage)
             {
                 if (this.depthFeed == null)
                 {
                     this.InitializeMarketOverview();
                 }
             }
-            else if (selectedTab == this.loadingState)
+            else if (selectedTab == this.pairWebPage)
             {
                 // RebindMarketMonitor returns early while chartPanel is null, so a market chosen
                 // before this tab was first opened is applied to the panel here.
@@ -416,7 +416,7 @@ namespace App.Views
                     this.RebindMarketMonitor();
                 }
             }
-            else if (selectedTab == this.closedState)
+            else if (selectedTab == this.depthChartPage)
             {
                 if (this.tickerPanel == null)
                 {

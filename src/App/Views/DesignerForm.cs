@@ -85,14 +85,14 @@ namespace App.Views
         private TextBox buyPriceInput;
         private TextBox sellPriceInput;
         private TextBox sellAmountBox;
-        private object stateProvider;
+        private object viewTabs;
         private object control21;
-        private object failedState;
+        private object marketGridPage;
         private object orderFilter;
-        private object closedState;
+        private object depthChartPage;
         private object control22;
-        private object loadingState;
-        private object loadedState;
+        private object pairWebPage;
+        private object balancePage;
         private object radBoxPanel;
         private object pairButtonPanel;
         private object control23;
@@ -358,7 +358,7 @@ namespace App.Views
             ((Form)chartPanel).Dock = DockStyle.Fill;
             ((Form)chartPanel).FormBorderStyle = FormBorderStyle.None;
             ((Form)chartPanel).Show();
-            ((Control)loadingState).Controls.Add((Control)chartPanel);
+            ((Control)pairWebPage).Controls.Add((Control)chartPanel);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -369,21 +369,21 @@ namespace App.Views
             ((Form)tickerPanel).Dock = DockStyle.Fill;
             ((Form)tickerPanel).FormBorderStyle = FormBorderStyle.None;
             ((Form)tickerPanel).Show();
-            ((Control)closedState).Controls.Add((Control)tickerPanel);
+            ((Control)depthChartPage).Controls.Add((Control)tickerPanel);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeMarketOverview()
         {
             depthFeed = new MarketGridControl((MarketArea)marketArea);
             ((Control)depthFeed).Dock = DockStyle.Fill;
-            ((Control)failedState).Controls.Add((Control)depthFeed);
+            ((Control)marketGridPage).Controls.Add((Control)depthFeed);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeAgentGrid()
         {
             agentListView = new MarketBalanceControl((MarketArea)marketArea, null);
             ((Control)agentListView).Dock = DockStyle.Fill;
-            ((Control)loadedState).Controls.Add((Control)agentListView);
+            ((Control)balancePage).Controls.Add((Control)agentListView);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private RadioButton CreateTradePairButton(TradePair pair)
