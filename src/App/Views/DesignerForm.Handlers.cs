@@ -298,9 +298,9 @@ namespace App.Views
 
             System.Threading.Thread.Sleep(50);
 
-            if (this.depthFeed != null)
+            if (this.marketGridView != null)
             {
-                this.RunLoader(this.depthFeed);
+                this.RunLoader(this.marketGridView);
             }
 
             if (this.agentListView != null)
@@ -400,9 +400,9 @@ namespace App.Views
             }
             else if (selectedTab == this.marketGridPage)
             {
-                if (this.depthFeed == null)
+                if (this.marketGridView == null)
                 {
-                    this.InitializeMarketOverview();
+                    this.InitializeMarketGrid();
                 }
             }
             else if (selectedTab == this.pairWebPage)
@@ -411,7 +411,7 @@ namespace App.Views
                 // before this tab was first opened is applied to the panel here.
                 if (this.chartPanel == null)
                 {
-                    this.InitializeMainPanel();
+                    this.InitializePairWebForm();
 
                     this.RebindMarketMonitor();
                 }
@@ -420,7 +420,7 @@ namespace App.Views
             {
                 if (this.tickerPanel == null)
                 {
-                    this.InitializeSidePanel();
+                    this.InitializeDepthChart();
                 }
             }
         }

@@ -24,7 +24,7 @@ namespace App.Views
         private object tickerPanel;
         private object chartPanel;
         private object agentListView;
-        private object depthFeed;
+        private object marketGridView;
         private int bidsMaxRows;
         private int asksMaxRows;
         private int scrollOffset;
@@ -349,7 +349,7 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void InitializeMainPanel()
+        private void InitializePairWebForm()
         {
             // TopLevel must be false before the form is added to Controls, because Windows Forms
             // rejects adding a top-level form as a child.
@@ -362,7 +362,7 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void InitializeSidePanel()
+        private void InitializeDepthChart()
         {
             tickerPanel = new MarketWindow();
             ((Form)tickerPanel).TopLevel = false;
@@ -372,11 +372,11 @@ namespace App.Views
             ((Control)depthChartPage).Controls.Add((Control)tickerPanel);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void InitializeMarketOverview()
+        private void InitializeMarketGrid()
         {
-            depthFeed = new MarketGridControl((MarketArea)marketArea);
-            ((Control)depthFeed).Dock = DockStyle.Fill;
-            ((Control)marketGridPage).Controls.Add((Control)depthFeed);
+            marketGridView = new MarketGridControl(marketArea);
+            ((Control)marketGridView).Dock = DockStyle.Fill;
+            ((Control)marketGridPage).Controls.Add((Control)marketGridView);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeAgentGrid()
