@@ -340,13 +340,13 @@ namespace App.Views
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RunLoader(object gridControl)
+        private void StopMarketGridRefresh(object gridControl)
         {
             ((MarketViews.MarketGridControl)gridControl).StopRefresh();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void TriggerNotifier(object balanceControl)
+        private void StopBalanceRefresh(object balanceControl)
         {
             ((BalanceViews.MarketBalanceControl)balanceControl).StopRefresh();
         }
@@ -376,7 +376,7 @@ namespace App.Views
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ConfigureAccount(object panel, object market, object account, object setting)
+        private void PopulateSettingsPanel(object panel, object market, object account, object setting)
         {
             ((MarketSettingsUi.MarketPanel)panel).PopulateFields((Market)market, (MarketAccount)account, (MarketSetting)setting);
         }

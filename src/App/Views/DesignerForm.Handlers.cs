@@ -300,12 +300,12 @@ namespace App.Views
 
             if (this.marketGridView != null)
             {
-                this.RunLoader(this.marketGridView);
+                this.StopMarketGridRefresh(this.marketGridView);
             }
 
             if (this.agentListView != null)
             {
-                this.TriggerNotifier(this.agentListView);
+                this.StopBalanceRefresh(this.agentListView);
             }
 
             if (this.tickerPanel != null)
@@ -366,7 +366,7 @@ namespace App.Views
 
             setting = BtcJL.Business.MarketSettingDS.GetMarketSettingFromCache(marketCode, BtcJL.Common.BtcJLContext.CurUser.UserId);
 
-            this.ConfigureAccount(this.marketAreaPresenter, ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Market, account, setting);
+            this.PopulateSettingsPanel(this.marketAreaPresenter, this.marketAgent.Market, account, setting);
 
             this.ShowFormDialog(this.statusBar);
         }
