@@ -142,7 +142,7 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void OnMarketRadioChanged(object sender, System.EventArgs e)
+        void OnPairButtonChanged(object sender, System.EventArgs e)
         {
             System.Windows.Forms.RadioButton radio;
 

@@ -190,14 +190,14 @@ namespace App.Views {
 			foreach (var agent in marketArea.MarketAgentList) {
 				Market market = agent.Market;
 				RadioButton button = new RadioButton();
-				AddCheckedChangedHandler(button, new EventHandler(OnTradePairClicked));
+				AddCheckedChangedHandler(button, new EventHandler(OnMarketButtonChanged));
 				button.Text = market.MarketName;
 				button.Appearance = Appearance.Button;
 				SetCheckedBackColor(button.FlatAppearance, GetSkyBlueColor());
 				SetMouseOverBackColor(button.FlatAppearance, GetSkyBlueColor());
 				SetBackColor(button, GetWhiteColor());
 				button.Width = 75;
-				SetControlName(button, LookupText(market.MarketCode));
+				SetControlName(button, MakeButtonName(market.MarketCode));
 				button.FlatStyle = FlatStyle.Flat;
 				button.TextAlign = global::System.Drawing.ContentAlignment.MiddleCenter;
 				buttonPanel.Controls.Add(button);

@@ -153,7 +153,7 @@ namespace App.Views
         }
         #region event handler
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void OnTradePairClicked(object sender, EventArgs e)
+        private void OnMarketButtonChanged(object sender, EventArgs e)
         {
             IMarketAgent agent;
             TradePair pair;
@@ -168,7 +168,7 @@ namespace App.Views
                 asksMaxRows = 0;
                 scrollOffset = 0;
                 // The key is the button name with its two-character prefix dropped.
-                agent = ((MarketArea)marketArea).GetMarketAgent( GetPairKey((RadioButton)sender) );
+                agent = marketArea.GetMarketAgent( GetMarketCode((RadioButton)sender) );
                 // No pair is passed, so SelectMarket gets only the agent.
                 pair = null;
                 SelectMarket(agent, pair);
@@ -274,14 +274,14 @@ namespace App.Views
         #endregion
         #region util methods
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private string LookupText(string key)
+        private string MakeButtonName(string key)
         {
             return (string)String.Concat(StringLookup.cpi(858), key);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private string GetPairKey(RadioButton radio)
+        private string GetMarketCode(RadioButton radio)
         {
-            // Relies on CreateTradePairButton prefixing Name with exactly two characters; a longer
+            // Relies on MakeButtonName prefixing Name with exactly two characters; a longer
             // prefix would leave part of it in the key.
             return (string)radio.Name.Substring(2);
         }
@@ -395,14 +395,14 @@ namespace App.Views
             if (!tradePairButtons.ContainsKey(pair))
             {
                 button = new RadioButton();
-                button.CheckedChanged += new EventHandler(OnMarketRadioChanged);
+                button.CheckedChanged += new EventHandler(OnPairButtonChanged);
                 button.Text = pair.ToString();
                 button.Appearance = Appearance.Button;
                 button.FlatAppearance.CheckedBackColor = Color.SkyBlue;
                 button.FlatAppearance.MouseOverBackColor = Color.SkyBlue;
                 button.BackColor = Color.White;
                 button.Width = 65;
-                // Name carries the same prefix that LookupText adds to a key.
+                // Name carries the same prefix that MakeButtonName adds to a key.
                 button.Name = String.Concat(StringLookup.cpi(858), pair.ToString());
                 button.FlatStyle = FlatStyle.Flat;
                 button.TextAlign = ContentAlignment.MiddleCenter;
