@@ -492,17 +492,17 @@ namespace App.Views
             // Trading page: depth and trades on the left, balances, buy, sell and orders on the right.
             asksGrid = PlaceGrid(tradePage, 5, 5, 250, 230, NewColumn("", "", "档", 40), NewColumn("", nameof(MarketDepthUnit.Price), "卖价", 95), NewColumn("", nameof(MarketDepthUnit.Amount), "数量", 90));
             AddDataGridViewCellFormattingHandler(asksGrid, new DataGridViewCellFormattingEventHandler(FormatBuyRowNumber));
-            AddDataGridViewScrollHandler(asksGrid, new ScrollEventHandler(HScrollChanged));
+            AddDataGridViewScrollHandler(asksGrid, new ScrollEventHandler(OnAsksGridScroll));
             asksGrid.CellClick += new DataGridViewCellEventHandler(OnAskDepthCellClick);
             lastUpdatedLabel = PlaceControl<Label>(tradePage, "", 5, 238, 250, 18);
             bidsGrid = PlaceGrid(tradePage, 5, 258, 250, 230, NewColumn("", "", "档", 40), NewColumn("", nameof(MarketDepthUnit.Price), "买价", 95), NewColumn("", nameof(MarketDepthUnit.Amount), "数量", 90));
             AddDataGridViewCellFormattingHandler(bidsGrid, new DataGridViewCellFormattingEventHandler(FormatSellRowNumber));
-            AddDataGridViewScrollHandler(bidsGrid, new ScrollEventHandler(VScrollChanged));
+            AddDataGridViewScrollHandler(bidsGrid, new ScrollEventHandler(OnBidsGridScroll));
             bidsGrid.CellClick += new DataGridViewCellEventHandler(OnBidDepthCellClick);
             tradesGrid = PlaceGrid(tradePage, 260, 5, 250, 483, NewColumn("", nameof(MarketTradeUnit.Time), "时间", 70), NewColumn("", nameof(MarketTradeUnit.Price), "成交价", 90), NewColumn("", nameof(MarketTradeUnit.Amount), "数量", 80));
             tradesGrid.Columns[0].DefaultCellStyle.Format = "HH:mm:ss";
             AddDataGridViewRowPrePaintHandler(tradesGrid, new DataGridViewRowPrePaintEventHandler(PrePaintTradeRow));
-            AddDataGridViewScrollHandler(tradesGrid, new ScrollEventHandler(OnOrderGridScroll));
+            AddDataGridViewScrollHandler(tradesGrid, new ScrollEventHandler(OnTradesGridScroll));
 
             accountLabel = PlaceControl<Label>(tradePage, "账户余额（可用 / 冻结）", 515, 5, 300, 18);
             secondCurrencyLabel = PlaceControl<Label>(tradePage, "", 515, 25, 45, 18);

@@ -70,15 +70,15 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void HScrollChanged(object sender, System.Windows.Forms.ScrollEventArgs e)
+        void OnAsksGridScroll(object sender, System.Windows.Forms.ScrollEventArgs e)
         {
-            this.asksMaxRows = e.NewValue;
+            this.asksFirstRow = e.NewValue;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void VScrollChanged(object sender, System.Windows.Forms.ScrollEventArgs e)
+        void OnBidsGridScroll(object sender, System.Windows.Forms.ScrollEventArgs e)
         {
-            this.bidsMaxRows = e.NewValue;
+            this.bidsFirstRow = e.NewValue;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -74,13 +74,13 @@ namespace App.Views {
 			if (trades.TradeList == null || trades.TradeList.Count <= 0) {
 				return;
 			}
-			TrimGridRows(tradesGrid, scrollOffset);
+			ScrollToRow(tradesGrid, scrollOffset);
 		}
 
 		/// <summary>
 		/// Grids with no more than n rows are left as they are.
 		/// </summary>
-		void TrimGridRows(global::System.Windows.Forms.DataGridView o, int n) {
+		void ScrollToRow(global::System.Windows.Forms.DataGridView o, int n) {
 			if (o.Rows.Count <= n) {
 				return;
 			}
@@ -99,10 +99,10 @@ namespace App.Views {
 				bidsGrid.DataSource = depth.Bids;
 				asksGrid.DataSource = depth.Asks;
 				if (depth.Bids != null && depth.Bids.Count > 0) {
-					TrimGridRows(bidsGrid, bidsMaxRows);
+					ScrollToRow(bidsGrid, bidsFirstRow);
 				}
 				if (depth.Asks != null && depth.Asks.Count > 0) {
-					TrimGridRows(asksGrid, asksMaxRows);
+					ScrollToRow(asksGrid, asksFirstRow);
 				}
 				// Both grids refresh on every call, but the ticker panel redraws at most once
 				// every two seconds.

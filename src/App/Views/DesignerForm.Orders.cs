@@ -307,7 +307,7 @@ namespace App.Views
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnOrderGridScroll(object sender, ScrollEventArgs e)
+        private void OnTradesGridScroll(object sender, ScrollEventArgs e)
         {
             this.scrollOffset = GetScrollNewValue(e);
         }

@@ -25,8 +25,8 @@ namespace App.Views
         private object chartPanel;
         private object agentListView;
         private object marketGridView;
-        private int bidsMaxRows;
-        private int asksMaxRows;
+        private int bidsFirstRow;
+        private int asksFirstRow;
         private int scrollOffset;
         private object refreshTimer;
         private object statusBar;
@@ -163,9 +163,9 @@ namespace App.Views
             // checked one switches the market.
             if (radio.Checked)
             {
-                // Row limits and scroll offset start from zero for the new market.
-                bidsMaxRows = 0;
-                asksMaxRows = 0;
+                // The grids' scroll positions start from zero for the new market.
+                bidsFirstRow = 0;
+                asksFirstRow = 0;
                 scrollOffset = 0;
                 // The key is the button name with its two-character prefix dropped.
                 agent = marketArea.GetMarketAgent( GetMarketCode((RadioButton)sender) );
