@@ -453,7 +453,7 @@ namespace App.Views
             int i;
 
             components = new System.ComponentModel.Container();
-            infoPanel = new ToolTip(components);
+            toolTip = new ToolTip(components);
             SetContainerControlAutoScaleMode(this, AutoScaleMode.Font);
             SetFormClientSize(this, new Size(1000, 640));
 

@@ -257,17 +257,17 @@ namespace App.Views
             {
                 message = string.Format(Localization.StringLookup.GetString(1790), ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Market.MarketName);
 
-                this.SetToolTipText(this.infoPanel, this.accountLabel, message);
+                this.SetToolTipText(this.toolTip, this.accountLabel, message);
 
-                this.SetToolTipText(this.infoPanel, this.marketLabel, message);
+                this.SetToolTipText(this.toolTip, this.marketLabel, message);
 
                 this.SetBackColor(this.submitButton, this.GetYellowColor());
             }
             else
             {
-                this.SetToolTipText(this.infoPanel, this.accountLabel, string.Empty);
+                this.SetToolTipText(this.toolTip, this.accountLabel, string.Empty);
 
-                this.SetToolTipText(this.infoPanel, this.marketLabel, string.Empty);
+                this.SetToolTipText(this.toolTip, this.marketLabel, string.Empty);
 
                 this.SetBackColor(this.submitButton, this.GetDefaultBackColor());
             }

@@ -106,7 +106,7 @@ namespace App.Views
         private object control27;
         private object submitButton;
         private FlowLayoutPanel buttonPanel;
-        private object infoPanel;
+        private object toolTip;
         private object control28;
         private object control29;
         private object control30;
@@ -200,8 +200,8 @@ namespace App.Views
 
             // Both auto toggles share one tooltip text.
             toolTipText = StringLookup.cpi(936);
-            ((ToolTip)infoPanel).SetToolTip((Control)buyAutoToggle, toolTipText);
-            ((ToolTip)infoPanel).SetToolTip((Control)sellAutoToggle, toolTipText);
+            ((ToolTip)toolTip).SetToolTip(buyAutoToggle, toolTipText);
+            ((ToolTip)toolTip).SetToolTip(sellAutoToggle, toolTipText);
 
             // A Windows Forms timer ticks on the UI thread, so OnTimerTick can write to controls
             // without Invoke.
