@@ -148,7 +148,7 @@ public class TradingViewTests
         {
             TestSupport.Get<RadioButton>(form, "buyAutoToggle").Checked = true;
             Type(form, "sellPriceInput", "");
-            Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
+            Label third = TestSupport.Get<GroupBox>(form, "sellGroupBox").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
             agent.MarketDepthDic[BtcCny] = new MarketDepth();
             agent.MarketTradeDic[BtcCny] = new MarketTrade { TradeList = null };
             TestSupport.Call(form, "UpdateBuyableAmount");
@@ -209,7 +209,7 @@ public class TradingViewTests
         WithView(true, (form, agent) =>
         {
             Assert.True(TestSupport.WaitFor(() => TestSupport.Get<Label>(form, "freeFirstAmountLabel").Text != ""));
-            Label third = TestSupport.Get<GroupBox>(form, "control3").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
+            Label third = TestSupport.Get<GroupBox>(form, "sellGroupBox").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
             TestSupport.Call(form, "RefreshBidPrice", third, EventArgs.Empty);
             Assert.Equal(Math.Round(agent.GetCurrencyFreeAmount(BtcCny.FirstCurrency) / 3, 6).ToString(), TestSupport.Get<TextBox>(form, "sellAmountBox").Text);
             Assert.Equal(agent.MarketDepthDic[BtcCny].Bids[0].Price.ToString(), TestSupport.Get<TextBox>(form, "sellPriceInput").Text);

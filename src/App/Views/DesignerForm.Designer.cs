@@ -22,7 +22,7 @@ namespace App.Views
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetTickerSummary(object format, object args)
         {
-            ((Control)this.control1).Text = string.Format((string)format, (object[])args);
+            ((Control)this.tickerSummaryLabel).Text = string.Format((string)format, (object[])args);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -460,7 +460,7 @@ namespace App.Views
             // The sub-tabs: trading first, then the four pages UpdateLayoutState fills on first use.
             viewTabs = PlaceControl<TabControl>(this, "", 0, 0, 1000, 540);
             ((Control)viewTabs).Dock = DockStyle.Fill;
-            control21 = tradePage = PlaceControl<TabPage>(viewTabs, "交易", 0, 0, 0, 0);
+            tradingPage = tradePage = PlaceControl<TabPage>(viewTabs, "交易", 0, 0, 0, 0);
             balancePage = PlaceControl<TabPage>(viewTabs, "资产", 0, 0, 0, 0);
             marketGridPage = PlaceControl<TabPage>(viewTabs, "行情", 0, 0, 0, 0);
             pairWebPage = PlaceControl<TabPage>(viewTabs, "网页", 0, 0, 0, 0);
@@ -468,9 +468,9 @@ namespace App.Views
             AddTabControlSelectedIndexChangedHandler(viewTabs, new EventHandler(UpdateLayoutState));
 
             // Docked Top controls added later sit higher: ticker line, pair buttons, market buttons.
-            control6 = tickerLine = PlaceControl<Panel>(this, "", 0, 0, 1000, 24);
+            tickerLinePanel = tickerLine = PlaceControl<Panel>(this, "", 0, 0, 1000, 24);
             tickerLine.Dock = DockStyle.Top;
-            control1 = PlaceControl<Label>(tickerLine, "", 5, 4, 780, 18);
+            tickerSummaryLabel = PlaceControl<Label>(tickerLine, "", 5, 4, 780, 18);
             statusLabel = PlaceControl<Label>(tickerLine, "", 790, 4, 200, 18);
 
             radBoxPanel = PlaceControl<Panel>(this, "", 0, 0, 1000, 50);
@@ -481,7 +481,7 @@ namespace App.Views
             AddScrollableControlScrollHandler(pairButtonPanel, new ScrollEventHandler(OnPairPanelScroll));
             AddControlMouseEnterHandler(pairButtonPanel, new EventHandler(FocusPairPanel));
 
-            control5 = topPanel = PlaceControl<Panel>(this, "", 0, 0, 1000, 34);
+            marketBarPanel = topPanel = PlaceControl<Panel>(this, "", 0, 0, 1000, 34);
             topPanel.Dock = DockStyle.Top;
             defaultFocusControl = PlaceControl<Button>(topPanel, "", 0, 0, 0, 0);
             marketLabel = PlaceControl<Label>(topPanel, "市场", 5, 9, 40, 18);
@@ -512,7 +512,7 @@ namespace App.Views
             freeFirstAmountBox = PlaceControl<Label>(tradePage, "", 800, 25, 100, 18);
             frozenFirstAmountLabel = PlaceControl<Label>(tradePage, "", 900, 25, 90, 18);
 
-            control2 = buyBox = PlaceControl<GroupBox>(tradePage, "买入", 515, 45, 235, 215);
+            buyGroupBox = buyBox = PlaceControl<GroupBox>(tradePage, "买入", 515, 45, 235, 215);
             buyAutoToggle = PlaceControl<RadioButton>(buyBox, "安全价", 10, 18, 90, 22);
             buyManualToggle = PlaceControl<RadioButton>(buyBox, "手动价", 110, 18, 90, 22);
             SetRadioChecked(buyManualToggle, true);
@@ -533,7 +533,7 @@ namespace App.Views
             buyButton = PlaceControl<Button>(buyBox, "买入", 60, 184, 160, 26);
             AddControlClickHandler(buyButton, new EventHandler(OnBuyClick));
 
-            control3 = sellBox = PlaceControl<GroupBox>(tradePage, "卖出", 755, 45, 235, 215);
+            sellGroupBox = sellBox = PlaceControl<GroupBox>(tradePage, "卖出", 755, 45, 235, 215);
             sellAutoToggle = PlaceControl<RadioButton>(sellBox, "安全价", 10, 18, 90, 22);
             sellManualToggle = PlaceControl<RadioButton>(sellBox, "手动价", 110, 18, 90, 22);
             SetRadioChecked(sellManualToggle, true);
@@ -576,8 +576,8 @@ namespace App.Views
             AddDataGridViewCellContentClickHandler(orderGrid, new DataGridViewCellEventHandler(HandleOrderGridCellClick));
             orderFilter = PlaceControl<CheckBox>(tradePage, "只看未成交", 515, 466, 120, 22);
             SetCheckBoxChecked(orderFilter, true);
-            control4 = PlaceControl<Button>(tradePage, "刷新委托", 640, 464, 100, 26);
-            AddControlClickHandler(control4, new EventHandler(UpdateLoginStatus));
+            refreshOrdersButton = PlaceControl<Button>(tradePage, "刷新委托", 640, 464, 100, 26);
+            AddControlClickHandler(refreshOrdersButton, new EventHandler(UpdateLoginStatus));
 
             AddFormLoadHandler(this, new EventHandler(InitializeComponents));
             AddFormClosingHandler(this, new FormClosingEventHandler(ReleaseResources));
