@@ -522,8 +522,8 @@ namespace App.Views
             buyPriceInput = PlaceControl<TextBox>(buyBox, "", 60, 45, 160, 22);
             PlaceControl<Label>(buyBox, "数量", 10, 76, 50, 18);
             buyAmountInput = PlaceControl<TextBox>(buyBox, "", 60, 73, 160, 22);
-            AddControlTextChangedHandler(buyPriceInput, new EventHandler(ReloadMarketState));
-            AddControlTextChangedHandler(buyAmountInput, new EventHandler(ReloadMarketState));
+            AddControlTextChangedHandler(buyPriceInput, new EventHandler(OnBuyInputChanged));
+            AddControlTextChangedHandler(buyAmountInput, new EventHandler(OnBuyInputChanged));
             PlaceControl<Label>(buyBox, "可买", 10, 122, 50, 18);
             buyableAmountLabel = PlaceControl<Label>(buyBox, "", 60, 122, 160, 18);
             PlaceControl<Label>(buyBox, "金额", 10, 142, 50, 18);
@@ -543,8 +543,8 @@ namespace App.Views
             sellPriceInput = PlaceControl<TextBox>(sellBox, "", 60, 45, 160, 22);
             PlaceControl<Label>(sellBox, "数量", 10, 76, 50, 18);
             sellAmountBox = PlaceControl<TextBox>(sellBox, "", 60, 73, 160, 22);
-            AddControlTextChangedHandler(sellPriceInput, new EventHandler(RefreshDepthView));
-            AddControlTextChangedHandler(sellAmountBox, new EventHandler(RefreshDepthView));
+            AddControlTextChangedHandler(sellPriceInput, new EventHandler(OnSellInputChanged));
+            AddControlTextChangedHandler(sellAmountBox, new EventHandler(OnSellInputChanged));
             PlaceControl<Label>(sellBox, "可卖", 10, 122, 50, 18);
             freeFirstAmountLabel = PlaceControl<Label>(sellBox, "", 60, 122, 160, 18);
             PlaceControl<Label>(sellBox, "金额", 10, 142, 50, 18);
@@ -577,9 +577,9 @@ namespace App.Views
             orderFilter = PlaceControl<CheckBox>(tradePage, "只看未成交", 515, 466, 120, 22);
             SetCheckBoxChecked(orderFilter, true);
             refreshOrdersButton = PlaceControl<Button>(tradePage, "刷新委托", 640, 464, 100, 26);
-            AddControlClickHandler(refreshOrdersButton, new EventHandler(UpdateLoginStatus));
+            AddControlClickHandler(refreshOrdersButton, new EventHandler(RequestOrderRefresh));
 
-            AddFormLoadHandler(this, new EventHandler(InitializeComponents));
+            AddFormLoadHandler(this, new EventHandler(OnViewLoad));
             AddFormClosingHandler(this, new FormClosingEventHandler(ReleaseResources));
         }
     }

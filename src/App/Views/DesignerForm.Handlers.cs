@@ -82,7 +82,7 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void ReloadMarketState(object sender, System.EventArgs e)
+        void OnBuyInputChanged(object sender, System.EventArgs e)
         {
             this.UpdateBuyableAmount();
 
@@ -90,7 +90,7 @@ namespace App.Views
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void RefreshDepthView(object sender, System.EventArgs e)
+        void OnSellInputChanged(object sender, System.EventArgs e)
         {
             this.UpdateSellTotals();
         }
@@ -344,11 +344,11 @@ namespace App.Views
                 this.marketAreaPresenter = new MarketSettingsUi.MarketPanel((BtcJL.MarketEngines.TradeMgmt.MarketArea)this.marketArea);
             }
 
-            if (this.statusBar == null)
+            if (this.settingsDialog == null)
             {
-                this.statusBar = new Dialogs.MainForm();
+                this.settingsDialog = new Dialogs.MainForm();
 
-                this.AddChildControl(this.GetChildControls(this.statusBar), this.marketAreaPresenter);
+                this.AddChildControl(this.GetChildControls(this.settingsDialog), this.marketAreaPresenter);
             }
 
             // Without an agent the dialog objects are still built but nothing is shown.
@@ -357,7 +357,7 @@ namespace App.Views
                 return;
             }
 
-            this.SetControlText(this.statusBar, Localization.StringLookup.GetString(1936) + ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Market.MarketName);
+            this.SetControlText(this.settingsDialog, Localization.StringLookup.GetString(1936) + this.marketAgent.Market.MarketName);
 
             marketCode = ((BtcJL.MarketEngines.MarketAgent.IMarketAgent)this.marketAgent).Market.MarketCode;
 
@@ -368,7 +368,7 @@ namespace App.Views
 
             this.PopulateSettingsPanel(this.marketAreaPresenter, this.marketAgent.Market, account, setting);
 
-            this.ShowFormDialog(this.statusBar);
+            this.ShowFormDialog(this.settingsDialog);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

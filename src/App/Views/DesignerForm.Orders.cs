@@ -78,10 +78,10 @@ namespace App.Views
                 error = IsEmptyText(error) ? "" : (string)ConcatText(Localization.StringLookup.cpi(1266), error);
                 ShowMessage((string)ConcatText(action, Localization.StringLookup.cpi(1272), error));
             }
-            // A null sender keeps UpdateLoginStatus from showing its warnings, so a finished
+            // A null sender keeps RequestOrderRefresh from showing its warnings, so a finished
             // background order never raises a login prompt. It only queues an order refresh when
             // the agent is running and logged in.
-            this.UpdateLoginStatus(null, null);
+            this.RequestOrderRefresh(null, null);
             // Setting the account timestamp to DateTime.MinValue marks the balances as never
             // updated. The next check then cannot reuse the balances from before this order.
             agent.AccountInfo.LastUpdatedDate = DateTime.MinValue;
@@ -336,7 +336,7 @@ namespace App.Views
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void UpdateLoginStatus(object sender, EventArgs e)
+        private void RequestOrderRefresh(object sender, EventArgs e)
         {
             // A null sender marks an internal call, and internal calls stay silent when the agent
             // is stopped or logged out.

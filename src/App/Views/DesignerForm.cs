@@ -29,7 +29,7 @@ namespace App.Views
         private int asksFirstRow;
         private int scrollOffset;
         private object refreshTimer;
-        private object statusBar;
+        private object settingsDialog;
         private int pairScrollValue;
         private IDictionary<TradePair, RadioButton> tradePairButtons;
         private DateTime lastRefreshTime;
@@ -176,7 +176,7 @@ namespace App.Views
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void InitializeComponents(object sender, EventArgs e)
+        private void OnViewLoad(object sender, EventArgs e)
         {
             TemplateButtonColumn statusColumn;
             string toolTipText;
@@ -466,7 +466,7 @@ namespace App.Views
         {
             if (IsAgentAvailable())
             {
-                UpdateLoginStatus(null, null);
+                RequestOrderRefresh(null, null);
             }
             else
             {
