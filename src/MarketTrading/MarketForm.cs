@@ -295,9 +295,9 @@ namespace MarketTrading
 
             // Every agent gets its account and settings looked up again for the given user. The
             // same tradeArea and Market are kept.
-            foreach (IMarketAgent itmp in tradeArea.MarketAgentList)
+            foreach (IMarketAgent agent in tradeArea.MarketAgentList)
             {
-                Market market = itmp.Market;
+                Market market = agent.Market;
                 string marketCode = market.MarketCode;
                 MarketAccount mAccount = MarketAccountDS.GetMarketAccountFromCache(
                     marketCode, user.UserId);
@@ -307,24 +307,24 @@ namespace MarketTrading
                    marketCode, user.UserId
                   );
 
-                itmp.SetMarketContext(tradeArea,
+                agent.SetMarketContext(tradeArea,
                     market, mAccount, msetting);
             }
         }
 
         private IMarketAgent CreateMarketAgent(string marketCode)
         {
-            Market m = MarketDS.GetMarketFromCache(marketCode);
+            Market market = MarketDS.GetMarketFromCache(marketCode);
             // CurUser must be non-null here, because its UserId is read before any check.
-            MarketAccount ma2 = MarketAccountDS.GetMarketAccountFromCache(
+            MarketAccount marketAccount = MarketAccountDS.GetMarketAccountFromCache(
                 marketCode, BtcJLContext.CurUser.UserId);
 
-            ma2.User = BtcJLContext.CurUser;
+            marketAccount.User = BtcJLContext.CurUser;
 
-            MarketSetting ms2 = MarketSettingDS.GetMarketSettingFromCache(
+            MarketSetting marketSetting = MarketSettingDS.GetMarketSettingFromCache(
                     marketCode, BtcJLContext.CurUser.UserId);
 
-            return MarketAgentFactory.NewMarketAgent(m, ma2, ms2
+            return MarketAgentFactory.NewMarketAgent(market, marketAccount, marketSetting
                 , tradeArea, this);
         }
 
@@ -412,11 +412,11 @@ namespace MarketTrading
         {
             this.Invoke(new MethodInvoker(delegate()
             {
-                Notifications.WaitDialog ic = new Notifications.WaitDialog(
+                Notifications.WaitDialog waitDialog = new Notifications.WaitDialog(
                         new EventHandler<EventArgs>(
                         BtnCloseClickHandler), 30, Localization.StringLookup.cpi(21614), false, false);
 
-                ic.ShowDialog(this);
+                waitDialog.ShowDialog(this);
             }));
         }
 
