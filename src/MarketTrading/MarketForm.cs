@@ -414,13 +414,13 @@ namespace MarketTrading
             {
                 Notifications.WaitDialog waitDialog = new Notifications.WaitDialog(
                         new EventHandler<EventArgs>(
-                        BtnCloseClickHandler), 30, Localization.StringLookup.cpi(21614), false, false);
+                        WaitForTradeSettingStarted), 30, Localization.StringLookup.cpi(21614), false, false);
 
                 waitDialog.ShowDialog(this);
             }));
         }
 
-        private void BtnCloseClickHandler(object sender, EventArgs e)
+        private void WaitForTradeSettingStarted(object sender, EventArgs e)
         {
             // This blocks the calling thread, checking every 500 ms, until the settings view
             // exists and reports HasStarted. It does not return while the settings tab has never
