@@ -101,7 +101,7 @@ namespace MarketSettingsUi
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void btnTest_Click(object sender, EventArgs ee)
+        private void btnTest_Click(object sender, EventArgs e)
         {
             Market market;
             MarketAccount marketAccount;
