@@ -214,15 +214,15 @@ namespace MarketSettingsUi
             // Bounds are inclusive. Depth data accepts 0.1 to 600, trade data 0.5 to 600 and the
             // other three 1 to 600; for example 0.05 for depth data is rejected and 600 is
             // accepted.
-            if (!isValidNumTextboxItemBetween(txtIntervalOfRefreshAccountInfo, StringLookup.cpi(9830), 1, 600))
+            if (!IsValidNumTextboxItemBetween(txtIntervalOfRefreshAccountInfo, StringLookup.cpi(9830), 1, 600))
                 return false;
-            if (!isValidNumTextboxItemBetween(txtIntervalOfRefreshDepthData, StringLookup.cpi(9850), 0.1, 600))
+            if (!IsValidNumTextboxItemBetween(txtIntervalOfRefreshDepthData, StringLookup.cpi(9850), 0.1, 600))
                 return false;
-            if (!isValidNumTextboxItemBetween(txtIntervalOfRefreshSession, StringLookup.cpi(9870), 1, 600))
+            if (!IsValidNumTextboxItemBetween(txtIntervalOfRefreshSession, StringLookup.cpi(9870), 1, 600))
                 return false;
-            if (!isValidNumTextboxItemBetween(txtIntervalOfRefreshTicker, StringLookup.cpi(9886), 1, 600))
+            if (!IsValidNumTextboxItemBetween(txtIntervalOfRefreshTicker, StringLookup.cpi(9886), 1, 600))
                 return false;
-            if (!isValidNumTextboxItemBetween(txtIntervalOfRefreshTradeData, StringLookup.cpi(9906), 0.5, 600))
+            if (!IsValidNumTextboxItemBetween(txtIntervalOfRefreshTradeData, StringLookup.cpi(9906), 0.5, 600))
                 return false;
 
             return true;
@@ -233,7 +233,7 @@ namespace MarketSettingsUi
         /// name and both bounds.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool isValidNumTextboxItemBetween(TextBox inCtrlTxtBox, string inCtrlName, double inMin, double inMax)
+        private bool IsValidNumTextboxItemBetween(TextBox inCtrlTxtBox, string inCtrlName, double inMin, double inMax)
         {
             double inValue;
 
