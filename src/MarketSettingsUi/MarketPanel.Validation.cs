@@ -20,7 +20,7 @@ namespace MarketSettingsUi
             // each attempt shows at most one message.
             if (!IsValidUserName(false))
                 return false;
-            if (!IsValidRecieveData())
+            if (!IsValidReceiveData())
                 return false;
 
             return true;
@@ -151,7 +151,7 @@ namespace MarketSettingsUi
         /// 验证接收到的数据是否合法
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool IsValidRecieveData()
+        private bool IsValidReceiveData()
         {
             // Every value checked here is parsed again with double.Parse in ToMarketSetting, so
             // loosening a check here can make saving throw.

@@ -99,7 +99,7 @@ namespace MarketSettingsUi
             txtBuyFeeAmount.Enabled = marketSetting.BuyFeeRateType == MarketSetting.FeeRateType.Amount;
             rdPercentOfBuy.Checked = marketSetting.BuyFeeRateType != MarketSetting.FeeRateType.Amount;
             txtBuyFeeRate.Enabled = marketSetting.BuyFeeRateType != MarketSetting.FeeRateType.Amount;
-            // The inactive box still gets text, because IsValidRecieveData parses all four fee
+            // The inactive box still gets text, because IsValidReceiveData parses all four fee
             // boxes whichever mode is chosen.
             if (marketSetting.BuyFeeRateType == MarketSetting.FeeRateType.Amount)
             {
