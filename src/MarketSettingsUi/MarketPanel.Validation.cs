@@ -328,7 +328,7 @@ namespace MarketSettingsUi
 
             // Works on _marketSetting itself, so the panel's setting object changes before it is
             // stored.
-            marketSetting = (MarketSetting)_marketSetting;
+            marketSetting = _marketSetting;
 
             // Only the box of the selected mode is stored; the other box's text is discarded.
             if (this.rdAmountOfBuy.Checked)
