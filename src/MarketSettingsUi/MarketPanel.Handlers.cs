@@ -112,7 +112,7 @@ namespace MarketSettingsUi
 
             // Unlike saving, the test requires both boxes of every credential the market flags,
             // not just matching pairs.
-            if (!IsValidUserName(true))
+            if (!IsValidAccountInfo(true))
             {
                 return;
             }

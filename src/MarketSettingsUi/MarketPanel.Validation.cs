@@ -18,7 +18,7 @@ namespace MarketSettingsUi
         {
             // Credentials are checked first, then numbers. The first failure stops the chain, so
             // each attempt shows at most one message.
-            if (!IsValidUserName(false))
+            if (!IsValidAccountInfo(false))
                 return false;
             if (!IsValidReceiveData())
                 return false;
@@ -30,7 +30,7 @@ namespace MarketSettingsUi
         /// 验证账户信息；checkRequired为真时还验证必填项
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool IsValidUserName(bool checkRequired)
+        private bool IsValidAccountInfo(bool checkRequired)
         {
             // With checkRequired false, empty boxes pass and only the agreement of each pair is
             // checked. With true, both boxes of every flagged pair must be filled. Pairs the
