@@ -30,7 +30,7 @@ namespace TradeUi
             InitializeComponent();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MarketTradeForm_Load(object sender, EventArgs e)
         {
             // Fires on each user change until Dispose removes it. It reloads whichever market
             // is currently selected, using the new user's account and settings.
@@ -83,11 +83,11 @@ namespace TradeUi
             this.ReloadMarket();
         }
 
-        private void Form1_MouseEnter(object sender, EventArgs e)
+        private void MarketTradeForm_MouseEnter(object sender, EventArgs e)
         {
         }
 
-        private void Form1_Shown(object sender, EventArgs e)
+        private void MarketTradeForm_Shown(object sender, EventArgs e)
         {
         }
 
@@ -162,9 +162,9 @@ namespace TradeUi
             this.Controls.Add(this.groupBox1);
             this.Name = StringLookup.cpi(19312);
             this.Text = StringLookup.cpi(19300);
-            this.Load += new System.EventHandler(this.Form1_Load);
-            this.Shown += new System.EventHandler(this.Form1_Shown);
-            this.MouseEnter += new System.EventHandler(this.Form1_MouseEnter);
+            this.Load += new System.EventHandler(this.MarketTradeForm_Load);
+            this.Shown += new System.EventHandler(this.MarketTradeForm_Shown);
+            this.MouseEnter += new System.EventHandler(this.MarketTradeForm_MouseEnter);
             this.groupBox1.ResumeLayout(false);
             this.ResumeLayout(false);
         }
