@@ -19,7 +19,7 @@ namespace TradeUi
         private MarketSettingsUi.MarketPanel marketPanel;
         private MarketArea marketArea;
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox grpMarketList;
         private System.Windows.Forms.ListBox lbxCurrentMarket;
         private System.Windows.Forms.GroupBox grpMarkets;
 
@@ -115,23 +115,23 @@ namespace TradeUi
         /// </summary>
         private void InitializeComponent()
         {
-            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.grpMarketList = new System.Windows.Forms.GroupBox();
             this.lbxCurrentMarket = new System.Windows.Forms.ListBox();
             this.grpMarkets = new System.Windows.Forms.GroupBox();
-            this.groupBox1.SuspendLayout();
+            this.grpMarketList.SuspendLayout();
             this.SuspendLayout();
             // 
-            // groupBox1
+            // grpMarketList
             // 
-            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            this.grpMarketList.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left)));
-            this.groupBox1.Controls.Add(this.lbxCurrentMarket);
-            this.groupBox1.Location = new System.Drawing.Point(4, 4);
-            this.groupBox1.Name = StringLookup.cpi(2096);
-            this.groupBox1.Size = new System.Drawing.Size(149, 769);
-            this.groupBox1.TabIndex = 0;
-            this.groupBox1.TabStop = false;
-            this.groupBox1.Text = StringLookup.cpi(784);
+            this.grpMarketList.Controls.Add(this.lbxCurrentMarket);
+            this.grpMarketList.Location = new System.Drawing.Point(4, 4);
+            this.grpMarketList.Name = StringLookup.cpi(2096);
+            this.grpMarketList.Size = new System.Drawing.Size(149, 769);
+            this.grpMarketList.TabIndex = 0;
+            this.grpMarketList.TabStop = false;
+            this.grpMarketList.Text = StringLookup.cpi(784);
             // 
             // lbxCurrentMarket
             // 
@@ -159,13 +159,13 @@ namespace TradeUi
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(746, 782);
             this.Controls.Add(this.grpMarkets);
-            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.grpMarketList);
             this.Name = StringLookup.cpi(19312);
             this.Text = StringLookup.cpi(19300);
             this.Load += new System.EventHandler(this.MarketTradeForm_Load);
             this.Shown += new System.EventHandler(this.MarketTradeForm_Shown);
             this.MouseEnter += new System.EventHandler(this.MarketTradeForm_MouseEnter);
-            this.groupBox1.ResumeLayout(false);
+            this.grpMarketList.ResumeLayout(false);
             this.ResumeLayout(false);
         }
 
