@@ -21,7 +21,7 @@ namespace TradeUi
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.GroupBox grpMarketList;
         private System.Windows.Forms.ListBox lbxCurrentMarket;
-        private System.Windows.Forms.GroupBox grpMarkets;
+        private System.Windows.Forms.GroupBox grpCurrentMarket;
 
         public MarketTradeForm(MarketArea marketArea)
         {
@@ -40,7 +40,7 @@ namespace TradeUi
             // the first item and raises SelectedIndexChanged, which pushes data into this panel.
             marketPanel = new MarketSettingsUi.MarketPanel(marketArea);
             marketPanel.Dock = DockStyle.Fill;
-            this.grpMarkets.Controls.Add(marketPanel);
+            this.grpCurrentMarket.Controls.Add(marketPanel);
 
             this.lbxCurrentMarket.Items.Clear();
             // DisplayMember and ValueMember are set before DataSource so that the first selection
@@ -63,7 +63,7 @@ namespace TradeUi
 
             MarketSetting marketSetting = BtcJL.Business.MarketSettingDS.GetMarketSettingFromCache(marketCode, BtcJLContext.CurUser.UserId);
 
-            this.grpMarkets.Text = StringLookup.cpi(1936) + market.MarketName;
+            this.grpCurrentMarket.Text = StringLookup.cpi(1936) + market.MarketName;
 
             this.marketPanel.PopulateFields(market, marketAccount, marketSetting);
         }
@@ -117,7 +117,7 @@ namespace TradeUi
         {
             this.grpMarketList = new System.Windows.Forms.GroupBox();
             this.lbxCurrentMarket = new System.Windows.Forms.ListBox();
-            this.grpMarkets = new System.Windows.Forms.GroupBox();
+            this.grpCurrentMarket = new System.Windows.Forms.GroupBox();
             this.grpMarketList.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -144,21 +144,21 @@ namespace TradeUi
             this.lbxCurrentMarket.TabIndex = 0;
             this.lbxCurrentMarket.SelectedIndexChanged += new System.EventHandler(this.lbxCurrentMarket_SelectedIndexChanged);
             // 
-            // grpMarkets
+            // grpCurrentMarket
             // 
-            this.grpMarkets.Location = new System.Drawing.Point(159, 4);
-            this.grpMarkets.Name = StringLookup.cpi(10234);
-            this.grpMarkets.Size = new System.Drawing.Size(575, 635);
-            this.grpMarkets.TabIndex = 1;
-            this.grpMarkets.TabStop = false;
-            this.grpMarkets.Text = StringLookup.cpi(19300);
+            this.grpCurrentMarket.Location = new System.Drawing.Point(159, 4);
+            this.grpCurrentMarket.Name = StringLookup.cpi(10234);
+            this.grpCurrentMarket.Size = new System.Drawing.Size(575, 635);
+            this.grpCurrentMarket.TabIndex = 1;
+            this.grpCurrentMarket.TabStop = false;
+            this.grpCurrentMarket.Text = StringLookup.cpi(19300);
             // 
             // MarketTradeForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(746, 782);
-            this.Controls.Add(this.grpMarkets);
+            this.Controls.Add(this.grpCurrentMarket);
             this.Controls.Add(this.grpMarketList);
             this.Name = StringLookup.cpi(19312);
             this.Text = StringLookup.cpi(19300);
