@@ -3,7 +3,7 @@ using System.Drawing;
 namespace BtcJL.UI.Properties
 {
     /// <summary>
-    /// 等待窗口的图片。原图没有，给空白占位图
+    /// 等待窗口的图片（空白图）
     /// </summary>
     internal static class Resources
     {
