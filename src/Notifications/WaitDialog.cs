@@ -322,7 +322,7 @@ namespace Notifications
             ((Control)this.countdownLabel).Text = Localization.StringLookup.cpi(7876);
 
             ((Control)this.cancelPicture).Cursor = Cursors.Hand;
-            ((PictureBox)this.cancelPicture).Image = BtcJL.UI.Properties.Resources.GetFirstBitmap();
+            ((PictureBox)this.cancelPicture).Image = BtcJL.UI.Properties.Resources.GetCancelBitmap();
             ((Control)this.cancelPicture).Location = new Point(271, 111);
             ((Control)this.cancelPicture).Name = Localization.StringLookup.cpi(7884);
             ((Control)this.cancelPicture).Size = new Size(60, 30);
@@ -331,7 +331,7 @@ namespace Notifications
             ((PictureBox)this.cancelPicture).TabStop = false;
             ((Control)this.cancelPicture).Click += new EventHandler(CancelPicture_Click);
 
-            ((PictureBox)this.loadingPicture).Image = BtcJL.UI.Properties.Resources.GetFourthBitmap();
+            ((PictureBox)this.loadingPicture).Image = BtcJL.UI.Properties.Resources.GetLoadingBitmap();
             ((Control)this.loadingPicture).Location = new Point(3, 8);
             ((Control)this.loadingPicture).Name = Localization.StringLookup.cpi(7920);
             ((Control)this.loadingPicture).Size = new Size(143, 133);

@@ -7,7 +7,7 @@ namespace BtcJL.Utility
 {
     /// <summary>
     /// 加解密：AES-256-CBC，密钥为密钥文字 UTF-8 的 SHA-256，密文为 Base64(随机 IV + 密文)。
-    /// 客户端与测试用的服务器（stubs/Server）共用本文件（只引用 System.*）。
+    /// 客户端与替身服务器共用本文件（只引用 System.*）。
     /// </summary>
     public static class CryptTool
     {

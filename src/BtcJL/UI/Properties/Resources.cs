@@ -10,7 +10,7 @@ namespace BtcJL.UI.Properties
         /// <summary>
         /// 取消按钮的图片（浅灰空白，看得出可点击的位置）
         /// </summary>
-        internal static Bitmap GetFirstBitmap()
+        internal static Bitmap GetCancelBitmap()
         {
             return Blank(60, 30, Color.LightGray);
         }
@@ -18,7 +18,7 @@ namespace BtcJL.UI.Properties
         /// <summary>
         /// 加载中的图片（透明空白）
         /// </summary>
-        internal static Bitmap GetFourthBitmap()
+        internal static Bitmap GetLoadingBitmap()
         {
             return Blank(143, 133, Color.Transparent);
         }
