@@ -1,4 +1,4 @@
-// Tests of the data model, the local database and the data stores (jobs 5 and 6 and their rules).
+// Tests of the data model, the local database and the data stores, and the rules they rest on.
 using System;
 using System.Collections;
 using System.Data;

@@ -1,4 +1,5 @@
-// Jobs 7, 8, 9, 12 and 13 (market engine against the stand-in exchange), then the rules they rest on.
+// The market engine against the stand-in exchange (test connection, market grid, balances, depth chart,
+// closing), then the rules they rest on.
 // Stand-in credentials: access key demo-key / secret demo-secret; user demo / password demo / trade password demo.
 using System;
 using System.Collections.Generic;
@@ -66,7 +67,7 @@ public class EngineTests
         return true;
     }
 
-    /// <summary>Job 7: the panel's test button signs in with the typed credentials and shows the result.</summary>
+    /// <summary>The panel's test button signs in with the typed credentials and shows the result.</summary>
     [Fact]
     public void TestConnectionFromPanel()
     {
@@ -105,7 +106,7 @@ public class EngineTests
         Assert.Equal(string.Format(StringLookup.cpi(10064), "coinbox", "验证码错误"), messages[2]);
     }
 
-    /// <summary>Jobs 8 and 9: market grid rows in CNY and USD, balances with their values once signed in to two markets.</summary>
+    /// <summary>Market grid rows in CNY and USD, balances with their values once signed in to two markets.</summary>
     [Fact]
     public void GridAndBalanceViews()
     {
@@ -169,7 +170,7 @@ public class EngineTests
         }
     }
 
-    /// <summary>Job 12: the depth chart gets the two series built from the agent's depth.</summary>
+    /// <summary>The depth chart gets the two series built from the agent's depth.</summary>
     [Fact]
     public void DepthChartSeriesPushed()
     {
@@ -196,7 +197,7 @@ public class EngineTests
         Assert.Contains(agent.MarketDepthDic[pair].Asks[0].Price.ToString(), pushed);
     }
 
-    /// <summary>Job 13: closing the main window (its two flags and Stop) ends the agents and the rate thread.</summary>
+    /// <summary>Closing the main window (its two flags and Stop) ends the agents and the rate thread.</summary>
     [Fact]
     public void ClosingTheMainWindowStopsAgentsAndRateThreadAndEndsTheLoop()
     {

@@ -1,4 +1,4 @@
-// Jobs 2 (sign-in), 3 (test account) and 4 (registration) against the stand-in account service,
+// Sign-in, the test account and registration against the stand-in account service,
 // then the rules they rest on. Known user of the stand-in: demo / demo123.
 using System;
 using System.Linq;

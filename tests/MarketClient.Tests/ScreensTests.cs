@@ -1,4 +1,4 @@
-// Tests of the screens: the control tab (job 10), the wait dialog and the depth chart (job 12).
+// Tests of the screens: the control tab, the wait dialog and the depth chart.
 using System;
 using System.Collections.Generic;
 using System.Threading;

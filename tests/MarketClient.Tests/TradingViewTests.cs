@@ -1,4 +1,4 @@
-// Tests of the trading view (job 11) and its order rules, against the stand-in exchange.
+// Tests of the trading view and its order rules, against the stand-in exchange.
 using System;
 using System.Drawing;
 using System.Linq;
