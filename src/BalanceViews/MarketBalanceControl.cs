@@ -38,11 +38,11 @@ namespace BalanceViews
         private DataGridViewTextBoxColumn localValueColumn;
         private DataGridViewTextBoxColumn referValueColumn;
 
-        public MarketBalanceControl(MarketArea o, IList<IMarketAgent> marketAgentList)
+        public MarketBalanceControl(MarketArea area, IList<IMarketAgent> marketAgentList)
         {
             Services.Startup.EnsureStringsLoaded();
             InitializeComponent();
-            marketArea = o;
+            marketArea = area;
             marketAgents = marketAgentList;
             InitializeTable();
         }
@@ -225,7 +225,7 @@ namespace BalanceViews
             balanceGrid.DataSource = balanceTable;
         }
 
-        private void MarketBalanceControl_Load(object o, EventArgs e)
+        private void MarketBalanceControl_Load(object sender, EventArgs e)
         {
             // This is set before the first RefreshResults binds the table, so only the designer
             // columns appear and the extra columns in the table stay hidden.
@@ -239,7 +239,7 @@ namespace BalanceViews
             RefreshResults();
         }
 
-        private void RefreshTimer_Tick(object o, EventArgs e)
+        private void RefreshTimer_Tick(object sender, EventArgs e)
         {
             tickCount++;
             // The counter resets to 0 after reaching 2, so ticks 2, 4, 6 and so on trigger a
@@ -264,7 +264,7 @@ namespace BalanceViews
             }
         }
 
-        private void BalanceGrid_RowPrePaint(object o, DataGridViewRowPrePaintEventArgs e)
+        private void BalanceGrid_RowPrePaint(object sender, DataGridViewRowPrePaintEventArgs e)
         {
             // The guards skip rows that are out of range or not bound to a DataRowView, since such
             // rows have no marker values to test.
