@@ -29,7 +29,7 @@ namespace MarketViews
 
         #region
 
-        public MarketGridControl(MarketArea mga)
+        public MarketGridControl(MarketArea marketArea)
         {
             Startup.EnsureStringsLoaded();
 
@@ -37,7 +37,7 @@ namespace MarketViews
 
             InitializeComponent();
 
-            this.marketArea = mga;
+            this.marketArea = marketArea;
             // Without this, binding the DataTable would add one grid column for every table
             // column, next to the ones built by hand.
             this.dgvMarketAreaExchangeRate.AutoGenerateColumns = false;
@@ -78,7 +78,7 @@ namespace MarketViews
 
         #region
 
-        private void loadMarketAreaGridViewLiaison()
+        private void loadMarketTable()
         {
             this.marketTable = new DataTable();
             // RefreshGrid writes the row values by these names, combining a price name with an
@@ -365,7 +365,7 @@ namespace MarketViews
             // list on the next steps starts the first refresh.
             this.initMarketAreaDataGridView();
 
-            this.loadMarketAreaGridViewLiaison();
+            this.loadMarketTable();
 
             this.loadExchangeCurrencyTypeList();
 

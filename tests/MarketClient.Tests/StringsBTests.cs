@@ -35,7 +35,7 @@ public class StringsBTests
             using (var control = new MarketViews.MarketGridControl(null))
             {
                 var grid = TestSupport.Get<CellMerge.MarketGridModel>(control, "dgvMarketAreaExchangeRate");
-                TestSupport.Call(control, "loadMarketAreaGridViewLiaison");
+                TestSupport.Call(control, "loadMarketTable");
                 var table = TestSupport.Get<DataTable>(control, "marketTable");
                 foreach (DataGridViewColumn column in grid.Columns) Assert.True(table.Columns.Contains(column.DataPropertyName), column.DataPropertyName);
                 Assert.NotEmpty(grid.MergeColumns);
