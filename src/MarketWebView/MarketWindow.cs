@@ -81,10 +81,10 @@ namespace MarketWebView
 
 		private void PushEmptyData()
 		{
-			JSObject jsobject = (JSObject)this.webControl.ExecuteJavascriptWithResult(Localization.StringLookup.cpi(13346));
-			if (jsobject != null)
+			JSObject chart = (JSObject)this.webControl.ExecuteJavascriptWithResult(Localization.StringLookup.cpi(13346));
+			if (chart != null)
 			{
-				jsobject.InvokeAsync(Localization.StringLookup.cpi(13608), new JSValue[0]);
+				chart.InvokeAsync(Localization.StringLookup.cpi(13608), new JSValue[0]);
 			}
 		}
 
@@ -280,10 +280,10 @@ namespace MarketWebView
 
 			public void PushDataToPage()
 			{
-				JSObject jsobject = (JSObject)this.Owner.webControl.ExecuteJavascriptWithResult(Localization.StringLookup.cpi(13346));
-				if (jsobject != null)
+				JSObject chart = (JSObject)this.Owner.webControl.ExecuteJavascriptWithResult(Localization.StringLookup.cpi(13346));
+				if (chart != null)
 				{
-					jsobject.InvokeAsync(Localization.StringLookup.cpi(13362), new JSValue[]
+					chart.InvokeAsync(Localization.StringLookup.cpi(13362), new JSValue[]
 					{
 						this.bidStr,
 						this.askStr,
