@@ -133,7 +133,7 @@ namespace MarketBrowser
 
         private abstract class PairRuleBase
         {
-            public Dictionary<string, HashSet<TradePair>> Rules{get;set;}
+            public Dictionary<string, HashSet<TradePair>> PairsByMarket{get;set;}
 
             public abstract string RuleKey { get; }
 
@@ -143,25 +143,25 @@ namespace MarketBrowser
 
             public PairRuleBase()
             {
-                Rules = new Dictionary<string,HashSet<TradePair>>();
+                PairsByMarket = new Dictionary<string,HashSet<TradePair>>();
             }
 
             /// <summary>
             /// Duplicate entries in the comma list collapse into one pair because they go into a
             /// HashSet. Registering the same market twice throws from Dictionary.Add.
             /// </summary>
-            public void RegisterPairs(string market, string trades, string currency_flag)
+            public void RegisterPairs(string marketCode, string pairList, string separator)
             {
-                string[] ts = trades.Split(',');
+                string[] ts = pairList.Split(',');
                 HashSet<TradePair> pairs = new HashSet<TradePair>();
 
                 for (int i = 0; i < ts.Length; i++)
                 {
                     var t = ts[i];
-                    pairs.Add(TradePair.FromString(t, currency_flag));
+                    pairs.Add(TradePair.FromString(t, separator));
                 }
 
-                Rules.Add(market, pairs);
+                PairsByMarket.Add(marketCode, pairs);
             }
 
             /// <summary>
@@ -170,9 +170,9 @@ namespace MarketBrowser
             /// </summary>
             virtual public string GetPairRule(Market m, TradePair tradepair)
             {
-                if (!Rules.ContainsKey(m.MarketCode.ToString()))
+                if (!PairsByMarket.ContainsKey(m.MarketCode))
                     return "";
-                if (!Rules[m.MarketCode].Contains(tradepair))
+                if (!PairsByMarket[m.MarketCode].Contains(tradepair))
                     return "";
                 return string.Format(StringLookup.cpi(14808), TemplateText, GetMarketLabel(m), tradepair.ToString("",true));
             }
@@ -378,9 +378,9 @@ namespace MarketBrowser
             /// </summary>
             public override string GetPairRule(Market m, TradePair tradepair)
             {
-                if (!Rules.ContainsKey(m.MarketCode.ToString()))
+                if (!PairsByMarket.ContainsKey(m.MarketCode))
                     return "";
-                if (!Rules[m.MarketCode].Contains(tradepair))
+                if (!PairsByMarket[m.MarketCode].Contains(tradepair))
                     return "";
                 if (tradepair.FirstCurrency == CurrencyType.BTC && tradepair.SecondCurrency == CurrencyType.CNY)
                     return StringLookup.cpi(16356);
@@ -415,9 +415,9 @@ namespace MarketBrowser
             /// </summary>
             public override string GetPairRule(Market m, TradePair tradepair)
             {
-                if (!Rules.ContainsKey(m.MarketCode.ToString()))
+                if (!PairsByMarket.ContainsKey(m.MarketCode))
                     return "";
-                if (!Rules[m.MarketCode].Contains(tradepair))
+                if (!PairsByMarket[m.MarketCode].Contains(tradepair))
                     return "";
                 if (tradepair.FirstCurrency == CurrencyType.BTC && tradepair.SecondCurrency == CurrencyType.CNY)
                     return TemplateText + StringLookup.cpi(480);
