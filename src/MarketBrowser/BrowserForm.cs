@@ -63,11 +63,11 @@ namespace MarketBrowser
             this.ResumeLayout(false);
         }
 
-        public void NavigateToPair(Market m, TradePair tradepair)
+        public void NavigateToPair(Market market, TradePair tradepair)
         {
             string url = "";
-            if (m != null && tradepair != null)
-                url = RuleRegistry.ResolvePairText(m, tradepair);
+            if (market != null && tradepair != null)
+                url = RuleRegistry.ResolvePairUrl(market, tradepair);
             // With no market, no pair, or no matching rule, the default start page is shown
             // instead.
             if (string.IsNullOrEmpty(url))
@@ -137,7 +137,7 @@ namespace MarketBrowser
 
             public abstract string RuleKey { get; }
 
-            public abstract string TemplateText { get; }
+            public abstract string BaseUrl { get; }
 
             public abstract List<string> ScriptUrls { get; }
 
@@ -168,23 +168,23 @@ namespace MarketBrowser
             /// Returns "" when the market isn't registered or the pair isn't in its set. Callers
             /// treat "" as no match.
             /// </summary>
-            virtual public string GetPairRule(Market m, TradePair tradepair)
+            virtual public string GetPairUrl(Market market, TradePair tradepair)
             {
-                if (!PairsByMarket.ContainsKey(m.MarketCode))
+                if (!PairsByMarket.ContainsKey(market.MarketCode))
                     return "";
-                if (!PairsByMarket[m.MarketCode].Contains(tradepair))
+                if (!PairsByMarket[market.MarketCode].Contains(tradepair))
                     return "";
-                return string.Format(StringLookup.cpi(14808), TemplateText, GetMarketLabel(m), tradepair.ToString("",true));
+                return string.Format(StringLookup.cpi(14808), BaseUrl, GetMarketSegment(market), tradepair.ToString("",true));
             }
 
             /// <summary>
             /// Only the "huobi" market code is remapped; every other code is used unchanged.
             /// </summary>
-            public string GetMarketLabel(Market m)
+            public string GetMarketSegment(Market market)
             {
-                if (m.MarketCode=="huobi")
+                if (market.MarketCode=="huobi")
                     return "huobi_btccny";
-                return m.MarketCode;
+                return market.MarketCode;
             }
 
             /// <summary>
@@ -251,16 +251,16 @@ namespace MarketBrowser
             /// scanned, and the first non-empty text wins. An empty result means no rule knows this
             /// market and pair.
             /// </summary>
-            public static string ResolvePairText(Market m, TradePair tradepair)
+            public static string ResolvePairUrl(Market market, TradePair tradepair)
             {
                 string text = "";
-                if (rules.ContainsKey(m.MarketCode))
-                    text = rules[m.MarketCode].GetPairRule(m, tradepair);
+                if (rules.ContainsKey(market.MarketCode))
+                    text = rules[market.MarketCode].GetPairUrl(market, tradepair);
                 if (!string.IsNullOrEmpty(text))
                     return text;
                 foreach (PairRuleBase rule in rules.Values)
                 {
-                    text = rule.GetPairRule(m, tradepair);
+                    text = rule.GetPairUrl(market, tradepair);
                     if (!string.IsNullOrEmpty(text))
                         return text;
                 }
@@ -277,7 +277,7 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(15590); }
             }
 
-            public override string TemplateText
+            public override string BaseUrl
             {
                 get { return StringLookup.cpi(15606); }
             }
@@ -317,7 +317,7 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(16146); }
             }
 
-            public override string TemplateText
+            public override string BaseUrl
             {
                 get { return StringLookup.cpi(16176); }
             }
@@ -362,7 +362,7 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(7336); }
             }
 
-            public override string TemplateText
+            public override string BaseUrl
             {
                 get { return StringLookup.cpi(16278); }
             }
@@ -373,14 +373,14 @@ namespace MarketBrowser
             }
 
             /// <summary>
-            /// This rule returns fixed texts for BTC/CNY and LTC/CNY without using TemplateText.
+            /// This rule returns fixed texts for BTC/CNY and LTC/CNY without using BaseUrl.
             /// Any other registered pair gets "".
             /// </summary>
-            public override string GetPairRule(Market m, TradePair tradepair)
+            public override string GetPairUrl(Market market, TradePair tradepair)
             {
-                if (!PairsByMarket.ContainsKey(m.MarketCode))
+                if (!PairsByMarket.ContainsKey(market.MarketCode))
                     return "";
-                if (!PairsByMarket[m.MarketCode].Contains(tradepair))
+                if (!PairsByMarket[market.MarketCode].Contains(tradepair))
                     return "";
                 if (tradepair.FirstCurrency == CurrencyType.BTC && tradepair.SecondCurrency == CurrencyType.CNY)
                     return StringLookup.cpi(16356);
@@ -399,7 +399,7 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(15248); }
             }
 
-            public override string TemplateText
+            public override string BaseUrl
             {
                 get { return StringLookup.cpi(16622); }
             }
@@ -410,19 +410,19 @@ namespace MarketBrowser
             }
 
             /// <summary>
-            /// Unlike BtcCnyPairRule, this rule builds the result as TemplateText plus a per-pair
+            /// Unlike BtcCnyPairRule, this rule builds the result as BaseUrl plus a per-pair
             /// suffix.
             /// </summary>
-            public override string GetPairRule(Market m, TradePair tradepair)
+            public override string GetPairUrl(Market market, TradePair tradepair)
             {
-                if (!PairsByMarket.ContainsKey(m.MarketCode))
+                if (!PairsByMarket.ContainsKey(market.MarketCode))
                     return "";
-                if (!PairsByMarket[m.MarketCode].Contains(tradepair))
+                if (!PairsByMarket[market.MarketCode].Contains(tradepair))
                     return "";
                 if (tradepair.FirstCurrency == CurrencyType.BTC && tradepair.SecondCurrency == CurrencyType.CNY)
-                    return TemplateText + StringLookup.cpi(480);
+                    return BaseUrl + StringLookup.cpi(480);
                 if (tradepair.FirstCurrency == CurrencyType.LTC && tradepair.SecondCurrency == CurrencyType.CNY)
-                    return TemplateText + StringLookup.cpi(16726);
+                    return BaseUrl + StringLookup.cpi(16726);
                 return "";
             }
         }
