@@ -139,7 +139,7 @@ namespace MarketBrowser
 
             public abstract string BaseUrl { get; }
 
-            public abstract List<string> ScriptUrls { get; }
+            public abstract List<string> ElementIds { get; }
 
             public PairRuleBase()
             {
@@ -188,18 +188,18 @@ namespace MarketBrowser
             }
 
             /// <summary>
-            /// Each script URL is evaluated in list order. A null result is skipped, otherwise a
+            /// Each element id is looked up in list order. A null result is skipped, otherwise a
             /// member of the result is invoked with the result as its argument.
             /// </summary>
             public virtual void ApplyScripts(WebControl control)
             {
-                foreach (string s in ScriptUrls)
+                foreach (string id in ElementIds)
                 {
-                    JSObject loader = (JSObject)control.ExecuteJavascriptWithResult(string.Format(StringLookup.cpi(14858), s));
-                    if (loader != null)
+                    JSObject element = (JSObject)control.ExecuteJavascriptWithResult(string.Format(StringLookup.cpi(14858), id));
+                    if (element != null)
                     {
-                        JSObject target = (JSObject)loader[StringLookup.cpi(13474)];
-                        target.Invoke(StringLookup.cpi(13448), loader);
+                        JSObject target = (JSObject)element[StringLookup.cpi(13474)];
+                        target.Invoke(StringLookup.cpi(13448), element);
                     }
                 }
             }
@@ -270,7 +270,7 @@ namespace MarketBrowser
 
         private class ScriptedRule : PairRuleBase
         {
-            private List<string> scriptUrls = new List<string>();
+            private List<string> elementIds = new List<string>();
 
             public override string RuleKey
             {
@@ -282,15 +282,15 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(15606); }
             }
 
-            public override List<string> ScriptUrls
+            public override List<string> ElementIds
             {
                 get
                 {
                     // The list is filled on the first read only, so repeated reads don't append
-                    // the same script again.
-                    if (scriptUrls.Count == 0)
-                        scriptUrls.Add(StringLookup.cpi(15666));
-                    return scriptUrls;
+                    // the same id again.
+                    if (elementIds.Count == 0)
+                        elementIds.Add(StringLookup.cpi(15666));
+                    return elementIds;
                 }
             }
 
@@ -310,7 +310,7 @@ namespace MarketBrowser
 
         private class MultiScriptRule : PairRuleBase
         {
-            private List<string> scriptUrls = new List<string>();
+            private List<string> elementIds = new List<string>();
 
             public override string RuleKey
             {
@@ -322,18 +322,18 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(16176); }
             }
 
-            public override List<string> ScriptUrls
+            public override List<string> ElementIds
             {
                 get
                 {
-                    // Both scripts are added in this order on the first read only. The base class
-                    // loads them in that same order.
-                    if (scriptUrls.Count == 0)
+                    // Both ids are added in this order on the first read only. The base class
+                    // looks them up in that same order.
+                    if (elementIds.Count == 0)
                     {
-                        scriptUrls.Add(StringLookup.cpi(16248));
-                        scriptUrls.Add(StringLookup.cpi(15666));
+                        elementIds.Add(StringLookup.cpi(16248));
+                        elementIds.Add(StringLookup.cpi(15666));
                     }
-                    return scriptUrls;
+                    return elementIds;
                 }
             }
 
@@ -355,7 +355,7 @@ namespace MarketBrowser
 
         private class BtcCnyPairRule : PairRuleBase
         {
-            private List<string> scriptUrls = new List<string>();
+            private List<string> elementIds = new List<string>();
 
             public override string RuleKey
             {
@@ -367,9 +367,9 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(16278); }
             }
 
-            public override List<string> ScriptUrls
+            public override List<string> ElementIds
             {
-                get { return scriptUrls; }
+                get { return elementIds; }
             }
 
             /// <summary>
@@ -392,7 +392,7 @@ namespace MarketBrowser
 
         private class LtcPairRule : PairRuleBase
         {
-            private List<string> scriptUrls = new List<string>();
+            private List<string> elementIds = new List<string>();
 
             public override string RuleKey
             {
@@ -404,9 +404,9 @@ namespace MarketBrowser
                 get { return StringLookup.cpi(16622); }
             }
 
-            public override List<string> ScriptUrls
+            public override List<string> ElementIds
             {
-                get { return scriptUrls; }
+                get { return elementIds; }
             }
 
             /// <summary>
