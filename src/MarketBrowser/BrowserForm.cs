@@ -216,17 +216,17 @@ namespace MarketBrowser
             static RuleRegistry()
             {
                 rules = new Dictionary<string, PairRuleBase>();
-                ScriptedRule scripted = new ScriptedRule();
-                rules.Add(scripted.RuleKey, scripted);
+                DefaultPairRule defaultRule = new DefaultPairRule();
+                rules.Add(defaultRule.RuleKey, defaultRule);
                 MultiScriptRule multiScript = new MultiScriptRule();
                 rules.Add(multiScript.RuleKey, multiScript);
-                BtcCnyPairRule btcCny = new BtcCnyPairRule();
-                rules.Add(btcCny.RuleKey, btcCny);
-                LtcPairRule ltc = new LtcPairRule();
-                rules.Add(ltc.RuleKey, ltc);
+                FixedUrlPairRule fixedUrlRule = new FixedUrlPairRule();
+                rules.Add(fixedUrlRule.RuleKey, fixedUrlRule);
+                SuffixedUrlPairRule suffixedUrlRule = new SuffixedUrlPairRule();
+                rules.Add(suffixedUrlRule.RuleKey, suffixedUrlRule);
                 // Each market's pairs go to the rule its code keys, every other market to the generic rule.
                 foreach (Market market in BtcJL.Business.MarketDS.CachedMarketList.Values)
-                    (rules.ContainsKey(market.MarketCode) ? rules[market.MarketCode] : scripted).RegisterPairs(market.MarketCode, market.TradePairs, "/");
+                    (rules.ContainsKey(market.MarketCode) ? rules[market.MarketCode] : defaultRule).RegisterPairs(market.MarketCode, market.TradePairs, "/");
             }
 
             /// <summary>
@@ -268,7 +268,7 @@ namespace MarketBrowser
             }
         }
 
-        private class ScriptedRule : PairRuleBase
+        private class DefaultPairRule : PairRuleBase
         {
             private List<string> elementIds = new List<string>();
 
@@ -353,7 +353,7 @@ namespace MarketBrowser
             }
         }
 
-        private class BtcCnyPairRule : PairRuleBase
+        private class FixedUrlPairRule : PairRuleBase
         {
             private List<string> elementIds = new List<string>();
 
@@ -390,7 +390,7 @@ namespace MarketBrowser
             }
         }
 
-        private class LtcPairRule : PairRuleBase
+        private class SuffixedUrlPairRule : PairRuleBase
         {
             private List<string> elementIds = new List<string>();
 
@@ -410,7 +410,7 @@ namespace MarketBrowser
             }
 
             /// <summary>
-            /// Unlike BtcCnyPairRule, this rule builds the result as BaseUrl plus a per-pair
+            /// Unlike FixedUrlPairRule, this rule builds the result as BaseUrl plus a per-pair
             /// suffix.
             /// </summary>
             public override string GetPairUrl(Market market, TradePair tradepair)
