@@ -266,12 +266,12 @@ namespace MarketBrowser2
 
                 var defaultSource = new DefaultPageSource();
                 sources.Add(defaultSource.GetStoreKey(), defaultSource);
-                var loginSource = new LoginPageSource();
-                sources.Add(loginSource.GetStoreKey(), loginSource);
-                var cnySource = new CnyPairPageSource();
-                sources.Add(cnySource.GetStoreKey(), cnySource);
-                var ltcSource = new LtcPairPageSource();
-                sources.Add(ltcSource.GetStoreKey(), ltcSource);
+                var multiScriptSource = new MultiScriptPageSource();
+                sources.Add(multiScriptSource.GetStoreKey(), multiScriptSource);
+                var fixedUrlSource = new FixedUrlPageSource();
+                sources.Add(fixedUrlSource.GetStoreKey(), fixedUrlSource);
+                var suffixedUrlSource = new SuffixedUrlPageSource();
+                sources.Add(suffixedUrlSource.GetStoreKey(), suffixedUrlSource);
             }
 
             /// <summary>
@@ -383,7 +383,7 @@ namespace MarketBrowser2
             }
         }
 
-        class LoginPageSource : PageSource
+        class MultiScriptPageSource : PageSource
         {
             List<string> scriptLines = new List<string>();
 
@@ -435,7 +435,7 @@ namespace MarketBrowser2
             }
         }
 
-        class CnyPairPageSource : PageSource
+        class FixedUrlPageSource : PageSource
         {
             List<string> scriptLines = new List<string>();
 
@@ -481,7 +481,7 @@ namespace MarketBrowser2
             }
         }
 
-        class LtcPairPageSource : PageSource
+        class SuffixedUrlPageSource : PageSource
         {
             List<string> scriptLines = new List<string>();
 
