@@ -52,7 +52,7 @@ namespace MarketBrowser2
             }
         }
 
-        private void webBrowser1_FinishDownload(object sender, Awesomium.Core.UrlEventArgs e)
+        private void webBrowser_FinishDownload(object sender, Awesomium.Core.UrlEventArgs e)
         {
 
             if (this.IsDisposed)
@@ -167,7 +167,7 @@ namespace MarketBrowser2
             /// first and filled afterwards. A pairs string with no comma yields a single entry, and
             /// duplicate keys collapse in the HashSet.
             /// </summary>
-            public void LoadPairs(string marketCode, string pairs, string l_call)
+            public void LoadPairs(string marketCode, string pairs, string separator)
             {
                 var keys = pairs.Split(',');
                 var list = new HashSet<TradePair>();
@@ -176,7 +176,7 @@ namespace MarketBrowser2
 
                 foreach (var key in keys)
                 {
-                    list.Add(TradePair.FromString(key, l_call));
+                    list.Add(TradePair.FromString(key, separator));
                 }
             }
 
@@ -204,13 +204,13 @@ namespace MarketBrowser2
             /// The "OKCoinCn" market shares its URL segment with "OKCoin". Every other code is used
             /// unchanged.
             /// </summary>
-            public string GetMarketSegment(Market o)
+            public string GetMarketSegment(Market market)
             {
-                if (o.MarketCode == "OKCoinCn")
+                if (market.MarketCode == "OKCoinCn")
                 {
                     return "OKCoin";
                 }
-                return o.MarketCode;
+                return market.MarketCode;
             }
 
             /// <summary>
@@ -226,11 +226,11 @@ namespace MarketBrowser2
             /// Does nothing until a document exists, so calls made before the first load are
             /// skipped silently.
             /// </summary>
-            public void RunScript(WebBrowser o, string content)
+            public void RunScript(WebBrowser browser, string content)
             {
-                if (o != null && o.Document != null)
+                if (browser != null && browser.Document != null)
                 {
-                    o.Document.InvokeScript("blockElete", new object[] { content });
+                    browser.Document.InvokeScript("blockElete", new object[] { content });
                 }
             }
 
@@ -242,13 +242,12 @@ namespace MarketBrowser2
                 }
 
                 // The style element is appended to the document body.
-                var head = browser.Document.Body;
+                var body = browser.Document.Body;
 
-                HtmlElement style = null;
-                style = browser.Document.CreateElement("style");
+                HtmlElement style = browser.Document.CreateElement("style");
                 style.SetAttribute("type", "text/css");
                 style.SetAttribute(StringLookup.cpi(17012), StringLookup.cpi(17024));
-                head.AppendChild(style);
+                body.AppendChild(style);
             }
         }
 
