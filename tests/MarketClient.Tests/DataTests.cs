@@ -46,7 +46,7 @@ public class DataTests
     }
 
     [Fact]
-    public void TradeTabValidatesStoresAndReloads()
+    public void Job6_TradeTabValidatesStoresAndReloads()
     {
         var user = new UserInfo { UserId = NewUserId(), ClientKey = "key6" };
         string code = StringLookup.cpi(15144);
@@ -119,7 +119,7 @@ public class DataTests
     }
 
     [Fact]
-    public void SignInMigratesPreviousVersionAccounts()
+    public void Job5_SignInMigratesPreviousVersionAccounts()
     {
         Services.Startup.Initialize();
         var user = new UserInfo { UserId = NewUserId(), ClientKey = "key5" };

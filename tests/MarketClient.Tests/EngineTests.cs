@@ -69,7 +69,7 @@ public class EngineTests
 
     /// <summary>The panel's test button signs in with the typed credentials and shows the result.</summary>
     [Fact]
-    public void TestConnectionFromPanel()
+    public void Job7_TestConnectionFromPanel()
     {
         var messages = new List<string>();
         TestSupport.DialogHandler = TypeWrongCode;
@@ -108,7 +108,7 @@ public class EngineTests
 
     /// <summary>Market grid rows in CNY and USD, balances with their values once signed in to two markets.</summary>
     [Fact]
-    public void GridAndBalanceViews()
+    public void Job8And9_GridAndBalanceViews()
     {
         ExchangeRateMgmt.SetExchangeRate(CurrencyType.USD, CurrencyType.CNY, 6.2);
         var area = new MarketArea();
@@ -172,7 +172,7 @@ public class EngineTests
 
     /// <summary>The depth chart gets the two series built from the agent's depth.</summary>
     [Fact]
-    public void DepthChartSeriesPushed()
+    public void Job12_DepthChartSeriesPushed()
     {
         IMarketAgent agent = NewAgent(NewMarket("chart", false), NewAccount("chart", "", ""));
         TradePair pair = new TradePair(CurrencyType.BTC, CurrencyType.CNY);
@@ -199,7 +199,7 @@ public class EngineTests
 
     /// <summary>Closing the main window (its two flags and Stop) ends the agents and the rate thread.</summary>
     [Fact]
-    public void ClosingTheMainWindowStopsAgentsAndRateThreadAndEndsTheLoop()
+    public void Job13_ClosingTheMainWindowStopsAgentsAndRateThreadAndEndsTheLoop()
     {
         MarketArea area = null;
         TestSupport.RunSta(() =>

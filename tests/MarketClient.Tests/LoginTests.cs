@@ -64,7 +64,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void SignIn_ChecksInput_RefusesWrongPassword_OpensMainWindowWithUser()
+    public void Job2_SignIn_ChecksInput_RefusesWrongPassword_OpensMainWindowWithUser()
     {
         TestSupport.RunSta(() =>
         {
@@ -88,7 +88,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void MainWindowButton_OpensDialogWithoutTestAccount_RegisteredUserSignsIn()
+    public void Job2_MainWindowButton_OpensDialogWithoutTestAccount_RegisteredUserSignsIn()
     {
         string name = NewName();
         TestSupport.RunSta(() =>
@@ -121,7 +121,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void TestAccount_OpensMainWindowAsTestUser()
+    public void Job3_TestAccount_OpensMainWindowAsTestUser()
     {
         TestSupport.RunSta(() =>
         {
@@ -138,7 +138,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void Register_ChecksFields_SendsForm_ShowsReply_DisablesButton()
+    public void Job4_Register_ChecksFields_SendsForm_ShowsReply_DisablesButton()
     {
         string name = NewName();
         TestSupport.RunSta(() =>
