@@ -208,7 +208,7 @@ public class TradingViewTests
     {
         WithView(true, (form, agent) =>
         {
-            Assert.True(TestSupport.WaitFor(() => TestSupport.Get<Label>(form, "freeFirstAmountLabel").Text != ""));
+            Assert.True(TestSupport.WaitFor(() => TestSupport.Get<Label>(form, "sellableAmountLabel").Text != ""));
             Label third = TestSupport.Get<GroupBox>(form, "sellGroupBox").Controls.OfType<Label>().Single(l => l.Text == StringLookup.cpi(1964));
             TestSupport.Call(form, "RefreshBidPrice", third, EventArgs.Empty);
             Assert.Equal(Math.Round(agent.GetCurrencyFreeAmount(BtcCny.FirstCurrency) / 3, 6).ToString(), TestSupport.Get<TextBox>(form, "sellAmountBox").Text);

@@ -509,7 +509,7 @@ namespace App.Views
             freeSecondAmountLabel = PlaceControl<Label>(tradePage, "", 560, 25, 100, 18);
             frozenSecondAmountLabel = PlaceControl<Label>(tradePage, "", 660, 25, 90, 18);
             firstCurrencyLabel = PlaceControl<Label>(tradePage, "", 755, 25, 45, 18);
-            freeFirstAmountBox = PlaceControl<Label>(tradePage, "", 800, 25, 100, 18);
+            freeFirstAmountLabel = PlaceControl<Label>(tradePage, "", 800, 25, 100, 18);
             frozenFirstAmountLabel = PlaceControl<Label>(tradePage, "", 900, 25, 90, 18);
 
             buyGroupBox = buyBox = PlaceControl<GroupBox>(tradePage, "买入", 515, 45, 235, 215);
@@ -546,7 +546,7 @@ namespace App.Views
             AddControlTextChangedHandler(sellPriceInput, new EventHandler(OnSellInputChanged));
             AddControlTextChangedHandler(sellAmountBox, new EventHandler(OnSellInputChanged));
             PlaceControl<Label>(sellBox, "可卖", 10, 122, 50, 18);
-            freeFirstAmountLabel = PlaceControl<Label>(sellBox, "", 60, 122, 160, 18);
+            sellableAmountLabel = PlaceControl<Label>(sellBox, "", 60, 122, 160, 18);
             PlaceControl<Label>(sellBox, "金额", 10, 142, 50, 18);
             sellTotalLabel = PlaceControl<Label>(sellBox, "", 60, 142, 160, 18);
             PlaceControl<Label>(sellBox, "手续费", 10, 162, 50, 18);

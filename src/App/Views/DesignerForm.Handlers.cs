@@ -206,9 +206,9 @@ namespace App.Views
         {
             BtcJL.MarketEngines.Model.Market market;
 
-            // chartPanel stays null until its tab has been opened once. UpdateLayoutState rebinds
+            // pairWebForm stays null until its tab has been opened once. UpdateLayoutState rebinds
             // it then.
-            if (this.chartPanel == null)
+            if (this.pairWebForm == null)
             {
                 return;
             }
@@ -223,7 +223,7 @@ namespace App.Views
             }
 
             // A null market is passed through when no agent is selected.
-            this.SelectTradePair(this.chartPanel, market, this.selectedTradePair);
+            this.SelectTradePair(this.pairWebForm, market, this.selectedTradePair);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -308,14 +308,14 @@ namespace App.Views
                 this.StopBalanceRefresh(this.agentListView);
             }
 
-            if (this.tickerPanel != null)
+            if (this.depthChartWindow != null)
             {
-                this.CloseForm(this.tickerPanel);
+                this.CloseForm(this.depthChartWindow);
             }
 
-            if (this.chartPanel != null)
+            if (this.pairWebForm != null)
             {
-                this.CloseForm(this.chartPanel);
+                this.CloseForm(this.pairWebForm);
             }
         }
 
@@ -407,9 +407,9 @@ namespace App.Views
             }
             else if (selectedTab == this.pairWebPage)
             {
-                // RebindMarketMonitor returns early while chartPanel is null, so a market chosen
+                // RebindMarketMonitor returns early while pairWebForm is null, so a market chosen
                 // before this tab was first opened is applied to the panel here.
-                if (this.chartPanel == null)
+                if (this.pairWebForm == null)
                 {
                     this.InitializePairWebForm();
 
@@ -418,7 +418,7 @@ namespace App.Views
             }
             else if (selectedTab == this.depthChartPage)
             {
-                if (this.tickerPanel == null)
+                if (this.depthChartWindow == null)
                 {
                     this.InitializeDepthChart();
                 }
@@ -564,7 +564,7 @@ namespace App.Views
             }
 
             // sender is cast to Label here as well.
-            this.UpdatePriceDifference((System.Windows.Forms.Label)this.freeFirstAmountLabel, (System.Windows.Forms.Label)sender, (System.Windows.Forms.TextBox)this.sellAmountBox);
+            this.UpdatePriceDifference((System.Windows.Forms.Label)this.sellableAmountLabel, (System.Windows.Forms.Label)sender, (System.Windows.Forms.TextBox)this.sellAmountBox);
         }
     }
 }

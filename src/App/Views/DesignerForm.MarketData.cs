@@ -23,15 +23,15 @@ namespace App.Views {
 				freeSecondAmountLabel.Text = marketAgent.GetCurrencyFreeAmount(pair.SecondCurrency).ToString();
 				frozenSecondAmountLabel.Text = marketAgent.GetCurrencyFrozenAmount(pair.SecondCurrency).ToString();
 				firstCurrencyLabel.Text = pair.FirstCurrency.ToString();
-				freeFirstAmountBox.Text = marketAgent.GetCurrencyFreeAmount(pair.FirstCurrency).ToString();
-				frozenFirstAmountLabel.Text = marketAgent.GetCurrencyFrozenAmount(pair.FirstCurrency).ToString();
 				freeFirstAmountLabel.Text = marketAgent.GetCurrencyFreeAmount(pair.FirstCurrency).ToString();
+				frozenFirstAmountLabel.Text = marketAgent.GetCurrencyFrozenAmount(pair.FirstCurrency).ToString();
+				sellableAmountLabel.Text = marketAgent.GetCurrencyFreeAmount(pair.FirstCurrency).ToString();
 			} else {
 				freeSecondAmountLabel.Text = Localization.StringLookup.cpi(480);
 				frozenSecondAmountLabel.Text = Localization.StringLookup.cpi(480);
-				freeFirstAmountBox.Text = Localization.StringLookup.cpi(480);
-				frozenFirstAmountLabel.Text = Localization.StringLookup.cpi(480);
 				freeFirstAmountLabel.Text = Localization.StringLookup.cpi(480);
+				frozenFirstAmountLabel.Text = Localization.StringLookup.cpi(480);
+				sellableAmountLabel.Text = Localization.StringLookup.cpi(480);
 			}
 		}
 
@@ -106,12 +106,12 @@ namespace App.Views {
 				}
 				// Both grids refresh on every call, but the ticker panel redraws at most once
 				// every two seconds.
-				if (lastRefreshTime.AddSeconds(2d) < DateTime.Now && tickerPanel != null) {
+				if (lastRefreshTime.AddSeconds(2d) < DateTime.Now && depthChartWindow != null) {
 					MarketTicker ticker = null;
 					if (marketAgent.MarketTickerDic.ContainsKey(pair)) {
 						ticker = marketAgent.MarketTickerDic[pair];
 					}
-					RenderDepthChart(tickerPanel, depth, ticker, marketAgent.Market.MarketCode, selectedTradePair);
+					RenderDepthChart(depthChartWindow, depth, ticker, marketAgent.Market.MarketCode, selectedTradePair);
 					lastRefreshTime = DateTime.Now;
 				}
 			} else {
@@ -119,8 +119,8 @@ namespace App.Views {
 				asksGrid.DataSource = null;
 				lastUpdatedLabel.Text = "";
 				statusLabel.Text = "";
-				if (tickerPanel != null) {
-					RenderDepthChart(tickerPanel, null, null, "", null);
+				if (depthChartWindow != null) {
+					RenderDepthChart(depthChartWindow, null, null, "", null);
 				}
 				lastRefreshTime = DateTime.MinValue;
 			}

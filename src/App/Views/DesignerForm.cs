@@ -21,8 +21,8 @@ namespace App.Views
         #region fields
         private MarketArea marketArea;
         private IMarketAgent marketAgent;
-        private object tickerPanel;
-        private object chartPanel;
+        private object depthChartWindow;
+        private object pairWebForm;
         private object agentListView;
         private object marketGridView;
         private int bidsFirstRow;
@@ -57,7 +57,7 @@ namespace App.Views
         private object buyButton;
         private object orderGrid;
         private Label frozenFirstAmountLabel;
-        private Label freeFirstAmountBox;
+        private Label freeFirstAmountLabel;
         private object control9;
         private object control10;
         private Label firstCurrencyLabel;
@@ -68,7 +68,7 @@ namespace App.Views
         private object control11;
         private object sellFeeLabel;
         private object control12;
-        private Label freeFirstAmountLabel;
+        private Label sellableAmountLabel;
         private object control13;
         private object control14;
         private object control15;
@@ -353,23 +353,23 @@ namespace App.Views
         {
             // TopLevel must be false before the form is added to Controls, because Windows Forms
             // rejects adding a top-level form as a child.
-            chartPanel = new BrowserForm();
-            ((Form)chartPanel).TopLevel = false;
-            ((Form)chartPanel).Dock = DockStyle.Fill;
-            ((Form)chartPanel).FormBorderStyle = FormBorderStyle.None;
-            ((Form)chartPanel).Show();
-            ((Control)pairWebPage).Controls.Add((Control)chartPanel);
+            pairWebForm = new BrowserForm();
+            ((Form)pairWebForm).TopLevel = false;
+            ((Form)pairWebForm).Dock = DockStyle.Fill;
+            ((Form)pairWebForm).FormBorderStyle = FormBorderStyle.None;
+            ((Form)pairWebForm).Show();
+            ((Control)pairWebPage).Controls.Add((Control)pairWebForm);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeDepthChart()
         {
-            tickerPanel = new MarketWindow();
-            ((Form)tickerPanel).TopLevel = false;
-            ((Form)tickerPanel).Dock = DockStyle.Fill;
-            ((Form)tickerPanel).FormBorderStyle = FormBorderStyle.None;
-            ((Form)tickerPanel).Show();
-            ((Control)depthChartPage).Controls.Add((Control)tickerPanel);
+            depthChartWindow = new MarketWindow();
+            ((Form)depthChartWindow).TopLevel = false;
+            ((Form)depthChartWindow).Dock = DockStyle.Fill;
+            ((Form)depthChartWindow).FormBorderStyle = FormBorderStyle.None;
+            ((Form)depthChartWindow).Show();
+            ((Control)depthChartPage).Controls.Add((Control)depthChartWindow);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeMarketGrid()
